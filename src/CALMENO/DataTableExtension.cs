@@ -1,0 +1,52 @@
+using System;
+using System.Text;
+using GameFramework;
+using UnityEngine;
+using UnityGameFramework.Runtime;
+
+namespace CALMENO
+{
+    /// <summary>
+    /// 数据表组件扩展。
+    /// </summary>
+    public static class DataTableExtension
+    {
+        /// <summary>
+        /// Row types are found by name: table "pet" resolves to type CC.DRpet, so a row class must
+        /// live in namespace CC and carry the DR prefix.
+        /// </summary>
+        private const string DataTableClassPrefixName = "CC.DR";
+
+        public static void LoadDataTable(this DataTableComponent dataTableComponent, string dataTableName, object userData = null)
+        {
+            if (string.IsNullOrEmpty(dataTableName))
+            {
+                return;
+            }
+
+            string dataRow = (DataTableClassPrefixName + dataTableName);
+            // Type.GetType without an assembly name only searches the calling assembly and
+            // mscorlib; a name that does not resolve skips the load silently.
+            Type dataRowType = Type.GetType(dataRow);
+            if (dataRowType == null)
+            {
+                return;
+            }
+            string datastring = null;
+            dataTableComponent.LoadDataTable(dataTableName, dataRowType, datastring, AssetUtility.GetDataTableAsset(dataTableName), userData);
+        }
+
+        /// <summary>
+        /// 字符串格式化输出
+        /// </summary>
+        public static string ReplaceArgs(this string text, params object[] args)
+        {
+            StringBuilder sb = new StringBuilder(text);
+            for(int i = 0; i < args.Length; ++i)
+            {
+                sb.Replace("arg" + i, args[i].ToString());
+            }
+            return sb.ToString();
+        }
+    } 
+}

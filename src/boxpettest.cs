@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class boxpettest : MonoBehaviour
+{
+	void Start ()
+    {
+	    CharacterController controller = gameObject.GetOrAddComponent<CharacterController>();
+	    
+	}
+	void Update () {
+	}
+    /// <summary>
+    /// Logs the other object's name on contact. OnCollisionEnter fires for solid hits, and
+    /// OnTriggerEnter fires when a trigger collider is involved.
+    /// </summary>
+    void OnCollisionEnter(Collision line)
+    {
+        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++collider+++++++++");
+    }
+
+    void OnTriggerEnter(Collider line)
+    {
+        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++trigger++++++++++");
+    }
+}
