@@ -2,7 +2,7 @@ using UnityGameFramework.Runtime;
 
 public class AwardAroundedEffectLogic: EntityLogic
 {
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
         // The effect hides on any TimeOut event, not just one aimed at it.
@@ -14,7 +14,7 @@ public class AwardAroundedEffectLogic: EntityLogic
 
     }
   
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
     {
         base.OnHide(userData);
         GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.TimeOut, disappear);

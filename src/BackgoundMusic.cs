@@ -4,6 +4,7 @@
 public enum BackgoundMusic
 {
     Slience=0,
+    None = Slience,
     Home = 1,
     Battle=2,
     BattleClimax=3

@@ -6,6 +6,7 @@ using GameFramework.Event;
 /// </summary>
 public class CardLossEventArgs : GameEventArgs
 {
+    public static readonly UnityGameFramework.Runtime.EventId EventId = UnityGameFramework.Runtime.EventId.eCardLoss;
     public override int Id
     {
         get

@@ -1,5 +1,4 @@
 using FairyGUI;
-using MuteBattle;
 using System;
 using UnityGameFramework.Runtime;
 using UnityEngine;

@@ -27,6 +27,14 @@ public class EggWindow : ShopWindow
         DataInit();
         // Egg setup reads shop data, so it runs after DataInit.
         SceneInit();
+        KBEngine.Event.registerOut("OnGetRewards", this, "GetRewards");
+    }
+
+    // Egg prizes come with the shelf index of the egg, 11 to 13.
+    public void GetRewards(Dictionary<int, itemGetInfo> items, int itemId, int source)
+    {
+        if (source > 10)
+            FunReceiveData(1, source, items);
     }
 
     override public void SceneInit()

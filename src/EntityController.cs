@@ -2,18 +2,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityGameFramework.Runtime;
-using DataTable;
 using DG.Tweening;
 using UnityEngine;
 using System.Reflection;
 using GameFramework.Resource;
-using UnityGameFramework.Extension;
 using GameFramework.Sound;
 using UnityEngine.UI;
 using FairyGUI;
 using GameFramework.Fsm;
 using GameFramework;
 using GameFramework.DataTable;
+using GameFramework.DataNode;
 using System.Linq;
 
 public class EntityController : EntityLogic
@@ -99,13 +98,13 @@ public class EntityController : EntityLogic
         }
     }
 
-    protected override void OnInit(object userData)
+    protected internal override void OnInit(object userData)
 	{
 		base.OnInit(userData);
 
     }
  
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
         ffm = new FloatFontManager(this);
@@ -521,7 +520,7 @@ public class EntityController : EntityLogic
         }
     }
 
-    protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+    protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
         if (m_Animator != null)
@@ -607,7 +606,7 @@ public class EntityController : EntityLogic
 
     }
 
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
 	{
 		base.OnHide(userData);
         if (mpshow != null)

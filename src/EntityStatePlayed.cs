@@ -3,6 +3,7 @@ using GameFramework.Fsm;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 using GameFramework;
+using GameFramework.Localization;
 
 /// <summary>
 /// Entered through ChangeStateByTstate, and expects m_Parms[0] to hold an ePetState.

@@ -1,3 +1,4 @@
+namespace UnityGameFramework.Runtime {
 public enum EventId {
 
 	/// <summary>
@@ -66,5 +67,37 @@ public enum EventId {
 	eCardLoss,
 	TaskClearingComplete,
 	eCountDownFinsh,
-	OpenCardPackageStage
+	OpenCardPackageStage,
+	ProcedureMessageView,
+	ProcedureMain,
+	TimeOut,
+	ClickMainCombatid,
+	OnClickbattleend,
+	ClickBattleUI,
+	ENABLE_GVR_RAYCASTER,
+	LoadDataTableSuccess,
+	LoadDataTableFailure,
+	LoadDictionarySuccess,
+	LoadDictionaryFailure,
+	LoadSceneSuccess,
+	LoadSceneFailure,
+	UnloadSceneSuccess,
+	ShowEntitySuccess,
+	HideEntityComplete,
+	WebRequestSuccess,
+	WebRequestFailure,
+	ResourceInitComplete,
+	VersionListUpdateSuccess,
+	VersionListUpdateFailure,
+	ResourceCheckComplete,
+	ResourceUpdateStart,
+	ResourceUpdateChanged,
+	ResourceUpdateSuccess,
+	ResourceUpdateFailure,
+	ResourceUpdateAllComplete,
+	OnSetGuides = eOnSetGuides,
+	Death = eDeath,
+	OnUpdateControllerEvent = eOnUpdateController,
+	OnEnemyPetChangeEvent = eOnEnemyPetChange
+}
 }

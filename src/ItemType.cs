@@ -1,5 +1,5 @@
 /// <summary>
-/// Members are not in value order: card is 1 and cardbag is 2. Values 6 to 8 are unused.
+/// Members are not in value order: card is 1 and cardbag is 2. Values 7 and 8 are unused.
 /// </summary>
 public enum ItemType
 {
@@ -8,5 +8,7 @@ public enum ItemType
     egglv0=3,
     egglv1=4,
     eeglv2=5,
-    another = 9
+    another = 9,
+    all = 0,
+    pet = 6
 }

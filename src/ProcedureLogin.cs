@@ -18,7 +18,7 @@ public class ProcedureLogin : ProcedureBase
 
         // The login form opens only after the common package has loaded.
         GameEntry.GetComponent<FairyGUIComponent>().LoadPackages(new string[] { "ui_common"}, () => {
-            GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<LoginWindow>(new string[] { "panel_login" }, "panel_login", "main");
+            GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<LoginWindow>(new string[] { "panel_login" }, "panel_login", "main", null);
 
 
 

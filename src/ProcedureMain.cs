@@ -45,7 +45,7 @@ public class ProcedureMain : ProcedureBase
 
             GameEntry.GetComponent<_WorldEvent>().enterSpace = true;
             GameEntry.GetComponent<_WorldEvent>().createEntity();
-            GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<ShopWindow>(new string[] { "Shop" }, "Shop", "shop");
+            GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<ShopWindow>(new string[] { "Shop" }, "Shop", "shop", null);
             GameObject player = GameObject.Find("Player");
             // Without a player the rest of the setup is skipped. The agents then stay null, and
             // OnUpdate relies on s10000, which is assigned only after this check.

@@ -43,11 +43,11 @@ public class ShopEntityLogic : EntityLogic
 		get { return this._index; }
 		private set { this._index = value; }
 	}
-	protected override void OnInit(object userData)
+	protected internal override void OnInit(object userData)
 	{
 		base.OnInit(userData);
 	}
-	protected override void OnShow(object userData)
+	protected internal override void OnShow(object userData)
 	{
 		//数据初始化
 		var user = userData as System.Collections.Generic.List<object>;
@@ -162,7 +162,7 @@ public class ShopEntityLogic : EntityLogic
 		}
 	}
 
-	protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+	protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
 	{
 		base.OnUpdate(elapseSeconds, realElapseSeconds);
 	}

@@ -8,6 +8,7 @@ using GameFramework.Resource;
 using GameFramework.Localization;
 using UnityGameFramework.Runtime;
 using UnityEngine;
+using CALMENO;
 
 public class ShopWindow : FairyGUIBaseWindow
 {
@@ -92,9 +93,25 @@ public class ShopWindow : FairyGUIBaseWindow
 		payborder = GameObject.Find("pay_01");
 		payborder.GetOrAddComponent<PayBorder>();
 		payborder.SetActive(false);
-		GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<TableWindow>(new string[1] { "Shop" }, "Shop", "table");
-		GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<EggWindow>(new string[1] { "Shop" }, "Shop", "egg");
+		GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<TableWindow>(new string[1] { "Shop" }, "Shop", "table", null);
+		GameEntry.GetComponent<FairyGUIComponent>().OpenUIForm<EggWindow>(new string[1] { "Shop" }, "Shop", "egg", null);
+		KBEngine.Event.registerOut("onReqBuyMarket", this, "FunReceiveBuy");
+		KBEngine.Event.registerOut("onAddItem", this, "FunReceive");
+		KBEngine.Event.registerOut("onUpdateItem", this, "FunReceive");
+		KBEngine.Event.registerOut("onAddSkill", this, "FunReceive");
     }
+
+	// Bought goods arrive as items (1) or skills (2) with the shelf they came from.
+	public void FunReceive(object data, int source)
+	{
+		FunReceiveData(data is TSkillInfos ? 2 : 1, source, data);
+	}
+
+	public override void Dispose()
+	{
+		KBEngine.Event.deregisterOut(this);
+		base.Dispose();
+	}
 
     #region Scene
     public virtual void SceneInit()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FairyGUI;
 using FairyGUI.Utils;
-using SuperScrollView;
 using Random = UnityEngine.Random;
 using System.Collections;
 using System.Collections.Generic;

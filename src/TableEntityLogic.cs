@@ -48,7 +48,7 @@ public class TableEntityLogic : ShopEntityLogic
         }
         if (data[2] is CALMENO.DRItem)
         {
-            _item = data[2] as CALMENO.DRItem;
+            item = data[2] as CALMENO.DRItem;
         }
         if (data[2] is CALMENO.DRmagic)
         {

@@ -1,4 +1,3 @@
-using Cross;
 using DG.Tweening;
 using FairyGUI;
 using KBEngine;
@@ -31,6 +30,8 @@ public class TableWindow : ShopWindow
         base.Hide();
         DataInit();
         SceneInit();
+        // OnInit runs again when a bought pack arrives, so the handlers are registered once.
+        KBEngine.Event.deregisterOut(this);
         KBEngine.Event.registerOut("OnGetRewards", this, "GetRewards");
         KBEngine.Event.registerOut("onGetScoreRewards", this, "GetScoreRewards");
     }
@@ -39,6 +40,8 @@ public class TableWindow : ShopWindow
     {
         DataInit();
         SceneInit();
+        if (DataGetDRItem(itemId).ItemType == (int)ItemType.cardbag)
+            FunReceiveOpenCardBag(items);
     }
 
     public void GetScoreRewards(Dictionary<int, int> items)

@@ -4,6 +4,7 @@ using GameFramework.Event;
 using UnityGameFramework.Runtime;
 using CALMENO;
 using KBEngine;
+using Entity = UnityGameFramework.Runtime.Entity;
 /// <summary>
 /// Ultimate skill card for one creature, shown in the fifth hand slot with a screen-edge glow while
 /// it is off-screen.
@@ -23,7 +24,7 @@ public class XBattleBigSkillCard : XBattleCard
         
     }
 
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
         border.SetActive(false);
@@ -92,7 +93,7 @@ public class XBattleBigSkillCard : XBattleCard
         GameEntry.GetComponent<EntityComponent>().ShowEntity<XbattleBigSkillCardEffect>(LocalEntityId.instence.GetNextLocalEntityId(),"Assets/SFX/Effects/Prefab_Y/A_kapai_dazhao.prefab", "Effect", vss);
     }
 
-    protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+    protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         // Key 5 casts the ultimate, matching the fifth slot.
         if (Input.GetKeyDown(KeyCode.Alpha5))
@@ -127,7 +128,7 @@ public class XBattleBigSkillCard : XBattleCard
     /// 隐藏时重置状态。
     /// </summary>
     /// <param name="userData"></param>
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
     {
         // Destroying the shared glow also removes it from any other ultimate card that is still
         // shown.

@@ -59,7 +59,7 @@ public class XBattleCard : EntityLogic
 
     }
 
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         // Runs before subclass setup, so border is found before a subclass OnShow touches it.
         base.OnShow(userData);

@@ -44,28 +44,28 @@ public class XBattleObject : XCharacter
     }
     
     
-    protected override void OnAttached(EntityLogic childEntity, Transform parentTransform, object userData)
+    protected internal override void OnAttached(EntityLogic childEntity, Transform parentTransform, object userData)
     {
         base.OnAttached(childEntity, parentTransform, userData);
     }
 
-    protected override void OnAttachTo(EntityLogic parentEntity, Transform parentTransform, object userData)
+    protected internal override void OnAttachTo(EntityLogic parentEntity, Transform parentTransform, object userData)
     {
         base.OnAttachTo(parentEntity, parentTransform, userData);
     }
 
-    protected override void OnDetached(EntityLogic childEntity, object userData)
+    protected internal override void OnDetached(EntityLogic childEntity, object userData)
     {
         base.OnDetached(childEntity, userData);
     }
 
-    protected override void OnDetachFrom(EntityLogic parentEntity, object userData)
+    protected internal override void OnDetachFrom(EntityLogic parentEntity, object userData)
     {
         base.OnDetachFrom(parentEntity, userData);
     }
 
 
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
     {
         base.OnHide(userData);
         GameEntry.GetComponent<EventComponent>().Unsubscribe(ReadyCombatEventArgs.EventId, OnReadyCombat);
@@ -76,12 +76,12 @@ public class XBattleObject : XCharacter
 
    
     
-    protected override void OnInit(object userData)
+    protected internal override void OnInit(object userData)
     {
         base.OnInit(userData);
     }
 
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         // Must run before base.OnShow so _petInfo is ready for the base setup.
         objectData = userData as SingleObjectData;
@@ -103,7 +103,7 @@ public class XBattleObject : XCharacter
         
     }
 
-    protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+    protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
         

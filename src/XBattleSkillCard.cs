@@ -4,6 +4,7 @@ using GameFramework.Event;
 using UnityGameFramework.Runtime;
 using CALMENO;
 using KBEngine;
+using Entity = UnityGameFramework.Runtime.Entity;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 using GameFramework.Resource;
@@ -70,7 +71,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
     }
 
 
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
         skillInfo = userData as XCharacterSkill;
@@ -190,7 +191,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
         if(canlight)
         ecost = args.mp < skillInfo.skill.skillConsume?false:true;
     }
-    protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+    protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds,realElapseSeconds);
         // Slots 0 to 3 map to keys 0 to 3, since KeyCode.Alpha0 is 48.
@@ -206,7 +207,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
     /// 隐藏时重置状态。
     /// </summary>
     /// <param name="userData"></param>
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
     {
         if (GameEntry.GetComponent<EntityComponent>().HasEntity(cardtrail.GetComponent<Entity>().Id))
         {
@@ -260,7 +261,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
     }
 
 
-    protected override void OnInit(object userData)
+    protected internal override void OnInit(object userData)
     {
         base.OnInit(userData);
 

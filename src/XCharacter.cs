@@ -195,7 +195,7 @@ public class XCharacter : EntityLogic
     private int magicresumespeed = 2;
     private Skill skill;
 
-    protected override void OnShow(object userData)
+    protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
         // The FSM is built before _states exists, so InitFsm overrides must not touch states.
@@ -208,7 +208,7 @@ public class XCharacter : EntityLogic
     }
 
 
-    protected override void OnHide(object userData)
+    protected internal override void OnHide(object userData)
     {
         base.OnHide(userData);
 
@@ -228,7 +228,7 @@ public class XCharacter : EntityLogic
 
     }
 
-    protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
+    protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
         if (_animator != null)
@@ -437,25 +437,25 @@ public class XCharacter : EntityLogic
             }
             switch (dr.SkillType)
             {
-                case (int)SkillType.attack:
+                case (int)SkillType.Attack:
                     SkillKeyFrame += skill_attack;
                     OnceSkill(OnFinshed);
                     break;
-                case (int)SkillType.collide:
+                case (int)SkillType.Collide:
                     SkillKeyFrame += skill_Collide;
                     OnceSkill(OnFinshed);
                     break;
-                case (int)SkillType.magic:
+                case (int)SkillType.Magic:
                     SkillKeyFrame += skill_magic;
                     OnceSkill(OnFinshed);
                     break;
-                case (int)SkillType.shoot:
+                case (int)SkillType.Shoot:
                     SkillKeyFrame += skill_shoot;
                     OnceSkill(OnFinshed);
                     break;
                 // Only loads the three action rows here; the animation starts later through
                 // StartSpellChannel.
-                case (int)SkillType.spellchannel:
+                case (int)SkillType.SpellChannel:
                     {
                         dras = new DRaction[dr.Attack.Count];
                         int temp = 0;
@@ -471,7 +471,7 @@ public class XCharacter : EntityLogic
                         }
                         break;
                     }
-                case (int)SkillType.teleportation:
+                case (int)SkillType.Teleportation:
                 {
 
                     dras = new DRaction[dr.Attack.Count];

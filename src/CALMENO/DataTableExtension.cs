@@ -12,10 +12,10 @@ namespace CALMENO
     public static class DataTableExtension
     {
         /// <summary>
-        /// Row types are found by name: table "pet" resolves to type CC.DRpet, so a row class must
-        /// live in namespace CC and carry the DR prefix.
+        /// Row types are found by name: table "pet" resolves to type CALMENO.DRpet, so a row class must
+        /// live in namespace CALMENO and carry the DR prefix.
         /// </summary>
-        private const string DataTableClassPrefixName = "CC.DR";
+        private const string DataTableClassPrefixName = "CALMENO.DR";
 
         public static void LoadDataTable(this DataTableComponent dataTableComponent, string dataTableName, object userData = null)
         {

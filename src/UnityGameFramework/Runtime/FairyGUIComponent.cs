@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
-using UnityWeb;
 
 namespace UnityGameFramework.Runtime
 {

@@ -1,0 +1,7 @@
+public static class AssetUtility
+{
+    public static string GetDataTableAsset(string assetName)
+    {
+        return "Assets/DataTables/" + assetName + ".txt";
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityGameFramework.Runtime;
+
+/// <summary>
+/// Controller input after a battle. Once the result shows (changestate) a click asks for a
+/// rematch (ClickBattleUI); endinput closes the result when the answer is given
+/// (OnClickbattleend).
+/// </summary>
+public class ControllerInput_Battle : MonoBehaviour
+{
+    bool afterBattle;
+
+    public void changestate()
+    {
+        afterBattle = true;
+    }
+
+    public void endinput()
+    {
+        afterBattle = false;
+        GameEntry.GetComponent<EventComponent>().Fire(this, new ClickEventArgs((int)EventId.OnClickbattleend));
+    }
+
+    void Update()
+    {
+        if (afterBattle && GvrController.ClickButtonDown)
+        {
+            GameEntry.GetComponent<EventComponent>().Fire(this, new ClickEventArgs((int)EventId.ClickBattleUI));
+        }
+    }
+}

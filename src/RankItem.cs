@@ -1,0 +1,24 @@
+using FairyGUI;
+using FairyGUI.Utils;
+
+/// <summary>
+/// One row of the rank list: the player's name and score.
+/// </summary>
+public class RankItem : GComponent
+{
+    GTextField playerName;
+    GTextField score;
+
+    public override void ConstructFromXML(XML xml)
+    {
+        base.ConstructFromXML(xml);
+        playerName = GetChild("name").asTextField;
+        score = GetChild("score").asTextField;
+    }
+
+    public void Show(Avatar avatar)
+    {
+        playerName.text = avatar.getDefinedProperty("name").ToString();
+        score.text = avatar.Score.ToString();
+    }
+}

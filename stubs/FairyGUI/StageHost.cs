@@ -1,0 +1,137 @@
+// Stand-in for FairyGUI: the stage's per-frame work and the host's view of the open windows and panels.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace FairyGUI
+{
+    // Paths: "<root>/<child>/<child>..." where root is a shown window's class name (its content pane),
+    // a UIPanel's GameObject name (its ui) or the name of another GRoot child; each further segment is
+    // the first child with that name, or "#N" for the child at index N.
+    public static class StageHost
+    {
+        internal static void Tick()
+        {
+            float dt = Time.deltaTime;
+            GTweener.active.RemoveAll(t => t.Step(dt));
+            foreach (var t in Transition.active.ToArray()) t.Step(dt);
+            var staged = new List<GComponent>();
+            foreach (var r in Roots()) Collect((r.Item3 as GComponent) ?? r.Item2, staged);
+            foreach (var c in staged)
+            {
+                if (c.disposed) continue;
+                try { c.Update(); } catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
+        static void Collect(GComponent c, List<GComponent> list)
+        {
+            if (c == null || !c.visible) return;
+            list.Add(c);
+            foreach (var o in c.children) Collect(o as GComponent, list);
+        }
+
+        // (root name, root component, the GRoot child or null for a panel)
+        static IEnumerable<(string, GComponent, GObject)> Roots()
+        {
+            foreach (var o in GRoot.inst.children.ToArray())
+                yield return o is Window w ? (w.GetType().Name, w.contentPane, w) : (o.name.Length > 0 ? o.name : o.GetType().Name, o as GComponent, o);
+            foreach (var p in UIPanel.all.ToArray())
+                if (p.gameObject.activeInHierarchy && p.createdUI != null) yield return (p.gameObject.name, p.createdUI, null);
+        }
+
+        public static string Dump()
+        {
+            var sb = new StringBuilder();
+            foreach (var (name, com, top) in Roots())
+            {
+                sb.Append(name).Append(" : ").Append(top is Window ? "window " : top == null ? "panel " : "")
+                  .Append(com == null ? top.GetType().Name : com.packageItem != null ? com.packageItem.owner.name + "/" + com.packageItem.name : com.GetType().Name);
+                if (com != null) { Controllers(sb, com); sb.AppendLine(); Children(sb, com, 1); }
+                else sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+
+        static void Children(StringBuilder sb, GComponent com, int depth)
+        {
+            for (int i = 0; i < com.numChildren; i++)
+            {
+                var o = com.GetChildAt(i);
+                sb.Append(' ', depth * 2).Append(o.name.Length > 0 ? o.name : "#" + i).Append(" : ").Append(o.GetType().Name);
+                if (o is GTextField || o is GButton || o is GComboBox) sb.Append(" text=\"").Append(o.text).Append('"');
+                if (o is GLoader l && l.url != null) sb.Append(" url=").Append(l.url);
+                if (o is GButton b && b.icon != null) sb.Append(" icon=").Append(b.icon);
+                if (o is GProgressBar p) sb.Append(" value=").Append(p.value).Append('/').Append(p.max);
+                if (!o.visible) sb.Append(" hidden");
+                if (o is GComponent c) { Controllers(sb, c); sb.AppendLine(); Children(sb, c, depth + 1); }
+                else sb.AppendLine();
+            }
+        }
+
+        static void Controllers(StringBuilder sb, GComponent c)
+        {
+            foreach (var ctrl in c.controllers) sb.Append(" [").Append(ctrl.name).Append('=').Append(ctrl.selectedPage).Append(']');
+        }
+
+        public static GObject FindByPath(string path)
+        {
+            var parts = path.Split('/');
+            foreach (var (name, com, _) in Roots())
+            {
+                if (name != parts[0]) continue;
+                GObject o = com;
+                for (int i = 1; i < parts.Length && o != null; i++)
+                {
+                    var c = o as GComponent;
+                    if (c == null) return null;
+                    o = parts[i].StartsWith("#") ? (int.TryParse(parts[i].Substring(1), out int n) && n < c.numChildren ? c.GetChildAt(n) : null) : c.GetChild(parts[i]);
+                }
+                return o;
+            }
+            return null;
+        }
+
+        static void Bubble(GObject target, string type, object data = null)
+        {
+            var context = new EventContext { type = type, data = data };
+            for (var o = target; o != null && !context.stopped; o = o.parent) o.Dispatch(context);
+        }
+
+        // kind: click, enter (onRollOver), exit (onRollOut), down (onTouchBegin), up (onTouchEnd),
+        // drag (touch begin, onDragStart; unless prevented onDragMove, onDrop on dragTo, onDragEnd; touch end on dragTo).
+        public static bool Pointer(string kind, GObject target, GObject dragTo = null)
+        {
+            if (target == null) return false;
+            var root = GRoot.inst;
+            switch (kind)
+            {
+                case "click": root.touchTarget = target; Bubble(target, "onTouchBegin"); Bubble(target, "onTouchEnd"); Bubble(target, "onClick"); break;
+                case "enter": root.touchTarget = target; target.DispatchEvent("onRollOver"); break;
+                case "exit": target.DispatchEvent("onRollOut"); root.touchTarget = null; break;
+                case "down": root.touchTarget = target; Bubble(target, "onTouchBegin"); break;
+                case "up": root.touchTarget = target; Bubble(target, "onTouchEnd"); break;
+                case "drag":
+                    if (dragTo == null) return false;
+                    root.touchTarget = target;
+                    Bubble(target, "onTouchBegin");
+                    bool moved = target.draggable && !target.DispatchEvent("onDragStart");
+                    root.touchTarget = dragTo;
+                    if (moved) { target.DispatchEvent("onDragMove"); dragTo.DispatchEvent("onDrop", target); target.DispatchEvent("onDragEnd"); }
+                    Bubble(dragTo, "onTouchEnd");
+                    break;
+                default: return false;
+            }
+            return true;
+        }
+
+        public static bool TypeText(GObject target, string text)
+        {
+            if (!(target is GTextInput input)) return false;
+            input.text = text;
+            input.onChanged.Call();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Google VR SDK: the controller (its button and touchpad follow the Player's pointer) and the pointer raycaster.
+using UnityEngine;
+
+public class GvrController : MonoBehaviour
+{
+    public static bool ClickButtonDown => Input.GetMouseButtonDown(0);
+    public static bool ClickButtonUp => Input.GetMouseButtonUp(0);
+    // The pad is touched while the pointer is held down (from "down" to "up").
+    public static bool IsTouching => Input.GetMouseButton(0);
+    public static bool TouchUp => Input.GetMouseButtonUp(0);
+    // The Player has no touchpad surface, so a touch always rests at the pad's centre.
+    public static Vector2 TouchPos => new Vector2(0.5f, 0.5f);
+}
+
+public class GvrPointerGraphicRaycaster : MonoBehaviour
+{
+}
+
+namespace Gvr.Internal
+{
+    public class ControllerState
+    {
+    }
+}
