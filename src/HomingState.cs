@@ -49,7 +49,7 @@ public class HomingState:BaseFsmState<XCharacter>
         base.OnUpdate(fsm, elapseSeconds, realElapseSeconds);
         // Left-group fighters return to the left position and right-group fighters to the right
         // position.
-        var pos = fsm.Owner.ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_lFightPos : BattleGlobal.s_rFightPos;
+        var pos = ((XBattleObject)fsm.Owner).ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_lFightPos : BattleGlobal.s_rFightPos;
 
         // MoveTo returning true means the position was reached; until then, each update keeps the
         // run going.

@@ -60,7 +60,7 @@ public class PreparationsState:BaseFsmState<XCharacter>
     protected override void OnUpdate(IFsm<XCharacter> fsm, float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(fsm, elapseSeconds, realElapseSeconds);
-        var pos = fsm.Owner.ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_lFightPos : BattleGlobal.s_rFightPos;
+        var pos = ((XBattleObject)fsm.Owner).ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_lFightPos : BattleGlobal.s_rFightPos;
         if (fsm.Owner.MoveTo(pos, 0.3f))
         {
             // The state changes before RedayComplete is reported, so the battle component sees the

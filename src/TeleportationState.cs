@@ -43,7 +43,7 @@ public class TeleportationState:BaseFsmState<XCharacter>
         yield return new WaitForSeconds(frame);
         // The fighter reappears on the opposing side, 80% of the way from its current position,
         // and plays the second action row from its first key frame.
-        Vector3 endPos = fsm.Owner.ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_rFightPos : BattleGlobal.s_lFightPos;
+        Vector3 endPos = ((XBattleObject)fsm.Owner).ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_rFightPos : BattleGlobal.s_lFightPos;
         endPos = Vector3.Lerp(fsm.Owner.transform.position, endPos, 0.8f);
         fsm.Owner.gameObject.transform.position = endPos;
         ((Component)fsm.Owner).gameObject.SetActive(true);

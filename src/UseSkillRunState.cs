@@ -43,7 +43,7 @@ public class UseSkillRunState: BaseFsmState<XCharacter>
     protected override void OnUpdate(IFsm<XCharacter> fsm, float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(fsm, elapseSeconds, realElapseSeconds);
-        Vector3 pos = fsm.Owner.ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_rFightPos : BattleGlobal.s_lFightPos;
+        Vector3 pos = ((XBattleObject)fsm.Owner).ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_rFightPos : BattleGlobal.s_lFightPos;
         // The target is recomputed each update as 80% of the way from the current position, so it
         // keeps moving ahead and only gets close to the far position; arrival depends on MoveTo's
         // tolerance of 0.3.
