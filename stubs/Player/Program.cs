@@ -55,10 +55,11 @@ namespace Player
             ui.transform.SetParent(framework.transform);
             var canvas = new GameObject("LodingCanvas");
             canvas.transform.SetParent(ui.transform);
-            var image = new GameObject("Image");
-            image.transform.SetParent(canvas.transform);
-            image.AddComponent<UnityEngine.UI.Image>();
-            canvas.AddComponent<LoadingUI>();
+            var loadingUI = canvas.AddComponent<LoadingUI>();
+            loadingUI.Image = Child<UnityEngine.UI.RawImage>(canvas, "Image");
+            loadingUI.ProgressImage = Child<UnityEngine.UI.Slider>(loadingUI.Image.gameObject, "ProgressImage");
+            loadingUI.ProgressTxt = Child<UnityEngine.UI.Text>(canvas, "ProgressTxt");
+            loadingUI.ProgressTxt.gameObject.SetActive(false);
 
             var game = typeof(Game.ProcedureLaunch).Assembly;
             var baseComponent = framework.AddComponent<BaseComponent>();
@@ -75,6 +76,13 @@ namespace Player
             string entrance = Environment.GetEnvironmentVariable("GAME_ENTRANCE") ?? "Game.ProcedureLaunch";
             var all = game.GetTypes().Where(t => typeof(GameFramework.Procedure.ProcedureBase).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
             procedures.SetProcedures(all.Select(t => t.FullName).ToArray(), entrance);
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child.AddComponent<T>();
         }
 
         static bool Obey(string line)
