@@ -2,14 +2,21 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Label beside the score chests; the text goes to the Text on this object or a child.
+/// Label beside the score chests, shown while a chest is pointed at.
 /// </summary>
 public class KeysCanvas : MonoBehaviour
 {
-    public void DisplayInfo(string info)
+    Text info;
+
+    void Awake()
     {
-        GetComponentInChildren<Text>(true).text = info;
+        info = UITools.AddText(transform, "info");
+    }
+
+    public void DisplayInfo(string text)
+    {
         gameObject.SetActive(true);
+        info.text = text;
     }
 
     public void Hide()

@@ -11,10 +11,8 @@ namespace FairyGUI
         public EventDispatcher sender;
         public string type;
         public object data;
-        internal bool prevented, stopped;
+        internal bool prevented;
         public void PreventDefault() { prevented = true; }
-        public bool isDefaultPrevented => prevented;
-        public void StopPropagation() { stopped = true; }
     }
 
     public class EventDispatcher
@@ -30,11 +28,9 @@ namespace FairyGUI
 
         public void AddEventListener(string type, EventCallback0 callback) { var b = Get(type); b.c0 -= callback; b.c0 += callback; }
         public void AddEventListener(string type, EventCallback1 callback) { var b = Get(type); b.c1 -= callback; b.c1 += callback; }
-        public void RemoveEventListener(string type, EventCallback0 callback) { Get(type).c0 -= callback; }
         public void RemoveEventListener(string type, EventCallback1 callback) { Get(type).c1 -= callback; }
         public void RemoveEventListeners(string type) { bridges.Remove(type); }
         public void RemoveEventListeners() { bridges.Clear(); }
-        internal bool HasListeners(string type) => bridges.TryGetValue(type, out var b) && (b.c0 != null || b.c1 != null);
 
         public bool DispatchEvent(string type, object data = null) => Dispatch(new EventContext { type = type, data = data });
 
@@ -59,12 +55,10 @@ namespace FairyGUI
 
         public void Add(EventCallback0 callback) => owner.AddEventListener(type, callback);
         public void Add(EventCallback1 callback) => owner.AddEventListener(type, callback);
-        public void Remove(EventCallback0 callback) => owner.RemoveEventListener(type, callback);
         public void Remove(EventCallback1 callback) => owner.RemoveEventListener(type, callback);
         public void Set(EventCallback0 callback) { Clear(); Add(callback); }
         public void Set(EventCallback1 callback) { Clear(); Add(callback); }
         public void Clear() => owner.RemoveEventListeners(type);
-        public bool isEmpty => !owner.HasListeners(type);
         public bool Call() => owner.DispatchEvent(type);
         public bool Call(object data) => owner.DispatchEvent(type, data);
     }

@@ -14,7 +14,6 @@ namespace FairyGUI
         public int numChildren => children.Count;
         public GObject GetChild(string name) => children.Find(c => c.name == name);
         public GObject GetChildAt(int index) => children[index];
-        public int GetChildIndex(GObject child) => children.IndexOf(child);
         public Controller GetController(string name) => controllers.Find(c => c.name == name);
         public Transition GetTransition(string name) => transitions.Find(t => t.name == name);
 
@@ -44,11 +43,6 @@ namespace FairyGUI
             child.parent = null;
             if (dispose) child.Dispose();
             return child;
-        }
-
-        public void RemoveChildren()
-        {
-            while (children.Count > 0) RemoveChildAt(children.Count - 1);
         }
 
         protected virtual void OnUpdate() { }
@@ -101,7 +95,6 @@ namespace FairyGUI
     {
         GComponent _contentPane;
         bool _inited;
-        public bool modal;
 
         public GComponent contentPane
         {
@@ -117,8 +110,7 @@ namespace FairyGUI
 
         public bool isShowing => parent != null;
         public void Show() { GRoot.inst.ShowWindow(this); }
-        public void Hide() { if (isShowing) HideImmediately(); }
-        public void HideImmediately() { GRoot.inst.HideWindowImmediately(this); }
+        public void Hide() { if (isShowing) GRoot.inst.HideWindowImmediately(this); }
 
         internal void Added()
         {
@@ -175,7 +167,7 @@ namespace FairyGUI
         internal float duration;
         float remaining;
         PlayCompleteCallback _onComplete;
-        public bool playing { get; private set; }
+        bool playing;
 
         public Transition(string name, float duration) { this.name = name; this.duration = duration; }
 
@@ -189,8 +181,6 @@ namespace FairyGUI
             playing = true;
             active.Add(this);
         }
-
-        public void Stop() => Stop(true, true);
 
         public void Stop(bool setToComplete, bool processCallback)
         {

@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    public enum AlignType { Left, Center, Right }
-    public enum VertAlignType { Top, Middle, Bottom }
+    public enum AlignType { Left, Center }
+    public enum VertAlignType { Top, Middle }
     public enum FillType { None, Scale }
     public enum AutoSizeType { None, Both, Height, Shrink }
 
@@ -16,10 +16,9 @@ namespace FairyGUI
 
         public string name = string.Empty;
         public object data;
-        public bool draggable;
+        public bool draggable, visible = true, touchable = true;
         public float x, y, z, width = 100, height = 100, alpha = 1, rotation;
         public Vector2 scale = Vector2.one;
-        bool _visible = true, _touchable = true;
         internal bool disposed;
         public GComponent parent { get; internal set; }
         public PackageItem packageItem { get; internal set; }
@@ -27,8 +26,6 @@ namespace FairyGUI
 
         public GObject() { displayObject = new DisplayObject(this); }
 
-        public virtual bool visible { get => _visible; set => _visible = value; }
-        public bool touchable { get => _touchable; set => _touchable = value; }
         public virtual string text { get; set; }
         public virtual string icon { get; set; }
         public string resourceURL => packageItem == null ? null : "ui://" + packageItem.owner.id + packageItem.id;
@@ -37,20 +34,15 @@ namespace FairyGUI
         public Vector3 position { get => new Vector3(x, y, z); set { x = value.x; y = value.y; z = value.z; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
         public void SetPosition(float xv, float yv, float zv) { x = xv; y = yv; z = zv; }
-        public void SetSize(float w, float h) { width = w; height = h; }
         public void SetScale(float sx, float sy) { scale = new Vector2(sx, sy); }
         public void SetPivot(float px, float py, bool asAnchor) { }
 
         EventListener L(ref EventListener f, string type) => f ??= new EventListener(this, type);
-        EventListener _click, _over, _out, _begin, _end, _dragStart, _dragMove, _dragEnd, _drop;
+        EventListener _click, _over, _out, _dragStart, _drop;
         public EventListener onClick => L(ref _click, "onClick");
         public EventListener onRollOver => L(ref _over, "onRollOver");
         public EventListener onRollOut => L(ref _out, "onRollOut");
-        public EventListener onTouchBegin => L(ref _begin, "onTouchBegin");
-        public EventListener onTouchEnd => L(ref _end, "onTouchEnd");
         public EventListener onDragStart => L(ref _dragStart, "onDragStart");
-        public EventListener onDragMove => L(ref _dragMove, "onDragMove");
-        public EventListener onDragEnd => L(ref _dragEnd, "onDragEnd");
         public EventListener onDrop => L(ref _drop, "onDrop");
 
         public GComponent asCom => this as GComponent;
@@ -86,7 +78,6 @@ namespace FairyGUI
         GameObject _go;
         internal DisplayObject parent;
         readonly GObject owner;
-        public bool touchable = true;
 
         public DisplayObject(GObject owner) { this.owner = owner; }
         public DisplayObject(GameObject go) { _go = go; }
@@ -123,6 +114,7 @@ namespace FairyGUI
     public class Container : DisplayObject
     {
         public RenderMode renderMode;
+        public bool touchable = true;
         public Container(GameObject go) : base(go) { }
     }
 

@@ -6,23 +6,26 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    // Paths: "<root>/<child>/<child>..." where root is a shown window's class name (its content pane),
-    // a UIPanel's GameObject name (its ui) or the name of another GRoot child; each further segment is
-    // the first child with that name, or "#N" for the child at index N.
+    // Paths: "<root>/<child>/<child>..." where root is a shown window's class name (its content pane), an
+    // active UIPanel's componentName (its ui) or the name of another GRoot child, with "#1", "#2"... added
+    // when a root name repeats; each further segment is the first child with that name, or "#N" for the
+    // child at index N.
     public static class StageHost
     {
         internal static void Tick()
         {
             float dt = Time.deltaTime;
             GTweener.active.RemoveAll(t => t.Step(dt));
-            foreach (var t in Transition.active.ToArray()) t.Step(dt);
+            foreach (var t in Transition.active.ToArray()) Safe(() => t.Step(dt));
             var staged = new List<GComponent>();
             foreach (var r in Roots()) Collect((r.Item3 as GComponent) ?? r.Item2, staged);
-            foreach (var c in staged)
-            {
-                if (c.disposed) continue;
-                try { c.Update(); } catch (Exception e) { Debug.LogException(e); }
-            }
+            foreach (var c in staged) if (!c.disposed) Safe(c.Update);
+        }
+
+        // As in Unity, an exception in per-frame work is logged and the frame goes on.
+        static void Safe(Action a)
+        {
+            try { a(); } catch (Exception e) { Debug.LogException(e); }
         }
 
         static void Collect(GComponent c, List<GComponent> list)
@@ -32,13 +35,22 @@ namespace FairyGUI
             foreach (var o in c.children) Collect(o as GComponent, list);
         }
 
-        // (root name, root component, the GRoot child or null for a panel)
-        static IEnumerable<(string, GComponent, GObject)> Roots()
+        // (root name, root component, the GRoot child or null for a panel); a repeated name gets "#1", "#2"...
+        static List<(string, GComponent, GObject)> Roots()
         {
-            foreach (var o in GRoot.inst.children.ToArray())
-                yield return o is Window w ? (w.GetType().Name, w.contentPane, w) : (o.name.Length > 0 ? o.name : o.GetType().Name, o as GComponent, o);
-            foreach (var p in UIPanel.all.ToArray())
-                if (p.gameObject.activeInHierarchy && p.createdUI != null) yield return (p.gameObject.name, p.createdUI, null);
+            var list = new List<(string, GComponent, GObject)>();
+            var seen = new Dictionary<string, int>();
+            void Add(string name, GComponent com, GObject top)
+            {
+                seen[name] = seen.TryGetValue(name, out int n) ? n + 1 : 0;
+                list.Add((seen[name] > 0 ? name + "#" + seen[name] : name, com, top));
+            }
+            foreach (var o in GRoot.inst.children)
+                if (o is Window w) Add(w.GetType().Name, w.contentPane, w);
+                else Add(o.name.Length > 0 ? o.name : o.GetType().Name, o as GComponent, o);
+            foreach (var p in UIPanel.all)
+                if (p.gameObject.activeInHierarchy && p.createdUI != null) Add(p.componentName, p.createdUI, null);
+            return list;
         }
 
         public static string Dump()
@@ -63,7 +75,7 @@ namespace FairyGUI
                 if (o is GTextField || o is GButton || o is GComboBox) sb.Append(" text=\"").Append(o.text).Append('"');
                 if (o is GLoader l && l.url != null) sb.Append(" url=").Append(l.url);
                 if (o is GButton b && b.icon != null) sb.Append(" icon=").Append(b.icon);
-                if (o is GProgressBar p) sb.Append(" value=").Append(p.value).Append('/').Append(p.max);
+                if (o is GProgressBar p) sb.Append(" value=").Append(p.value);
                 if (!o.visible) sb.Append(" hidden");
                 if (o is GComponent c) { Controllers(sb, c); sb.AppendLine(); Children(sb, c, depth + 1); }
                 else sb.AppendLine();
@@ -96,11 +108,13 @@ namespace FairyGUI
         static void Bubble(GObject target, string type, object data = null)
         {
             var context = new EventContext { type = type, data = data };
-            for (var o = target; o != null && !context.stopped; o = o.parent) o.Dispatch(context);
+            for (var o = target; o != null; o = o.parent) o.Dispatch(context);
         }
 
         // kind: click, enter (onRollOver), exit (onRollOut), down (onTouchBegin), up (onTouchEnd),
         // drag (touch begin, onDragStart; unless prevented onDragMove, onDrop on dragTo, onDragEnd; touch end on dragTo).
+        // GRoot.touchTarget follows the pointer; the same kind then goes to EngineHost.Pointer with the objects'
+        // GameObjects, which sets the mouse button (GvrController) state and reaches scene handlers above them.
         public static bool Pointer(string kind, GObject target, GObject dragTo = null)
         {
             if (target == null) return false;
@@ -123,6 +137,7 @@ namespace FairyGUI
                     break;
                 default: return false;
             }
+            EngineHost.Pointer(kind, target.displayObject.gameObject, dragTo?.displayObject.gameObject);
             return true;
         }
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 
 namespace FairyGUI.Utils
@@ -58,9 +57,9 @@ namespace FairyGUI
         public static UIPackage AddPackage(string assetPath)
         {
             if (byId.TryGetValue(assetPath, out var pkg)) return pkg;
-            string file = Path.Combine(EngineHost.ProjectRoot, "Assets", "Resources", assetPath + "_fui.txt");
-            if (!File.Exists(file)) throw new Exception("FairyGUI: Cannot load ui package in '" + assetPath + "'");
-            return Register(Parse(File.ReadAllText(file)), assetPath);
+            var asset = Resources.Load(assetPath + "_fui", typeof(TextAsset)) as TextAsset;
+            if (asset == null) throw new Exception("FairyGUI: Cannot load ui package in '" + assetPath + "'");
+            return Register(Parse(asset.text), assetPath);
         }
 
         public static UIPackage AddPackage(string assetPath, LoadResource loadFunc)
@@ -93,7 +92,6 @@ namespace FairyGUI
         }
 
         public static UIPackage GetByName(string name) => byName.TryGetValue(name, out var p) ? p : null;
-        public static UIPackage GetById(string id) => byId.TryGetValue(id, out var p) ? p : null;
 
         public static string GetItemURL(string pkgName, string resName)
         {
@@ -104,8 +102,7 @@ namespace FairyGUI
         public static PackageItem GetItemByURL(string url)
         {
             if (url == null || !url.StartsWith("ui://") || url.Length < 13) return null;
-            var pkg = GetById(url.Substring(5, 8));
-            return pkg != null && pkg.itemsById.TryGetValue(url.Substring(13), out var pi) ? pi : null;
+            return byId.TryGetValue(url.Substring(5, 8), out var pkg) && pkg.itemsById.TryGetValue(url.Substring(13), out var pi) ? pi : null;
         }
 
         public static GObject CreateObject(string pkgName, string resName)
@@ -175,8 +172,11 @@ namespace FairyGUI
             else { var f = type.GetField(key); f.SetValue(target, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture)); }
         }
 
-        // First line "package <name> <id>", then items "<kind> <name> [<id>] [: <base type>]", the
-        // lines of a component indented by two spaces under it.
+        // View file: "package <name> <8-char id>", then items "<kind> <name> [<id>] [: <base type>]" (kind
+        // component, image, font...; id defaults to name; base type defaults to GComponent). Under a component,
+        // indented two spaces: "controller <name> = page, page...", "transition <name> = <seconds>", or a child
+        // "<name> : <type>[(member=value, ...)]" where type is an item of the package, a ui:// url, or a FairyGUI
+        // type (GComponent, GButton, GTextField, GList...) that may hold its own lines indented under it.
         static UIPackage Parse(string text)
         {
             var root = new ViewLine();

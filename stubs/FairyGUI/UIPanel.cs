@@ -10,7 +10,6 @@ namespace FairyGUI
         public string packagePath;
         public string packageName;
         public string componentName;
-        public int sortingOrder;
         Container _container;
         GComponent _ui;
         bool _created;
@@ -50,7 +49,7 @@ namespace FairyGUI
             _ui.displayObject.SetParent(container);
         }
 
-        public void SetSortingOrder(int value, bool apply) { sortingOrder = value; }
+        public void SetSortingOrder(int value, bool apply) { }
 
         void OnDestroy()
         {

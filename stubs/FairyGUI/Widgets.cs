@@ -14,7 +14,7 @@ namespace FairyGUI
         string _text = string.Empty;
         public override string text { get => _text; set => _text = value ?? string.Empty; }
         public TextFormat textFormat { get; set; } = new TextFormat { font = UIConfig.defaultFont };
-        public AutoSizeType autoSize = AutoSizeType.Both;
+        public AutoSizeType autoSize;
         public AlignType align;
     }
 
@@ -43,7 +43,6 @@ namespace FairyGUI
         public string title { get; set; }
         public override string text { get => title; set => title = value; }
         public override string icon { get; set; }
-        public bool selected { get; set; }
     }
 
     public class GComboBox : GComponent
@@ -54,16 +53,12 @@ namespace FairyGUI
     public class GProgressBar : GComponent
     {
         public double value { get; set; }
-        public double max { get; set; } = 100;
     }
-
-    public delegate void ListItemRenderer(int index, GObject item);
 
     public class GList : GComponent
     {
         public string defaultItem;
         public int lineCount, columnCount;
-        public ListItemRenderer itemRenderer;
         Dictionary<string, Stack<GObject>> pool = new Dictionary<string, Stack<GObject>>();
         EventListener _onClickItem;
         ScrollPane _scrollPane;
@@ -99,7 +94,6 @@ namespace FairyGUI
             {
                 while (numChildren < value) AddItemFromPool();
                 while (numChildren > value) RemoveChildToPoolAt(numChildren - 1);
-                if (itemRenderer != null) for (int i = 0; i < value; i++) itemRenderer(i, GetChildAt(i));
             }
         }
 

@@ -26,10 +26,7 @@ namespace KBEngine
             Event.registerIn("createAccount", this, "createAccount");
         }
 
-        public void login(string username, string password, byte[] datas)
-        {
-            server.Login(username, password);
-        }
+        public void login(string username, string password, byte[] datas) { server.Login(username, password); }
 
         public void createAccount(string username, string password, byte[] datas) { server.CreateAccount(username, password); }
 

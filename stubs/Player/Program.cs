@@ -47,6 +47,11 @@ namespace Player
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
+            camera.AddComponent<Block>();
+            camera.AddComponent<HandleInput>();
+            camera.AddComponent<Pause>();
+            new GameObject("Tip").AddComponent<Tip>();
+            new GameObject("Hint").AddComponent<Tooltip>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             new GameObject("loading").AddComponent<loading>();
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-    public string text = "";
+    public string text { get; set; } = "";
     public int maxChars;
     public Color color = Color.white;
 }

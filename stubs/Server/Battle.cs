@@ -66,7 +66,7 @@ namespace Server
             if (matchAt >= 0 && Battle.Now >= matchAt)
             {
                 matchAt = -1;
-                battle = new Battle(this, (int)matchMode);
+                new Battle(this, (int)matchMode);
             }
             battle?.Tick();
         }
@@ -114,6 +114,7 @@ namespace Server
             if (win) Progress(5, 1, b.mode);
             Progress(4, 1, b.mode);
             Client("onBattleEnd", win ? 1 : 0, score, drops);
+            Accounts.Save();
         }
     }
 

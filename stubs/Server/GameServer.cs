@@ -11,7 +11,7 @@ namespace Server
 {
     public static class GameServer
     {
-        public static string WwwRoot => Path.Combine(UnityEngine.EngineHost.ProjectRoot, "stubs", "Server", "www");
+        public static string WwwRoot => Environment.GetEnvironmentVariable("GAME_WWW") ?? Path.Combine(UnityEngine.EngineHost.ProjectRoot, "stubs", "Server", "www");
 
         // Starts both servers; returns the HTTP port to map "203.0.113.10:85" to.
         public static int Start()

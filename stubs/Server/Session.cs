@@ -191,8 +191,6 @@ namespace Server
             }
         }
 
-        public void reqItemList() { Client("onReqItemList", Values(avatar.items, Info)); }
-
         public void reqUserItem(int itemID, ulong count)
         {
             if (Count(itemID) < count || Tables.Row<DRItem>(itemID)?.ItemType != (int)ItemType.cardbag)

@@ -26,12 +26,10 @@ namespace UnityEngine
         public static float FrameStep { get; set; } = 1f / 30;
         public static Dictionary<string, string> HostMap { get; } = new Dictionary<string, string>();
         public static event Action OnFrame;
-        public static bool QuitRequested { get; internal set; }
-        internal static bool LoadingAsset;
 
         static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
         static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
         public static void Step()
         {
@@ -45,7 +43,6 @@ namespace UnityEngine
                 if (m.onEnabled && m.started && !m.destroyed) Call(m, "Update", null);
             OnFrame?.Invoke();
             Coroutines.Run(false);
-            Invokes.Run();
             Animator.StepAll();
             foreach (MonoBehaviour m in live.ToList())
                 if (m.onEnabled && m.started && !m.destroyed) Call(m, "LateUpdate", null);
@@ -53,7 +50,6 @@ namespace UnityEngine
             foreach (var d in destroys.ToList())
                 if (d.due <= Time.time) { destroys.Remove(d); if (!d.obj.destroyed) DestroyNow(d.obj); }
             live.RemoveAll(m => m.destroyed);
-            Input.EndFrame();
         }
 
         public static void PressKey(KeyCode k) => Input.Press(k);
@@ -65,40 +61,40 @@ namespace UnityEngine
             if (c != null) c.transform.localRotation = Quaternion.Euler(pitch, yaw, 0);
         }
 
+        // OnApplicationQuit for every behaviour, then the scene is torn down, newest root objects first.
         public static void Quit()
         {
             foreach (MonoBehaviour m in live.ToList()) if (!m.destroyed) Call(m, "OnApplicationQuit", null);
-            foreach (GameObject g in GameObject.Roots()) DestroyNow(g);
-            QuitRequested = true;
+            foreach (GameObject g in Enumerable.Reverse(GameObject.Roots())) DestroyNow(g);
         }
 
-        static MethodInfo Find(Type t, string name)
+        // Message methods by name, private ones too, cached per type: with an argument the one-parameter form is
+        // preferred (the parameterless one also serves); without, only the parameterless form.
+        static MethodInfo Find(Type t, string name, bool withArg)
         {
-            if (methods.TryGetValue((t, name), out var mi)) return mi;
+            if (methods.TryGetValue((t, name, withArg), out var mi)) return mi;
             for (Type b = t; b != null && b != typeof(object) && mi == null; b = b.BaseType)
                 mi = b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
-                    .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-            return methods[(t, name)] = mi;
+                    .Where(x => x.Name == name && x.GetParameters().Length <= (withArg ? 1 : 0) && !x.IsGenericMethodDefinition)
+                    .OrderBy(x => -x.GetParameters().Length).FirstOrDefault();
+            return methods[(t, name, withArg)] = mi;
         }
 
-        public static bool Has(MonoBehaviour m, string name) => Find(m.GetType(), name) != null;
-
-        // Calls a message method by name (private ones too); an IEnumerator result runs as a coroutine.
-        public static void Call(MonoBehaviour m, string name, object arg)
+        // An IEnumerator result of Start or an On... message runs as a coroutine.
+        internal static void Call(MonoBehaviour m, string name, object arg)
         {
             if (CallRaw(m, name, arg) is IEnumerator ie && (name == "Start" || name.StartsWith("On"))) m.StartCoroutine(ie);
         }
-        public static object CallRaw(MonoBehaviour m, string name, object arg)
+        internal static object CallRaw(MonoBehaviour m, string name, object arg)
         {
-            MethodInfo mi = Find(m.GetType(), name);
+            MethodInfo mi = Find(m.GetType(), name, arg != null);
             if (mi == null) return null;
             try { return mi.Invoke(m, mi.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
         }
 
         static readonly List<Action> later = new List<Action>();
-        public static void Later(Action a) => later.Add(a);
+        internal static void Later(Action a) => later.Add(a);
 
         internal static void Activate(GameObject go)
         {
@@ -171,7 +167,7 @@ namespace UnityEngine
         }
         static void End(MonoBehaviour m)
         {
-            m.StopAllCoroutines(); m.CancelInvoke();
+            m.StopAllCoroutines();
             if (m.awoken && !m.destroyed) Call(m, "OnDestroy", null);
             m.destroyed = true;
         }

@@ -7,14 +7,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     public abstract partial class UnityEventBase
     {
-        public void RemoveAllListeners() => Clear();
-        protected abstract void Clear();
-        public int GetPersistentEventCount() => 0;
+        public abstract void RemoveAllListeners();
     }
 
     [Serializable]
@@ -22,8 +18,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        protected override void Clear() => calls.Clear();
+        public override void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (UnityAction c in calls.ToList()) c(); }
     }
 
@@ -32,18 +27,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        protected override void Clear() => calls.Clear();
+        public override void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 a) { foreach (UnityAction<T0> c in calls.ToList()) c(a); }
-    }
-
-    [Serializable]
-    public partial class UnityEvent<T0, T1> : UnityEventBase
-    {
-        readonly List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => calls.Remove(call);
-        protected override void Clear() => calls.Clear();
-        public void Invoke(T0 a, T1 b) { foreach (UnityAction<T0, T1> c in calls.ToList()) c(a, b); }
     }
 }

@@ -7,17 +7,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
-
     public partial class Object
     {
         static int nextId;
-        [NonSerialized] int id = ++nextId;
+        [NonSerialized] readonly int id = ++nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string ownName;
-        public HideFlags hideFlags { get; set; }
         public virtual string name { get => ownName; set => ownName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && IsNull(this);
         public override int GetHashCode() => id;
@@ -26,62 +22,31 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static Object Instantiate(Object original) => Clone.Make(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone.Make(original, parent, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Clone.Make(original, parent, worldPositionStays, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone.Make(original, null, false, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone.Make(original, parent, false, (position, rotation));
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Make(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone.Make(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Make(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone.Make(original, parent, false, (position, rotation));
+        public static Object Instantiate(Object original) => Clone.Make(original, null);
+        public static Object Instantiate(Object original, Transform parent) => Clone.Make(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Make(original, parent);
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) { go = go.transform.root.gameObject; go.keep = true; go.sceneId = "DontDestroyOnLoad"; }
         }
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var r = new List<Object>();
-            foreach (GameObject go in GameObject.SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) r.Add(go);
-                foreach (Component c in go.components) if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) r.Add(c);
-            }
-            return r.ToArray();
-        }
+        public static Object FindObjectOfType(Type type) => GameObject.SceneObjects().Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled));
     }
 
     public sealed partial class SerializeField : Attribute { }
-    public sealed partial class HideInInspector : Attribute { }
-    public sealed partial class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    public sealed partial class ExecuteInEditMode : Attribute { }
-    public sealed partial class DisallowMultipleComponent : Attribute { }
-    public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string s) { } }
-    public sealed partial class HeaderAttribute : Attribute { public HeaderAttribute(string s) { } }
-    public sealed partial class TooltipAttribute : Attribute { public TooltipAttribute(string s) { } }
-    public sealed partial class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    public sealed partial class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    public sealed partial class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    public sealed partial class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int a) { } }
-    public sealed partial class ContextMenu : Attribute { public ContextMenu(string s) { } }
 
     // Deep copy of objects and hierarchies for Instantiate: serialized fields copied, references inside the copy remapped.
-    public static partial class Clone
+    internal static partial class Clone
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Make(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? at)
+        public static Object Make(Object original, Transform parent)
         {
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -98,14 +63,7 @@ namespace UnityEngine
             CopyFields(srcGo.transform, copy.transform, map);
             foreach (var kv in map.ToList()) if (kv.Key is Transform t && t != srcGo.transform) CopyFields(t, (Transform)kv.Value, map);
             copy.name = srcGo.name + "(Clone)";
-            Transform ct = copy.transform;
-            if (parent != null)
-            {
-                Vector3 pos = ct.position; Quaternion rot = ct.rotation;
-                ct.SetParentRaw(parent);
-                if (worldStays) { ct.position = pos; ct.rotation = rot; }
-            }
-            if (at.HasValue) { ct.position = at.Value.Item1; ct.rotation = at.Value.Item2; }
+            if (parent != null) copy.transform.SetParentRaw(parent);
             if (parent == null || !parent.gameObject.asset) EngineHost.Activate(copy);
             return original is GameObject ? copy : (Object)map[original];
         }
@@ -113,6 +71,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name, true) { tag = src.tag, layer = src.layer, activeSelf0 = src.activeSelf };
+            if (src.transform is RectTransform) go.AddInert(typeof(RectTransform));
             map[src] = go; map[src.transform] = go.transform;
             foreach (Component c in src.components)
             {

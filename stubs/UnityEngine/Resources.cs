@@ -15,10 +15,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public byte[] bytes { get; set; } = new byte[0];
     }
-    public partial class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
 
     public static partial class Resources
     {
@@ -30,11 +26,7 @@ namespace UnityEngine
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault() : null;
             return ViewFile.LoadAsset(file ?? Path.Combine("Assets", "Resources", path), type);
         }
-        public static ResourceRequest LoadAsync(string path, Type type = null) { var r = new ResourceRequest { asset = Load(path, type ?? typeof(Object)) }; r.Finish(); return r; }
-        public static AsyncOperation UnloadUnusedAssets() { var a = new AsyncOperation(); a.Finish(); return a; }
-        public static void UnloadAsset(Object o) { }
     }
-    public partial class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 
     // Loader for the plain view files: one object a line, two spaces of indentation per level,
     // "Name : Component, Component(field=value, field=value)".
@@ -54,31 +46,33 @@ namespace UnityEngine
         }
 
         // Loads an asset by its path (relative to EngineHost.ProjectRoot, or absolute); cached per path and type.
+        // A GameObject (or a component of one) comes from a view file; text files give TextAssets; anything else,
+        // or a missing file, gives a blank placeholder of the asked-for type.
         public static Object LoadAsset(string path, Type type = null)
         {
             string full = Path.GetFullPath(Path.IsPathRooted(path) ? path : Path.Combine(EngineHost.ProjectRoot, path));
             string ext = Path.GetExtension(full).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(full);
-            type ??= ext == ".txt" || ext == ".xml" || ext == ".bytes" || ext == ".json" ? typeof(TextAsset)
-                : ext == ".png" || ext == ".jpg" || ext == ".tga" || ext == ".psd" ? typeof(Texture2D)
-                : ext == ".mat" ? typeof(Material) : ext == ".wav" || ext == ".mp3" || ext == ".ogg" ? typeof(AudioClip) : typeof(GameObject);
+            if (type == null || type == typeof(Object))
+                type = ext == ".txt" || ext == ".xml" || ext == ".bytes" || ext == ".json" ? typeof(TextAsset)
+                    : ext == ".png" || ext == ".jpg" || ext == ".tga" || ext == ".psd" ? typeof(Texture2D)
+                    : ext == ".wav" || ext == ".mp3" || ext == ".ogg" ? typeof(AudioClip) : typeof(GameObject);
             if (assets.TryGetValue((full, type), out Object o) && !o.destroyed) return o;
             bool exists = File.Exists(full);
-            if (type == typeof(TextAsset) || type == typeof(Object) && exists && ext != ".prefab" && !IsView(full))
+            if (type == typeof(TextAsset))
                 o = exists ? new TextAsset { name = name, text = File.ReadAllText(full), bytes = File.ReadAllBytes(full) } : null;
-            else if (type == typeof(Object) || typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type))
+            else if (typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject g = exists && IsView(full) ? Load(full) : new GameObject(name, true);
-                o = type == typeof(Object) || type == typeof(GameObject) ? g : g.GetComponent(type) ?? g.AddInert(type);
+                GameObject g = exists ? Load(full) : new GameObject(name, true);
+                o = type == typeof(GameObject) ? g : g.GetComponent(type) ?? g.AddInert(type);
             }
             else o = Placeholder(type, name);
             if (o != null) assets[(full, type)] = o;
             return o;
         }
-        static bool IsView(string file) => !new[] { ".png", ".jpg", ".tga", ".psd", ".wav", ".mp3", ".ogg", ".bytes" }.Contains(Path.GetExtension(file).ToLowerInvariant());
 
         public static Object Placeholder(Type type, string name)
         {
-            if (type == null || type == typeof(Object) || typeof(GameObject).IsAssignableFrom(type)) return new GameObject(name, true);
+            if (type == typeof(Object) || typeof(GameObject).IsAssignableFrom(type)) return new GameObject(name, true);
             if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddInert(type);
             if (type == typeof(Texture)) type = typeof(Texture2D);
             var o = (Object)Activator.CreateInstance(type, true);
@@ -94,15 +88,8 @@ namespace UnityEngine
             return roots.FirstOrDefault() ?? new GameObject(Path.GetFileNameWithoutExtension(file), true);
         }
 
-        // Builds the file's hierarchy into the scene (Awake/OnEnable run) and returns its roots.
-        public static List<GameObject> LoadIntoScene(string file)
-        {
-            var roots = Build(file);
-            foreach (GameObject r in roots) EngineHost.Activate(r);
-            return roots;
-        }
-
-        public static List<GameObject> Build(string file)
+        // Builds the file's objects outside the scene (no life cycle yet) and returns its roots.
+        internal static List<GameObject> Build(string file)
         {
             var roots = new List<GameObject>();
             var stack = new List<GameObject>();
@@ -178,7 +165,7 @@ namespace UnityEngine
             if (fi != null) fi.SetValue(target, v); else pi.SetValue(target, v);
         }
 
-        public static object Convert(string s, Type t, List<GameObject> roots = null, GameObject self = null)
+        static object Convert(string s, Type t, List<GameObject> roots, GameObject self)
         {
             if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') s = s.Substring(1, s.Length - 2).Replace("\\n", "\n");
             var ci = CultureInfo.InvariantCulture;
@@ -189,10 +176,8 @@ namespace UnityEngine
             float at(float[] a, int i, float d) => i < a.Length ? a[i] : d;
             if (t == typeof(Vector2)) { var a = n(); return new Vector2(at(a, 0, 0), at(a, 1, 0)); }
             if (t == typeof(Vector3)) { var a = n(); return new Vector3(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0)); }
-            if (t == typeof(Vector4)) { var a = n(); return new Vector4(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0), at(a, 3, 0)); }
-            if (t == typeof(Quaternion)) { var a = n(); return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0)); }
+            if (t == typeof(Quaternion)) { var a = n(); return Quaternion.Euler(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0)); }
             if (t == typeof(Color)) { var a = n(); return new Color(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0), at(a, 3, 1)); }
-            if (t == typeof(Rect)) { var a = n(); return new Rect(at(a, 0, 0), at(a, 1, 0), at(a, 2, 0), at(a, 3, 0)); }
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];

@@ -1,6 +1,7 @@
-// Stand-in for UnityGameFramework's sound: SoundComponent, sound groups and PlaySoundParams (every clip is blank, so nothing is heard and each sound ends at once).
+// Stand-in for UnityGameFramework's sound: SoundComponent, sound groups and PlaySoundParams (every clip is blank, so nothing is heard; a looping sound keeps an AudioSource under its group's object).
 using System.Collections.Generic;
 using GameFramework.Sound;
+using UnityEngine;
 
 namespace GameFramework.Sound
 {
@@ -36,8 +37,25 @@ namespace UnityGameFramework.Runtime
 
         public ISoundGroup[] GetAllSoundGroups() => new List<SoundGroup>(m_SoundGroups.Values).ToArray();
 
-        public int PlaySound(string soundAssetName, string soundGroupName, PlaySoundParams playSoundParams, Entity bindingEntity = null) => ++m_Serial;
+        public int PlaySound(string soundAssetName, string soundGroupName, PlaySoundParams playSoundParams, Entity bindingEntity = null)
+        {
+            if (playSoundParams != null && playSoundParams.Loop)
+            {
+                Transform group = transform.Find(soundGroupName) ?? new GameObject(soundGroupName).transform;
+                group.SetParent(transform);
+                AudioSource source = new GameObject(System.IO.Path.GetFileName(soundAssetName)).AddComponent<AudioSource>();
+                source.transform.SetParent(group);
+                source.clip = (AudioClip)ViewFile.LoadAsset(soundAssetName, typeof(AudioClip));
+                source.loop = true;
+                source.Play();
+            }
+            return ++m_Serial;
+        }
 
-        public void StopAllSounds(string soundGroupName) { }
+        public void StopAllSounds(string soundGroupName)
+        {
+            Transform group = transform.Find(soundGroupName);
+            for (int i = 0; group != null && i < group.childCount; i++) Destroy(group.GetChild(i).gameObject);
+        }
     }
 }

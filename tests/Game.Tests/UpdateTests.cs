@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             var player = new PlayerRun();
             string output = Start(player);
-            int count = int.Parse(Regex.Match(output, @"ProgressTxt : Text ""资源更新中\((\d+)/\1\)""").Groups[1].Value);
+            int count = int.Parse(Regex.Match(output, @"ProgressTxt : [\w, ]*Text ""资源更新中\((\d+)/\1\)""").Groups[1].Value);
             Assert.True(count > 0);
             Assert.Equal(count, Regex.Matches(output, "OnResourceUpdateStart:").Count);
             Assert.Equal(count, Directory.GetFiles(Path.Combine(player.Settings, "persistent"), "*.dat", SearchOption.AllDirectories).Length);
