@@ -60,7 +60,7 @@ namespace FairyGUI
             {
                 sb.Append(name).Append(" : ").Append(top is Window ? "window " : top == null ? "panel " : "")
                   .Append(com == null ? top.GetType().Name : com.packageItem != null ? com.packageItem.owner.name + "/" + com.packageItem.name : com.GetType().Name);
-                if (com != null) { Controllers(sb, com); sb.AppendLine(); Children(sb, com, 1); }
+                if (com != null) { Controllers(sb, com); sb.Append(com.visible ? "" : " hidden").AppendLine(); Children(sb, com, 1); }
                 else sb.AppendLine();
             }
             return sb.ToString();

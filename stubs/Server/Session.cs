@@ -60,7 +60,7 @@ namespace Server
 
         public void reqCreateNewAvatar(string name, int roleType, int sex)
         {
-            AvatarData a = avatar = new AvatarData { name = name, currentChestId = Tables.Rows<DRPvpBonus>().Select(r => r.Id).FirstOrDefault() };
+            AvatarData a = avatar = new AvatarData { name = name, guides = { 0 }, currentChestId = Tables.Rows<DRPvpBonus>().Select(r => r.Id).FirstOrDefault() };
             data.avatars.Add(a);
             Dictionary<int, int> start = new Dictionary<int, int>();
             Tables.DrawAll("A250001", start);

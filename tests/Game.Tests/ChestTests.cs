@@ -1,0 +1,40 @@
+using System.Text.RegularExpressions;
+using Xunit;
+using static Game.Tests.QuestTests;
+
+namespace Game.Tests
+{
+    public class ChestTests
+    {
+        [Fact]
+        public void AChestOpensAtItsScoreAndTheNextOneFollows()
+        {
+            var player = new PlayerRun();
+            player.Run("wait 8\nquit\n");
+            var before = Avatar(player, a => { a["score"] = 100; a["currentChestId"] = 2; });
+            string[] shown = player.Run("wait 8\nclick Chests/chest01\nwait 2\nshow\nclick Chests\nwait 2\nshow\nquit\n").Split("procedure:");
+            Assert.Contains("EF_BaoXiang(Clone)", shown[1]);
+            int rose = int.Parse(Regex.Match(shown[1], "Money : Award\n    count : RectTransform, Text \"X(\\d+)\"").Groups[1].Value);
+            Assert.Contains("Meat : Award", shown[1]);
+            Assert.Contains("Package : MeshRenderer, Award", shown[1]);
+            var avatar = Avatar(player);
+            Assert.Equal(Count(before, 990001) + rose, Count(avatar, 990001));
+            Assert.Equal(Count(before, 120000) + 1, Count(avatar, 120000));
+            Assert.Equal(3, (int)avatar["currentChestId"]);
+            Assert.DoesNotContain("Money : Award", shown[2]);
+            Assert.Contains("Chests : ChestControl\n  chest02 : Animator, Chest", shown[2]);
+        }
+
+        [Fact]
+        public void BelowTheScoreAChestStaysShutAndRankingWaitsForABattle()
+        {
+            var player = new PlayerRun();
+            string[] shown = player.Run("wait 8\nenter Chests/chest01\nclick Chests/chest01\nwait 2\nshow\nclick Match(Clone)/Ranking\nwait 0.5\nshow\nquit\n").Split("procedure:");
+            Assert.Contains("Keys : KeysCanvas\n    info : RectTransform, Text \"积分宝箱\\n需要积分：30\\n当前积分：0\"", shown[1]);
+            Assert.DoesNotContain("Award", shown[1]);
+            Assert.Equal(1, (int)Avatar(player)["currentChestId"]);
+            Assert.Contains("detail : RectTransform, Text \"完成一场对战后才能查看排行榜\"", shown[2]);
+            Assert.DoesNotContain("Rank(Clone)", shown[2]);
+        }
+    }
+}
