@@ -49,7 +49,6 @@ namespace Player
             camera.AddComponent<Camera>();
             camera.AddComponent<Block>();
             camera.AddComponent<HandleInput>();
-            camera.AddComponent<Pause>();
             new GameObject("Tip").AddComponent<Tip>();
             new GameObject("Hint").AddComponent<Tooltip>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
