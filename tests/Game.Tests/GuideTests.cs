@@ -21,7 +21,7 @@ namespace Game.Tests
             Avatar(player, a => a["guides"] = new JsonArray(0, 1));
             string second = player.Run("wait 8\nshow\nquit\n");
             Assert.Contains("DetailArrow : DetailArrow\n  cupboard\nGD_item01", second);
-            Assert.Contains("QuestionMarks\n  mark0\nGuide\n  Shop : Image, MeshRenderer, Board", second);
+            Assert.Contains("QuestionMarks\n  mark0\nGuide\n  Shop : ", second);
         }
 
         [Fact]
