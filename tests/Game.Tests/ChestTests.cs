@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Game.Tests.QuestTests;
@@ -7,22 +8,24 @@ namespace Game.Tests
     public class ChestTests
     {
         [Fact]
-        public void AChestOpensAtItsScoreAndTheNextOneFollows()
+        public void ChestsOpenAtTheirScoresOneAfterAnotherUntilTheSignShows()
         {
             var player = new PlayerRun();
             player.Run("wait 8\nquit\n");
-            var before = Avatar(player, a => { a["score"] = 100; a["currentChestId"] = 2; });
-            string[] shown = player.Run("wait 8\nclick Chests/chest01\nwait 2\nshow\nclick Chests\nwait 2\nshow\nquit\n").Split("procedure:");
+            var before = Avatar(player, a => { a["score"] = 700; a["currentChestId"] = 4; });
+            string[] shown = player.Run("wait 8\n" + string.Concat(new[] { 2, 3, 3 }.Select(n => $"click Chests/chest0{n}\nwait 2\nshow\nclick Chests\nwait 2\n")) + "show\nquit\n").Split("procedure:");
             Assert.Contains("EF_BaoXiang(Clone)", shown[1]);
-            int rose = int.Parse(Regex.Match(shown[1], "Money : Award\n    count : RectTransform, Text \"X(\\d+)\"").Groups[1].Value);
             Assert.Contains("Meat : Award", shown[1]);
             Assert.Contains("Package : MeshRenderer, Award", shown[1]);
+            Assert.Contains("Chests : ChestControl\n  chest03 : Animator, Chest", shown[2]);
+            var rose = shown.Skip(1).Take(3).Sum(s => int.Parse(Regex.Match(s, "Money : Award\n    count : RectTransform, Text \"X(\\d+)\"").Groups[1].Value));
             var avatar = Avatar(player);
             Assert.Equal(Count(before, 990001) + rose, Count(avatar, 990001));
-            Assert.Equal(Count(before, 120000) + 1, Count(avatar, 120000));
-            Assert.Equal(3, (int)avatar["currentChestId"]);
-            Assert.DoesNotContain("Money : Award", shown[2]);
-            Assert.Contains("Chests : ChestControl\n  chest02 : Animator, Chest", shown[2]);
+            Assert.Equal(Count(before, 120000) + 2, Count(avatar, 120000));
+            Assert.Equal(0, (int)avatar["currentChestId"]);
+            Assert.DoesNotContain("Award", shown[4]);
+            Assert.Contains("ChestSign(Clone) : Entity, Sign", shown[4]);
+            Assert.Contains("Chests : ChestControl\ndoor", shown[4]);
         }
 
         [Fact]
