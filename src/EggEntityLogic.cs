@@ -50,12 +50,14 @@ public class EggEntityLogic : ShopEntityLogic
                 ShowCard();
                 _main.SceneSetEvent(gameObject, p => _main.SceneOnClick(this), UnityEngine.EventSystems.EventTriggerType.PointerClick);
                 SetGameObject("egg_0", new Vector3(0, -0.15f, 0), new Quaternion(0, 0, 0, 0), new Vector3(2, 2, 2));
+                gameObject.SetActive(true);
                 GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.item_appear);
                 break;
             case EntityLogicType.showeggcardbag:
                 ShowCardBag();
                 _main.SceneSetEvent(gameObject, p => _main.SceneOnClick(this), UnityEngine.EventSystems.EventTriggerType.PointerClick);
                 SetGameObject("egg_0", new Vector3(0, 0.015f, 0), new Quaternion(0, 0, 0, 0), new Vector3(1, 1, 1));
+                gameObject.SetActive(true);
                 GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.item_appear);
                 break;
             case EntityLogicType.showeggpet:
@@ -112,6 +114,17 @@ public class EggEntityLogic : ShopEntityLogic
         // forward along z.
         yield return new WaitForSeconds(0.1f);
         rb.AddForce(new Vector3(0, 100, 100));
+    }
+
+    // The egg's prize is a magic row (card) or a reward (pack), not a shop item.
+    protected override void ShowCard()
+    {
+        GameEntry.GetComponent<CardResourceComponent>().DrawCard((_item as DRmagic).Id, gameObject, ShaderType.G_Star_Actor_Alpha, true);
+    }
+
+    protected override void ShowCardBag()
+    {
+        GameEntry.GetComponent<CardResourceComponent>().DrawPackage((_item as itemGetInfo).ItemID, gameObject, ShaderType.G_Star_Actor_Alpha);
     }
 
     public override void ShowTxt()

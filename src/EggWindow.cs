@@ -252,7 +252,7 @@ public class EggWindow : ShopWindow
                 List<object> useradt = new List<object>();
                 useradt.Add(this);
                 useradt.Add(item);
-                useradt.Add(EntityLogicType.showshopcardbag);
+                useradt.Add(EntityLogicType.showeggcardbag);
                 // source minus 10 serves both as entity id and as egg index, so source 11 shows
                 // entity 1 on Dan01.
                 useradt.Add(source - 10);
@@ -287,9 +287,8 @@ public class EggWindow : ShopWindow
         List<object> useradt2 = new List<object>();
         useradt2.Add(this);
         useradt2.Add(card);
-        useradt2.Add(EntityLogicType.showshopcard);
-        // Here the index is source itself, while the entity id is source minus 10.
-        useradt2.Add(source);
+        useradt2.Add(EntityLogicType.showeggcard);
+        useradt2.Add(source - 10);
         GameEntry.GetComponent<EntityComponent>().ShowEntity(source - 10, typeof(EggEntityLogic), "Assets/Model/Card/Card01/Kapai.prefab", "Skill", useradt2);
     }
 

@@ -22,9 +22,9 @@ class MediaOpenCardBagBoom : MediaEntityLogic
         transform.localScale = new Vector3(6, 6, 6);
         Tip.transform.Find("EF_UI_Glow_01").gameObject.SetActive(false);
 
-        // userData must be a boxed int; the override ignores the value and always waits one
-        // second.
-        StartCoroutine(MediaKill((int)userData));
+        // userData holds the shown data and the lifetime; the override ignores the lifetime and
+        // always waits one second.
+        StartCoroutine(MediaKill((float)((object[])userData)[1]));
     }
 
     protected override IEnumerator MediaKill(float killtime, object data1 = null)

@@ -99,6 +99,8 @@ public class ShopWindow : FairyGUIBaseWindow
 		KBEngine.Event.registerOut("onAddItem", this, "FunReceive");
 		KBEngine.Event.registerOut("onUpdateItem", this, "FunReceive");
 		KBEngine.Event.registerOut("onAddSkill", this, "FunReceive");
+		// The shelves show the market list that came with the avatar.
+		OnOpen();
     }
 
 	// Bought goods arrive as items (1) or skills (2) with the shelf they came from.
