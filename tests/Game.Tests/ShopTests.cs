@@ -35,22 +35,26 @@ namespace Game.Tests
         public void BuyingAPackThenACardTakesTheGoldAndCountsTheShelfDown()
         {
             var player = new PlayerRun();
-            string[] first = Shows(player.Run(Hatch + "click GD_item01/item\nwait 1\nshow\n" + Buy + "quit\n"));
-            const string pack = "desk_cld/desk_package_01/Canvas/count/num";
-            Assert.Equal("4", Text(first[0], "GD_item01/Canvas/count/num"));
-            Assert.Contains("item : ", Part(first[0], "pay4/pay4_01"));
-            Assert.Contains("[Error] 购买##槽位:1;;物品ID:120000;;个数1", first[0]);
-            Assert.Equal("4", Text(first[1], "GD_item01/Canvas/count/num"));
-            Assert.Equal("120", Text(first[1], "GD_item01/Canvas/gold"));
-            Assert.DoesNotContain("item : ", Part(first[1], "pay4/pay4_01"));
-            Assert.Equal(Count(first[0], pack) + 1, Count(first[1], pack));
+            // Two packs into the basket, one given back, the other bought.
+            string[] first = Shows(player.Run(Hatch + "click GD_item01/item\nclick GD_item01/item\nwait 1\nshow\nclick pay4/pay4_01/item\nwait 1.5\nshow\n" + Buy + "quit\n"));
+            const string pack = "desk_cld/desk_package_01/Canvas/count/num", shelf = "GD_item01/Canvas/count/num", basket = "pay4/pay4_01/Canvas/count/num";
+            Assert.Equal(("3", "2"), (Text(first[0], shelf), Text(first[0], basket)));
+            Assert.Equal(("4", "1"), (Text(first[1], shelf), Text(first[1], basket)));
+            Assert.Contains("[Error] 购买##槽位:1;;物品ID:120000;;个数1", first[1]);
+            Assert.Equal("4", Text(first[2], shelf));
+            Assert.Equal("120", Text(first[2], "GD_item01/Canvas/gold"));
+            Assert.DoesNotContain("item : ", Part(first[2], "pay4/pay4_01"));
+            Assert.Equal(Count(first[1], pack) + 1, Count(first[2], pack));
 
             // Guide 2 is set: the next visit shows every shelf; a card bought off shelf 2 is in the skill list, no longer new.
             string[] second = Shows(player.Run("wait 8\nshow\nclick GD_item02/item\n" + Buy + "quit\n"));
             Assert.Contains("item : ", Part(second[0], "GD_item02"));
             Assert.DoesNotContain("new : ", Part(second[1], "GD_item02"));
             int gold = int.Parse(Text(second[0], "jy_wj_shop_02/Canvas/gold")), price = int.Parse(Text(second[0], "GD_item02/Canvas/gold"));
-            Assert.Equal((gold - price).ToString(), Text(Shows(player.Run("wait 8\nshow\nquit\n"))[0], "jy_wj_shop_02/Canvas/gold"));
+            int now = int.Parse(Text(Shows(player.Run("wait 8\nshow\nquit\n"))[0], "jy_wj_shop_02/Canvas/gold"));
+            // The purchase may finish a quest, whose money the tutorial claims at once.
+            var rewards = Regex.Matches(Part(second[0], "TaskBoard"), "money : .*\n.*text=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).Append(0);
+            Assert.Contains(now - (gold - price), rewards);
         }
 
         [Fact]
