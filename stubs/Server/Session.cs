@@ -60,6 +60,7 @@ namespace Server
 
         public void reqCreateNewAvatar(string name, int roleType, int sex)
         {
+            // No step of the game records guide 0 (the keyboard intro), so a new avatar starts past it.
             AvatarData a = avatar = new AvatarData { name = name, guides = { 0 }, currentChestId = Tables.Rows<DRPvpBonus>().Select(r => r.Id).FirstOrDefault() };
             data.avatars.Add(a);
             Dictionary<int, int> start = new Dictionary<int, int>();

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 using static Game.Tests.QuestTests;
 
@@ -8,20 +7,20 @@ namespace Game.Tests
     public class GuideTests
     {
         [Fact]
-        public void AFreshAvatarIsShownTheEggStepThenTheShopStepOnceGuide1IsSet()
+        public void AFreshAvatarIsShownTheEggStepThenTheShopStepOnceItsEggHatches()
         {
             var player = new PlayerRun();
-            string first = player.Run("wait 8\nshow\nquit\n");
-            Assert.Contains("s10000 : Tutorial", first);
-            Assert.Contains("3d_ui\n  move_04\n    sign\nwall", first);
-            Assert.Contains("Arrows\n  arrow0\nQuestionMarks\nGuide\n", first);
-            Assert.Contains("DetailArrow : DetailArrow\nGD_item01", first);
-            Assert.DoesNotContain("Keyboard", first);
-            Assert.Equal(new[] { 0 }, Ids(Avatar(player)["guides"]));
-            Avatar(player, a => a["guides"] = new JsonArray(0, 1));
-            string second = player.Run("wait 8\nshow\nquit\n");
-            Assert.Contains("DetailArrow : DetailArrow\n  cupboard\nGD_item01", second);
-            Assert.Contains("QuestionMarks\n  mark0\nGuide\n  Shop : ", second);
+            string[] shown = player.Run("wait 8\nshow\ndown Dan01\nwait 3\nup Egg\nwait 3\nshow\nquit\n").Split("procedure:");
+            Assert.Contains("s10000 : Tutorial", shown[1]);
+            Assert.Contains("3d_ui\n  move_04\n    sign\nwall", shown[1]);
+            Assert.Contains("Arrows\n  arrow0\nQuestionMarks\nGuide\n", shown[1]);
+            Assert.Contains("DetailArrow : DetailArrow\nGD_item01\n  Canvas", shown[1]);
+            Assert.Contains("GD_item02\nGD_item03\n", shown[1]);
+            Assert.DoesNotContain("Keyboard", shown[1]);
+            Assert.Equal(new[] { 0, 1 }, Ids(Avatar(player)["guides"]));
+            Assert.Contains("DetailArrow : DetailArrow\n  cupboard\nGD_item01", shown[2]);
+            Assert.Contains("QuestionMarks\n  mark0\nGuide\n  Shop : ", shown[2]);
+            Assert.Contains("GD_item02\nGD_item03\n", shown[2]);
         }
 
         [Fact]

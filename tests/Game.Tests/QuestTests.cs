@@ -62,6 +62,7 @@ namespace Game.Tests
             });
             string[] shown = player.Run("wait 8\ndown Dan01\nwait 3\nup Egg\nwait 3\nshow\nclick ClearingTask/paper\nwait 2\nshow\nclick ChangeTask/list\nwait 1\nshow\nquit\n").Split("procedure:");
             Assert.Contains("s10000\n", shown[1]);
+            Assert.Contains("GD_item02\n  Canvas", shown[1]);
             Assert.Matches("ClearingTask : panel Task/ClearingTask\n  paper : GComponent \\[language=zh\\]\n    name : GTextField text=\"孵蛋\"", shown[1]);
             Assert.Contains("EF_JIESUAN_02(Clone) : Entity, TaskEffectLogic", shown[1]);
             JsonNode avatar = Avatar(player);
