@@ -55,7 +55,7 @@ namespace Game.Tests
         {
             var player = new PlayerRun();
             player.Run("wait 8\nquit\n");
-            Avatar(player, a =>
+            var before = Avatar(player, a =>
             {
                 a["guides"] = new JsonArray(0, 1, 2, 3, 4, 5, 6, 7);
                 a["quests"] = new JsonArray(new[] { 2, 8, 5 }.Select(q => (JsonNode)new JsonObject { ["questID"] = q, ["progress"] = 0, ["state"] = 1 }).ToArray());
@@ -68,6 +68,7 @@ namespace Game.Tests
             JsonNode avatar = Avatar(player);
             Assert.Equal(new[] { 2 }, Ids(avatar["completeQuests"]));
             Assert.Equal(1, Count(avatar, 990003));
+            Assert.True(Count(avatar, 990001) >= Count(before, 990001) + 50);
             Assert.Equal(new[] { 1, 0 }, avatar["quests"].AsArray().Where(q => (int)q["questID"] is 8 or 5).Select(q => (int)q["progress"]));
             Assert.DoesNotContain(2, Ids(avatar["quests"], "questID"));
             Assert.Contains("progress : GTextField text=\"(1/3)\"", shown[2].Substring(shown[2].IndexOf("ChangeTask :")));
