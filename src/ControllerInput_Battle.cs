@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityGameFramework.Runtime;
 
 /// <summary>
-/// Controller input after a battle. Once the result shows (changestate) a click asks for a
-/// rematch (ClickBattleUI); endinput closes the result when the answer is given
-/// (OnClickbattleend).
+/// Controller input in battle. During the fight the app button opens the surrender and pause
+/// panel (GiveUp). Once the result shows (changestate) a click asks for a rematch (ClickBattleUI);
+/// endinput closes the result when the answer is given (OnClickbattleend).
 /// </summary>
 public class ControllerInput_Battle : MonoBehaviour
 {
@@ -26,6 +26,10 @@ public class ControllerInput_Battle : MonoBehaviour
         if (afterBattle && GvrController.ClickButtonDown)
         {
             GameEntry.GetComponent<EventComponent>().Fire(this, new ClickEventArgs((int)EventId.ClickBattleUI));
+        }
+        else if (!afterBattle && GvrController.AppButtonDown)
+        {
+            GiveUp.instance.gameObject.SetActive(true);
         }
     }
 }

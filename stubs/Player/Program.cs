@@ -47,6 +47,10 @@ namespace Player
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
+            // The player's rig stays over the scenes: home and battle move it to their seats.
+            var rig = new GameObject("Player");
+            foreach (string name in new[] { "Head", "Controller", "Controller/Model", "Controller/Pointer" })
+                new GameObject(name.Substring(name.LastIndexOf('/') + 1)).transform.SetParent(name.Contains('/') ? rig.transform.Find("Controller") : rig.transform);
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             new GameObject("loading").AddComponent<loading>();
 

@@ -5,6 +5,8 @@ public class GvrController : MonoBehaviour
 {
     public static bool ClickButtonDown => Input.GetMouseButtonDown(0);
     public static bool ClickButtonUp => Input.GetMouseButtonUp(0);
+    // The app button is the back key, as on the phone.
+    public static bool AppButtonDown => Input.GetKeyDown(KeyCode.Escape);
     // The pad is touched while the pointer is held down (from "down" to "up").
     public static bool IsTouching => Input.GetMouseButton(0);
     public static bool TouchUp => Input.GetMouseButtonUp(0);

@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BattleTests
+    {
+        const string Home = "wait 10\n", Join = Home + "click Match(Clone)/map/map1/1v1\nwait 12\n";
+
+        static string[] Shows(string output) => output.Split("procedure: ");
+
+        [Fact]
+        public void JoiningWithoutABattlePetShowsTheTip()
+        {
+            var run = new PlayerRun();
+            run.Run(Home + "quit\n");
+            string accounts = Path.Combine(run.Settings, "server-accounts.json");
+            File.WriteAllText(accounts, Regex.Replace(File.ReadAllText(accounts), "\"battlePets\":\\[[^\\]]*\\]", "\"battlePets\":[]"));
+            string[] shows = Shows(run.Run(Home + "click Match(Clone)/map/map1/1v1\nwait 1\nshow\nwait 4\nshow\nquit\n"));
+            Assert.Contains("detail : RectTransform, Text \"出战宠物数量不足\"", shows[1]);
+            Assert.DoesNotContain("matching(Clone)", shows[1]);
+            Assert.StartsWith("ProcedureMain", shows[2]);
+        }
+
+        [Fact]
+        public void A1v1WonByThrowingCardsShowsTheResultAndAShakeGoesHome()
+        {
+            string throws = string.Concat(Enumerable.Repeat("key Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nkey Alpha5\nwait 1\n", 30));
+            string[] shows = Shows(new PlayerRun().Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
+            Assert.StartsWith("ProcedureBattle", shows[1]);
+            Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\) : .*XBattleSkillCard").Count);
+            Assert.Contains("summary : panel win/win", shows[2]);
+            Assert.Contains("score : GTextField text=\"30\"", shows[2]);
+            Assert.StartsWith("ProcedureMain", shows[3]);
+            Assert.Contains("score : RectTransform, Text \"30\"", shows[3]);
+        }
+
+        [Fact]
+        public void PauseShowsTheResumeTipAndSurrenderLoses()
+        {
+            string[] shows = Shows(new PlayerRun().Run(Join + "key Escape\nclick GiveUp/pause\nshow\nclick Tip/button\nkey Escape\nclick GiveUp/surrender\nshow\nclick GiveUp/Panel/yes\nwait 3\nshow\nquit\n"));
+            Assert.Contains("message : RectTransform, Text \"游戏已被暂停\"", shows[1]);
+            Assert.Contains("  Panel\n    yes : Button", shows[2]);
+            Assert.Contains("summary : panel win/lose", shows[3]);
+        }
+
+        [Fact]
+        public void TheDemoLoadsTheBattleScene()
+        {
+            string output = new PlayerRun().Run("wait 3\nshow\nquit\n", ("GAME_ENTRANCE", "ProcedureDemo"));
+            Assert.Contains("procedure: ProcedureDemo", output);
+            Assert.Contains("desk01", output);
+            Assert.DoesNotContain("Exception", output.Split("procedure: ")[0]);
+        }
+    }
+}
