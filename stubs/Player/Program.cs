@@ -47,6 +47,11 @@ namespace Player
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
+            camera.AddComponent<Block>();
+            camera.AddComponent<HandleInput>();
+            camera.AddComponent<Pause>();
+            new GameObject("Tip").AddComponent<Tip>();
+            new GameObject("Hint").AddComponent<Tooltip>();
             // The player's rig stays over the scenes: home and battle move it to their seats.
             var rig = new GameObject("Player");
             foreach (string name in new[] { "Head", "Controller", "Controller/Model", "Controller/Pointer" })
