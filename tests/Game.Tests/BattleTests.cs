@@ -31,7 +31,7 @@ namespace Game.Tests
             string[] shows = Shows(new PlayerRun().Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
             Assert.StartsWith("ProcedureBattle", shows[1]);
             Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\) : .*XBattleSkillCard").Count);
-            Assert.Contains("summary : panel win/win", shows[2]);
+            Assert.Contains("panel win/win", shows[2]);
             Assert.Contains("score : GTextField text=\"30\"", shows[2]);
             Assert.StartsWith("ProcedureMain", shows[3]);
             Assert.Contains("score : RectTransform, Text \"30\"", shows[3]);
@@ -43,7 +43,7 @@ namespace Game.Tests
             string[] shows = Shows(new PlayerRun().Run(Join + "key Escape\nclick GiveUp/pause\nshow\nclick Tip/button\nkey Escape\nclick GiveUp/surrender\nshow\nclick GiveUp/Panel/yes\nwait 3\nshow\nquit\n"));
             Assert.Contains("message : RectTransform, Text \"游戏已被暂停\"", shows[1]);
             Assert.Contains("  Panel\n    yes : Button", shows[2]);
-            Assert.Contains("summary : panel win/lose", shows[3]);
+            Assert.Contains("panel win/lose", shows[3]);
         }
 
         [Fact]
