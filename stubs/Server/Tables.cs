@@ -12,8 +12,7 @@ namespace Server
     public static class Tables
     {
         static readonly Dictionary<string, List<IDataRow>> loaded = new Dictionary<string, List<IDataRow>>();
-        // A fixed seed, so that runs repeat like the frames do.
-        public static readonly Random Random = new Random(1);
+        public static readonly Random Random = new Random();
 
         public static List<IDataRow> Rows(string name)
         {

@@ -27,7 +27,7 @@ namespace Game.Tests
         [Fact]
         public void A1v1WonByThrowingCardsShowsTheResultAndAShakeGoesHome()
         {
-            string throws = string.Concat(Enumerable.Repeat("key Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nkey Alpha5\nwait 1\n", 30));
+            string throws = string.Concat(Enumerable.Repeat("key Alpha5\nkey Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nwait 0.5\n", 60));
             string[] shows = Shows(new PlayerRun().Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
             Assert.StartsWith("ProcedureBattle", shows[1]);
             Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\) : .*XBattleSkillCard").Count);
