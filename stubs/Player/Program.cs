@@ -49,7 +49,6 @@ namespace Player
             camera.AddComponent<Camera>();
             camera.AddComponent<Block>();
             camera.AddComponent<HandleInput>();
-            camera.AddComponent<Pause>();
             new GameObject("Tip").AddComponent<Tip>();
             new GameObject("Hint").AddComponent<Tooltip>();
             // The player's rig stays over the scenes: home and battle move it to their seats.
