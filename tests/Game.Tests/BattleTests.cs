@@ -1,5 +1,5 @@
-using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -14,10 +14,7 @@ namespace Game.Tests
         [Fact]
         public void JoiningWithoutABattlePetShowsTheTip()
         {
-            var run = new PlayerRun();
-            run.Run(Home + "quit\n");
-            string accounts = Path.Combine(run.Settings, "server-accounts.json");
-            File.WriteAllText(accounts, Regex.Replace(File.ReadAllText(accounts), "\"battlePets\":\\[[^\\]]*\\]", "\"battlePets\":[]"));
+            var run = ConfigTests.Prepared(a => a["battlePets"] = new JsonArray());
             string[] shows = Shows(run.Run(Home + "click Match(Clone)/map/map1/1v1\nwait 1\nshow\nwait 4\nshow\nquit\n"));
             Assert.Contains("detail : RectTransform, Text \"出战宠物数量不足\"", shows[1]);
             Assert.DoesNotContain("matching(Clone)", shows[1]);
@@ -27,8 +24,17 @@ namespace Game.Tests
         [Fact]
         public void A1v1WonByThrowingCardsShowsTheResultAndAShakeGoesHome()
         {
+            // Pet 101 given cards 2 and 12 besides its own 1 and 11: four cards in the hand.
+            var run = ConfigTests.Prepared(a =>
+            {
+                foreach (int serial in new[] { 90, 91 })
+                {
+                    a["skills"].AsArray().Add(JsonNode.Parse("{\"serial\":" + serial + ",\"skillID\":" + (serial == 90 ? 2 : 12) + "}"));
+                    a["pets"][0]["skills"].AsArray().Add(serial);
+                }
+            });
             string throws = string.Concat(Enumerable.Repeat("key Alpha5\nkey Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nwait 0.5\n", 60));
-            string[] shows = Shows(new PlayerRun().Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
+            string[] shows = Shows(run.Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
             Assert.StartsWith("ProcedureBattle", shows[1]);
             Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\) : .*XBattleSkillCard").Count);
             Assert.Contains("panel win/win", shows[2]);

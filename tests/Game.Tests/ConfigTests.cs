@@ -16,7 +16,7 @@ namespace Game.Tests
         static JsonNode Avatar(PlayerRun run) => JsonNode.Parse(File.ReadAllText(File_(run))).AsObject().First().Value["avatars"][0];
 
         // A new avatar made by the game (pet 101 in the battle team with cards 1 and 11), then given in the server's account file what the test needs.
-        static PlayerRun Prepared(System.Action<JsonNode> change)
+        internal static PlayerRun Prepared(System.Action<JsonNode> change)
         {
             var run = new PlayerRun();
             run.Run("wait 3\nquit\n");
@@ -36,7 +36,7 @@ namespace Game.Tests
             var run = Prepared(a => Add(a, "pets", "{\"serial\":90,\"petID\":111,\"initID\":111}"));
             string output = run.Run(Open + "drag ConfigPet/pets/#1 ConfigMain/pet1\nwait 1\nshow\nquit\n");
             Assert.Contains("pet1 : EquipPet text=\"\" icon=ui://yl6qm5s5a111 [select=on]", output);
-            Assert.Contains("111(Clone) : Animator, Entity, ZooPetLogic", output);
+            Assert.Contains("111(Clone) : Animator, CharacterController, Entity, ZooPetLogic", output);
             Assert.Equal(2, Serials(Avatar(run)["battlePets"]).Length);
             Assert.Contains(90UL, Serials(Avatar(run)["battlePets"]));
         }
@@ -62,7 +62,7 @@ namespace Game.Tests
             string output = run.Run(Open + "click ConfigMain/LevelUp\nwait 1\nshow\nquit\n");
             Assert.Contains("pet0 : EquipPet text=\"\" icon=ui://yl6qm5s5a102", output);
             Assert.Contains("card6 : EquipCard [hasCard=empty] [block=open]", output);
-            Assert.Contains("102(Clone) : Animator, Entity, ZooPetLogic", output);
+            Assert.Contains("102(Clone) : Animator, CharacterController, Entity, ZooPetLogic", output);
             Assert.DoesNotContain("card81", output);
             JsonNode pet = Avatar(run)["pets"][0];
             Assert.Equal((2, 102, 0), ((int)pet["level"], (int)pet["petID"], (int)pet["exp"]));
