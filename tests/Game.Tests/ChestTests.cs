@@ -39,5 +39,15 @@ namespace Game.Tests
             Assert.Contains("detail : RectTransform, Text \"完成一场对战后才能查看排行榜\"", shown[2]);
             Assert.DoesNotContain("Rank(Clone)", shown[2]);
         }
+
+        [Fact]
+        public void AfterABattleRankingOpensTheRankPanel()
+        {
+            var player = new PlayerRun();
+            string output = player.Run("wait 10\nclick Match(Clone)/map/map1/1v1\nwait 12\nkey Escape\nclick GiveUp/surrender\nclick GiveUp/Panel/yes\nwait 3\nclick desk01\nwait 1\n"
+                + "head 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nclick Match(Clone)/Ranking\nwait 1\nshow\nquit\n");
+            Assert.Contains("Rank(Clone) : RankControl", output);
+            Assert.Contains($"RankItem : RankItem\n      name : GTextField text=\"{Avatar(player)["name"]}\"\n      score : GTextField text=\"{Avatar(player)["score"]}\"", output);
+        }
     }
 }
