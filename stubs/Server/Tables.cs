@@ -12,7 +12,8 @@ namespace Server
     public static class Tables
     {
         static readonly Dictionary<string, List<IDataRow>> loaded = new Dictionary<string, List<IDataRow>>();
-        public static readonly Random Random = new Random();
+        // Seeded, so that a run repeats as the fixed frame step makes it.
+        public static readonly Random Random = new Random(1);
 
         public static List<IDataRow> Rows(string name)
         {
