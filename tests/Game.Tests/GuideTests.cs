@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 using static Game.Tests.QuestTests;
 
@@ -12,7 +13,7 @@ namespace Game.Tests
             var player = new PlayerRun();
             string[] shown = player.Run("wait 8\nshow\ndown Dan01\nwait 3\nup Egg\nwait 3\nshow\nquit\n").Split("procedure:");
             Assert.Contains("s10000 : Tutorial", shown[1]);
-            Assert.Contains("3d_ui\n  move_04\n    sign\nwall", shown[1]);
+            Assert.Contains("3d_ui\n  move_04\n    sign : EventTrigger\nwall", shown[1]);
             Assert.Contains("Arrows\n  arrow0\nQuestionMarks\nGuide\n", shown[1]);
             Assert.Contains("DetailArrow : DetailArrow\nGD_item01\n  Canvas", shown[1]);
             Assert.Contains("GD_item02\nGD_item03\n", shown[1]);
@@ -21,6 +22,18 @@ namespace Game.Tests
             Assert.Contains("DetailArrow : DetailArrow\n  cupboard\nGD_item01", shown[2]);
             Assert.Contains("QuestionMarks\n  mark0\nGuide\n  Shop : ", shown[2]);
             Assert.Contains("GD_item02\nGD_item03\n", shown[2]);
+        }
+
+        [Fact]
+        public void EnteringTheTaskRoomAtItsStepShowsTheTaskBoardAndRecordsTheStep()
+        {
+            var player = new PlayerRun();
+            player.Run("wait 8\nquit\n");
+            Avatar(player, a => a["guides"] = new JsonArray(0, 1, 2, 3));
+            string shown = player.Run("wait 8\nclick 3d_ui/move_06/sign\nwait 2\nclick 3d_ui/move_05/sign\nwait 2\nshow\nquit\n");
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Ids(Avatar(player)["guides"]));
+            Assert.Contains("Guide\n  Task : RectTransform, Image, MeshRenderer, Board\n", shown);
+            Assert.Contains("TaskBoard : panel Task/TaskBoard [distance=near]", shown);
         }
 
         [Fact]
