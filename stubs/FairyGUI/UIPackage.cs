@@ -162,21 +162,24 @@ namespace FairyGUI
             }
         }
 
-        static void SetProperty(object target, string assignment)
+        static void SetProperty(GObject target, string assignment)
         {
             int eq = assignment.IndexOf('=');
             string key = assignment.Substring(0, eq).Trim(), value = assignment.Substring(eq + 1).Trim();
             var type = target.GetType();
             var prop = type.GetProperty(key);
-            if (prop != null) prop.SetValue(target, Convert.ChangeType(value, prop.PropertyType, CultureInfo.InvariantCulture));
-            else { var f = type.GetField(key); f.SetValue(target, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture)); }
+            var f = prop == null ? type.GetField(key) : null;
+            var t = prop?.PropertyType ?? f.FieldType;
+            object v = t == typeof(Controller) ? target.parent.GetController(value) : Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
+            if (prop != null) prop.SetValue(target, v); else f.SetValue(target, v);
         }
 
         // View file: "package <name> <8-char id>", then items "<kind> <name> [<id>] [: <base type>]" (kind
         // component, image, font...; id defaults to name; base type defaults to GComponent). Under a component,
         // indented two spaces: "controller <name> = page, page...", "transition <name> = <seconds>", or a child
         // "<name> : <type>[(member=value, ...)]" where type is an item of the package, a ui:// url, or a FairyGUI
-        // type (GComponent, GButton, GTextField, GList...) that may hold its own lines indented under it.
+        // type (GComponent, GButton, GTextField, GList...) that may hold its own lines indented under it; a
+        // Controller member takes the name of a controller of the parent.
         static UIPackage Parse(string text)
         {
             var root = new ViewLine();

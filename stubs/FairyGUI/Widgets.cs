@@ -43,6 +43,10 @@ namespace FairyGUI
         public string title { get; set; }
         public override string text { get => title; set => title = value; }
         public override string icon { get; set; }
+        // Set in the editor: a click switches the parent's controller to this page (pages are known by name here).
+        public Controller relatedController;
+        public string relatedPageId;
+        public GButton() { onClick.Add(() => { if (relatedController != null) relatedController.selectedPage = relatedPageId; }); }
     }
 
     public class GComboBox : GComponent

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -95,6 +96,20 @@ namespace Game.Tests
             Assert.Contains("card6 : EquipCard [hasCard=empty] [block=locked]", output);
             Assert.Contains("宠物升级后解锁此卡槽", output);
             Assert.DoesNotContain(90UL, Serials(Avatar(run)["pets"][0]["skills"]));
+        }
+
+        [Fact]
+        public void TheWaterButtonsLeaveOnlyWaterPetsAndCardsInTheLists()
+        {
+            // Pet 111 and card 21 are Water; pet 101 is Fire, card 1 Physics and card 11 Fire.
+            var run = Prepared(a =>
+            {
+                Add(a, "pets", "{\"serial\":90,\"petID\":111,\"initID\":111}");
+                Add(a, "skills", "{\"serial\":91,\"skillID\":21}");
+            });
+            string output = run.Run(Open + "click ConfigPet/Water\nclick ConfigCard/Water\nwait 0.5\nshow\nquit\n");
+            var shown = Regex.Matches(output.Substring(output.IndexOf("ConfigPet : panel")), @"yl6qm5s5(o1\d\d|card\d+)\n").Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "o111", "card21" }, shown);
         }
     }
 }
