@@ -1,8 +1,8 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.QuestTests;
 
 namespace Game.Tests
 {
@@ -12,18 +12,12 @@ namespace Game.Tests
         const string Open = "wait 3\nclick 101(Clone)\nwait 1\n";
         const string Card2 = "{\"serial\":90,\"skillID\":2}";
 
-        static string File_(PlayerRun run) => Path.Combine(run.Settings, "server-accounts.json");
-
-        static JsonNode Avatar(PlayerRun run) => JsonNode.Parse(File.ReadAllText(File_(run))).AsObject().First().Value["avatars"][0];
-
         // A new avatar made by the game (pet 101 in the battle team with cards 1 and 11), then given in the server's account file what the test needs.
         internal static PlayerRun Prepared(System.Action<JsonNode> change)
         {
             var run = new PlayerRun();
             run.Run("wait 3\nquit\n");
-            JsonNode all = JsonNode.Parse(File.ReadAllText(File_(run)));
-            change(all.AsObject().First().Value["avatars"][0]);
-            File.WriteAllText(File_(run), all.ToJsonString());
+            Avatar(run, change);
             return run;
         }
 
