@@ -38,7 +38,6 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, S(message));
         public static void LogWarning(object message) => Write(LogType.Warning, S(message));
         public static void LogError(object message) => Write(LogType.Error, S(message));
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim(), e.StackTrace ?? "");
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName, object value = null) => Coroutines.Start(this, (IEnumerator)EngineHost.CallRaw(this, methodName, value), methodName);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c.owner == this && c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(c => c == routine);
         public void StopCoroutine(string methodName) => Coroutines.Stop(c => c.owner == this && c.method == methodName);
         public void StopAllCoroutines() => Coroutines.Stop(c => c.owner == this);
     }

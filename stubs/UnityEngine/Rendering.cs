@@ -75,6 +75,6 @@ namespace UnityEngine
         public Vector3 GetPosition(int i) => points[i];
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
     public partial class Canvas : Behaviour { }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     public partial struct Scene
     {
         internal string id;
-        public string name => Path.GetFileNameWithoutExtension(id);
         public string path => id;
     }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1 : 0;
         public string text => Encoding.UTF8.GetString(bytes);
         public AssetBundle assetBundle => bundle ??= error == null ? new AssetBundle(url, bytes) : null;
 
