@@ -57,7 +57,6 @@ namespace FairyGUI
         public void Add(EventCallback1 callback) => owner.AddEventListener(type, callback);
         public void Remove(EventCallback1 callback) => owner.RemoveEventListener(type, callback);
         public void Set(EventCallback0 callback) { Clear(); Add(callback); }
-        public void Set(EventCallback1 callback) { Clear(); Add(callback); }
         public void Clear() => owner.RemoveEventListeners(type);
         public bool Call() => owner.DispatchEvent(type);
         public bool Call(object data) => owner.DispatchEvent(type, data);

@@ -31,7 +31,6 @@ namespace FairyGUI
         public string resourceURL => packageItem == null ? null : "ui://" + packageItem.owner.id + packageItem.id;
 
         public Vector2 xy { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-        public Vector3 position { get => new Vector3(x, y, z); set { x = value.x; y = value.y; z = value.z; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
         public void SetPosition(float xv, float yv, float zv) { x = xv; y = yv; z = zv; }
         public void SetScale(float sx, float sy) { scale = new Vector2(sx, sy); }

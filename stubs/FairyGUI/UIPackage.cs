@@ -18,7 +18,7 @@ namespace FairyGUI
 
     public class UIContentScaler : MonoBehaviour
     {
-        public enum ScreenMatchMode { MatchWidthOrHeight, MatchWidth, MatchHeight }
+        public enum ScreenMatchMode { MatchWidthOrHeight }
     }
 
     public static class UIObjectFactory
