@@ -34,12 +34,10 @@ namespace UnityGameFramework.Runtime
     public sealed class VarBool : GameFramework.Variable<bool>
     {
         public static implicit operator VarBool(bool value) => new VarBool { Value = value };
-        public static implicit operator bool(VarBool value) => value.Value;
     }
 
     public sealed class VarFloat : GameFramework.Variable<float>
     {
         public static implicit operator VarFloat(float value) => new VarFloat { Value = value };
-        public static implicit operator float(VarFloat value) => value.Value;
     }
 }
