@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource, AudioClip and AudioListener (play state kept, silent).
+// Stand-in for the Unity engine: AudioSource, AudioClip and AudioListener (silent).
 namespace UnityEngine
 {
     public partial class AudioClip : Object { }
@@ -12,9 +12,8 @@ namespace UnityEngine
         public float spatialBlend { get; set; }
         public float panStereo { get; set; }
         public float spread { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = clip != null;
+        public void Play() { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
     public partial class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
@@ -120,7 +119,7 @@ namespace UnityEngine
     {
         static GameObject hovered, pressed;
 
-        static PointerEventData Data(GameObject over) => new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = over } };
+        static PointerEventData Data(GameObject over) => new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = over } };
 
         // Moves the hover to target: exit for the old chain, enter for the new one (shared ancestors keep their hover).
         static bool Hover(GameObject target)

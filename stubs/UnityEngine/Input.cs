@@ -24,7 +24,6 @@ namespace UnityEngine
             down = new HashSet<KeyCode>(now.Except(held)); up = new HashSet<KeyCode>(held.Except(now)); held = now;
             pending.Clear();
         }
-        public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);

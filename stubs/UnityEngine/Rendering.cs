@@ -42,8 +42,7 @@ namespace UnityEngine
     public partial class RenderTexture : Texture { }
     public partial class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture?.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture?.name };
     }
 
     // material/materials give this renderer its own copies of the shared materials on first use, as in Unity.

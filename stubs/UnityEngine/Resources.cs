@@ -13,7 +13,6 @@ namespace UnityEngine
     public partial class TextAsset : Object
     {
         public string text { get; set; } = "";
-        public byte[] bytes { get; set; } = new byte[0];
     }
 
     public static partial class Resources
@@ -59,7 +58,7 @@ namespace UnityEngine
             if (assets.TryGetValue((full, type), out Object o) && !o.destroyed) return o;
             bool exists = File.Exists(full);
             if (type == typeof(TextAsset))
-                o = exists ? new TextAsset { name = name, text = File.ReadAllText(full), bytes = File.ReadAllBytes(full) } : null;
+                o = exists ? new TextAsset { name = name, text = File.ReadAllText(full) } : null;
             else if (typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject g = exists ? Load(full) : new GameObject(name, true);
@@ -77,7 +76,6 @@ namespace UnityEngine
             if (type == typeof(Texture)) type = typeof(Texture2D);
             var o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
-            if (o is Sprite s) s.texture = new Texture2D { name = name };
             return o;
         }
 

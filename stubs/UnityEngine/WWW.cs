@@ -21,7 +21,6 @@ namespace UnityEngine
         public string url { get; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get; private set; }
         public string text => Encoding.UTF8.GetString(bytes);
         public AssetBundle assetBundle => bundle ??= error == null ? new AssetBundle(url, bytes) : null;
 
@@ -32,7 +31,6 @@ namespace UnityEngine
             this.url = url;
             try { Fetch(post); }
             catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
-            isDone = true;
         }
 
         void Fetch(HttpContent post)
@@ -60,10 +58,9 @@ namespace UnityEngine
     // A bundle file is plain text: one asset name a line; each asset loads as a blank placeholder of the asked-for type.
     public partial class AssetBundle : Object
     {
-        public string url { get; }
         public byte[] bytes { get; }
         public string text => Encoding.UTF8.GetString(bytes);
-        public AssetBundle(string url, byte[] bytes) { this.url = url; this.bytes = bytes; name = Path.GetFileName(url); }
+        public AssetBundle(string url, byte[] bytes) { this.bytes = bytes; name = Path.GetFileName(url); }
         public string[] GetAllAssetNames() => text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
         public T LoadAsset<T>(string name) where T : Object => (T)ViewFile.Placeholder(typeof(T), Path.GetFileNameWithoutExtension(name));
         public void Unload(bool unloadAllLoadedObjects) { }
