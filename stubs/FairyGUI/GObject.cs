@@ -17,7 +17,7 @@ namespace FairyGUI
         public string name = string.Empty;
         public object data;
         public bool draggable, visible = true, touchable = true;
-        public float x, y, z, width = 100, height = 100, alpha = 1, rotation;
+        public float x, y, width = 100, height = 100, alpha = 1, rotation;
         public Vector2 scale = Vector2.one;
         internal bool disposed;
         public GComponent parent { get; internal set; }
@@ -32,7 +32,7 @@ namespace FairyGUI
 
         public Vector2 xy { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-        public void SetPosition(float xv, float yv, float zv) { x = xv; y = yv; z = zv; }
+        public void SetPosition(float xv, float yv, float zv) { x = xv; y = yv; }
         public void SetScale(float sx, float sy) { scale = new Vector2(sx, sy); }
         public void SetPivot(float px, float py, bool asAnchor) { }
 

@@ -30,7 +30,7 @@ namespace FairyGUI
     public class PackageItem
     {
         public UIPackage owner;
-        public string id, name, kind, baseType;
+        public string id, name, baseType;
         internal ViewLine line;
     }
 
@@ -198,7 +198,7 @@ namespace FairyGUI
                 var l = root.kids[i];
                 int colon = l.text.IndexOf(':');
                 var w = (colon < 0 ? l.text : l.text.Substring(0, colon)).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                var pi = new PackageItem { owner = pkg, kind = w[0], name = w[1], id = w.Length > 2 ? w[2] : w[1], line = l,
+                var pi = new PackageItem { owner = pkg, name = w[1], id = w.Length > 2 ? w[2] : w[1], line = l,
                     baseType = colon < 0 ? "GComponent" : l.text.Substring(colon + 1).Trim() };
                 pkg.itemsById[pi.id] = pi;
                 pkg.itemsByName[pi.name] = pi;
