@@ -7,7 +7,6 @@ namespace KBEngine
     public class Entity
     {
         public int id;
-        public string className = "";
         public Vector3 position = Vector3.zero;
         public Vector3 direction = Vector3.zero;
         public object renderObj;

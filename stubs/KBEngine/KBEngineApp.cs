@@ -49,7 +49,6 @@ namespace KBEngine
             {
                 Entity entity = (Entity)Activator.CreateInstance(typeof(Entity).Assembly.GetType(className));
                 entity.id = id;
-                entity.className = className;
                 foreach (var p in properties)
                 {
                     if (p.Key == "position") entity.position = (UnityEngine.Vector3)p.Value;
