@@ -1,7 +1,6 @@
 // Stand-in for FairyGUI: GComponent, GRoot, Window, Controller and Transition.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace FairyGUI
 {
