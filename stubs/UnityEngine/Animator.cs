@@ -1,21 +1,33 @@
-// Stand-in for the Unity engine: Animator (the state played is kept; each state is a nominal 1 s clip, nothing is animated).
+// Stand-in for the Unity engine: Animator (state and parameters kept; each state is a nominal 1 s clip, nothing is animated).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public partial struct AnimatorStateInfo
     {
         internal string state;
+        public float normalizedTime { get; internal set; }
         public float length => 1;
         public bool IsName(string name) => name == state || name == "Base Layer." + state;
     }
 
     public partial class Animator : Behaviour
     {
+        static readonly List<Animator> all = new List<Animator>();
         string state = "";
+        float time0;
+        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         public float speed { get; set; } = 1;
+        public Animator() { all.Add(this); }
+        internal static void StepAll()
+        {
+            all.RemoveAll(a => a.destroyed);
+            foreach (Animator a in all) if (a.gameObject != null && !a.gameObject.asset && a.enabled && a.gameObject.activeInHierarchy) a.time0 += Time.deltaTime * a.speed;
+        }
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; }
-        public void SetBool(string name, bool v) { }
-        public void SetBool(int id, bool v) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; time0 = normalizedTime; }
+        public void SetBool(string name, bool v) => SetBool(StringToHash(name), v);
+        public void SetBool(int id, bool v) => parameters[id] = v;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = time0 };
     }
 }

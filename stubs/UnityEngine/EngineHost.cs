@@ -43,6 +43,7 @@ namespace UnityEngine
                 if (m.onEnabled && m.started && !m.destroyed) Call(m, "Update", null);
             OnFrame?.Invoke();
             Coroutines.Run(false);
+            Animator.StepAll();
             foreach (MonoBehaviour m in live.ToList())
                 if (m.onEnabled && m.started && !m.destroyed) Call(m, "LateUpdate", null);
             Coroutines.Run(true);
