@@ -117,6 +117,19 @@ public class Avatar : PetManager
     }
     #endregion
 
+    #region 排行榜
+    public void reqRankList()
+    {
+        baseCall("reqRankList");
+    }
+
+    // Rows of each avatar's name and score, highest score first.
+    public void onReqRankList(Dictionary<string, object> infos)
+    {
+        KBEngine.Event.fireOut("OnRankList", infos["values"]);
+    }
+    #endregion
+
     #region 匹配与战斗
     public void reqJoinMatchs(UInt64 mode)
     {

@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using FairyGUI;
+using KBEngine;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 
 /// <summary>
 /// The Rank panel at home (Resources Rank, a UIPanel of the Rank package's RankWindow). Open shows
-/// it; Close hides it and lets the Match panel take pointer input again.
+/// it and asks the server for the ranking, whose rows fill the window; Close hides it and lets the Match panel take pointer input again.
 /// </summary>
 public class RankControl : MonoBehaviour
 {
@@ -20,6 +22,12 @@ public class RankControl : MonoBehaviour
     void Awake()
     {
         instance = this;
+        KBEngine.Event.registerOut("OnRankList", this, "Refresh");
+    }
+
+    void OnDestroy()
+    {
+        KBEngine.Event.deregisterOut(this);
     }
 
     void Start()
@@ -32,7 +40,12 @@ public class RankControl : MonoBehaviour
     {
         GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.ui_open, null);
         gameObject.SetActive(true);
-        window.Refresh();
+        (KBEngineApp.app.player() as Avatar).reqRankList();
+    }
+
+    void Refresh(List<object> rows)
+    {
+        window.Refresh(rows);
     }
 
     public void Close()

@@ -2,7 +2,7 @@ using FairyGUI;
 using FairyGUI.Utils;
 
 /// <summary>
-/// One row of the rank list: the player's name and score.
+/// One row of the rank list: a player's name and score.
 /// </summary>
 public class RankItem : GComponent
 {
@@ -16,9 +16,9 @@ public class RankItem : GComponent
         score = GetChild("score").asTextField;
     }
 
-    public void Show(Avatar avatar)
+    public void Show(string name, int playerScore)
     {
-        playerName.text = avatar.getDefinedProperty("name").ToString();
-        score.text = avatar.Score.ToString();
+        playerName.text = name;
+        score.text = playerScore.ToString();
     }
 }

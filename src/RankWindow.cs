@@ -1,10 +1,10 @@
+using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
-using KBEngine;
 
 /// <summary>
-/// Rank package window: the list "list" holds one RankItem per ranked player. The client only knows
-/// its own player, so that is the one row. A click on the window closes it.
+/// Rank package window: the list "list" holds one RankItem per ranked player, in the server's order.
+/// A click on the window closes it.
 /// </summary>
 public class RankWindow : GComponent
 {
@@ -17,9 +17,12 @@ public class RankWindow : GComponent
         onClick.Add(() => RankControl.Instance.Close());
     }
 
-    public void Refresh()
+    public void Refresh(List<object> rows)
     {
         list.RemoveChildrenToPool();
-        ((RankItem)list.AddItemFromPool()).Show(KBEngineApp.app.player() as Avatar);
+        foreach (Dictionary<string, object> row in rows)
+        {
+            ((RankItem)list.AddItemFromPool()).Show((string)row["name"], (int)row["score"]);
+        }
     }
 }

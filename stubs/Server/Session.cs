@@ -448,5 +448,12 @@ namespace Server
             Property("currentChestId", avatar.currentChestId);
             Client("onReqMatchChests", 0, Values(rewards, r => new Dictionary<string, object> { { "itemID", r.Key }, { "itemCount", r.Value } }));
         }
+
+        // Ranking: every avatar on the server, highest score first.
+
+        public void reqRankList()
+        {
+            Client("onReqRankList", Values(Accounts.All.Values.SelectMany(a => a.avatars).OrderByDescending(a => a.score), a => new Dictionary<string, object> { { "name", a.name }, { "score", a.score } }));
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Game.Tests.QuestTests;
@@ -41,13 +43,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterABattleRankingOpensTheRankPanel()
+        public void AfterABattleRankingListsEveryAvatarOnTheServerByScore()
         {
-            var player = new PlayerRun();
+            var player = ConfigTests.Prepared(a => { });
+            string file = Path.Combine(player.Settings, "server-accounts.json");
+            JsonNode all = JsonNode.Parse(File.ReadAllText(file));
+            all["rival"] = JsonNode.Parse("{\"avatars\":[{\"name\":\"Rival\",\"score\":700}]}");
+            File.WriteAllText(file, all.ToJsonString());
             string output = player.Run("wait 10\nclick Match(Clone)/map/map1/1v1\nwait 12\nkey Escape\nclick GiveUp/surrender\nclick GiveUp/Panel/yes\nwait 3\nclick desk01\nwait 1\n"
                 + "head 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nclick Match(Clone)/Ranking\nwait 1\nshow\nquit\n");
             Assert.Contains("Rank(Clone) : RankControl", output);
-            Assert.Contains($"RankItem : RankItem\n      name : GTextField text=\"{Avatar(player)["name"]}\"\n      score : GTextField text=\"{Avatar(player)["score"]}\"", output);
+            Assert.Contains("RankItem : RankItem\n      name : GTextField text=\"Rival\"\n      score : GTextField text=\"700\"\n    "
+                + $"RankItem : RankItem\n      name : GTextField text=\"{Avatar(player)["name"]}\"\n      score : GTextField text=\"{Avatar(player)["score"]}\"", output);
         }
     }
 }
