@@ -6,6 +6,7 @@ using UnityEngine;
 /// Animator has entered the action's state; a one-shot action then ends after the state's length
 /// and calls its callback, a repeated one starts over. A key frame (30 frames a second) fires the
 /// entity's effect given to startcal once per play, or once per loop when it was given negative.
+/// A one-shot action replaced by another before its end has ended: its callback runs then.
 /// </summary>
 public class CAnimator
 {
@@ -28,6 +29,12 @@ public class CAnimator
 
     public void PlayAction(string name, float speed, bool bRepeat, PlayOnceFinised callback, object[] parms)
     {
+        PlayOnceFinised pending = action != null && !repeat ? finished : null;
+        finished = null;
+        if (pending != null)
+        {
+            pending(this.parms);
+        }
         action = name;
         repeat = bRepeat;
         finished = callback;

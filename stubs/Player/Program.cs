@@ -142,13 +142,13 @@ namespace Player
                 FairyGUI.StageHost.Pointer(kind, gui, to == null ? null : FairyGUI.StageHost.FindByPath(to));
                 return;
             }
-            var go = GameObject.Find(path);
+            var go = EngineHost.Find(path);
             if (go == null)
             {
                 Console.WriteLine("nothing at " + path);
                 return;
             }
-            EngineHost.Pointer(kind, go, to == null ? null : GameObject.Find(to));
+            EngineHost.Pointer(kind, go, to == null ? null : EngineHost.Find(to));
         }
     }
 }

@@ -105,12 +105,12 @@ namespace Server
             List<object> drops = new List<object>();
             foreach (Fighter f in b.fighters.Where(f => f.pet != null))
             {
-                int exp = award.Count > 1 ? award[1] : 0;
+                int exp = award.Count > 0 ? award[0] : 0;
                 f.pet.exp += exp;
                 drops.Add(exp);
                 Client("onUpdatePet", Info(f.pet));
             }
-            if (award.Count > 0) GiveItem(990001, award[0], 0);
+            if (award.Count > 1) GiveItem(990001, award[1], 0);
             if (win) Progress(5, 1, b.mode);
             Progress(4, 1, b.mode);
             Client("onBattleEnd", win ? 1 : 0, score, drops);
@@ -191,7 +191,8 @@ namespace Server
             else Set(f, "MP", f.mp -= Cost(skill));
             Call(f, "onUserskill", serial, target.id, 4f, 1f, big ? 1 : 0);
             DRmagic magic = Tables.Row<DRmagic>(skill.skillID);
-            int damage = (magic?.Intensity ?? 1) * 60 * (3 + skill.level) / 4 * (big ? 3 : 1);
+            List<float> para1 = magic?.para1 ?? new List<float>();
+            int damage = para1.Count == 0 ? 0 : (int)para1[Math.Min(skill.level, para1.Count) - 1];
             After(0.8f, () =>
             {
                 if (target.dead || over) return;

@@ -172,24 +172,52 @@ namespace UnityEngine
             m.destroyed = true;
         }
 
+        // The active scene objects in the order show prints them, with their depth and shown name: a name that repeats among
+        // siblings gets "#1", "#2"...
+        static List<(string name, GameObject go, int depth)> Shown()
+        {
+            var list = new List<(string, GameObject, int)>();
+            void Walk(IEnumerable<GameObject> siblings, int depth)
+            {
+                var seen = new Dictionary<string, int>();
+                foreach (GameObject g in siblings.Where(g => g.activeSelf))
+                {
+                    seen[g.name] = seen.TryGetValue(g.name, out int n) ? n + 1 : 0;
+                    list.Add((seen[g.name] > 0 ? g.name + "#" + seen[g.name] : g.name, g, depth));
+                    Walk(g.transform.children.Select(t => t.gameObject), depth + 1);
+                }
+            }
+            Walk(GameObject.Roots(), 0);
+            return list;
+        }
+
+        // A path as GameObject.Find takes it, or one that starts with a shown name such as "Kapai(Clone)#1" (the first so shown).
+        public static GameObject Find(string path)
+        {
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
+            if (!first.Contains('#')) return GameObject.Find(path);
+            GameObject g = Shown().Find(s => s.name == first).go;
+            Transform t = g == null || slash < 0 ? g?.transform : g.transform.Find(path.Substring(slash + 1));
+            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+        }
+
         public static string DumpScene()
         {
             var sb = new StringBuilder();
-            foreach (GameObject g in GameObject.Roots()) if (g.activeSelf) Dump(g, 0, sb);
-            return sb.ToString();
-        }
-        static void Dump(GameObject g, int depth, StringBuilder sb)
-        {
-            sb.Append(' ', depth * 2).Append(g.name);
-            var comps = g.components.Where(c => !(c is Transform) || c is RectTransform).Select(c => c.GetType().Name).ToList();
-            if (comps.Count > 0) sb.Append(" : ").Append(string.Join(", ", comps));
-            foreach (Component c in g.components)
+            foreach (var (name, g, depth) in Shown())
             {
-                PropertyInfo p = c is Transform ? null : c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
-                if (p != null && p.PropertyType == typeof(string) && p.GetValue(c) is string s && s.Length > 0) sb.Append(" \"").Append(s.Replace("\n", "\\n")).Append('"');
+                sb.Append(' ', depth * 2).Append(name);
+                var comps = g.components.Where(c => !(c is Transform) || c is RectTransform).Select(c => c.GetType().Name).ToList();
+                if (comps.Count > 0) sb.Append(" : ").Append(string.Join(", ", comps));
+                foreach (Component c in g.components)
+                {
+                    PropertyInfo p = c is Transform ? null : c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
+                    if (p != null && p.PropertyType == typeof(string) && p.GetValue(c) is string s && s.Length > 0) sb.Append(" \"").Append(s.Replace("\n", "\\n")).Append('"');
+                }
+                sb.AppendLine();
             }
-            sb.AppendLine();
-            foreach (Transform t in g.transform.children) if (t.gameObject.activeSelf) Dump(t.gameObject, depth + 1, sb);
+            return sb.ToString();
         }
     }
 }

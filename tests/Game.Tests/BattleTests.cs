@@ -34,13 +34,38 @@ namespace Game.Tests
                 }
             });
             string throws = string.Concat(Enumerable.Repeat("key Alpha5\nkey Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nwait 0.5\n", 60));
-            string[] shows = Shows(run.Run(Join + "show\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
+            string[] shows = Shows(run.Run(Join + "show\nclick Kapai(Clone)#2\nwait 1.5\nshow\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
             Assert.StartsWith("ProcedureBattle", shows[1]);
-            Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\) : .*XBattleSkillCard").Count);
-            Assert.Contains("panel win/win", shows[2]);
-            Assert.Contains("score : GTextField text=\"30\"", shows[2]);
-            Assert.StartsWith("ProcedureMain", shows[3]);
-            Assert.Contains("score : RectTransform, Text \"30\"", shows[3]);
+            Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\)(#\d)? : .*XBattleSkillCard").Count);
+            // The third hand card is card 2, whose para1 at level 1 is 90.
+            Assert.Matches("Kapai\\(Clone\\)#2 : .*\n(.*\n){4}.*title : RectTransform, Text \"冲撞\"", shows[1]);
+            Assert.Contains("EmitComponent\n    #0 : GLoader\n    #1 : GTextField text=\"90\"", shows[2]);
+            Assert.Contains("panel win/win", shows[3]);
+            Assert.Contains("score : GTextField text=\"30\"", shows[3]);
+            Assert.StartsWith("ProcedureMain", shows[4]);
+            Assert.Contains("score : RectTransform, Text \"30\"", shows[4]);
+            // fightaward's win row: 40 exp for the battle pet, then 30 gold.
+            var avatar = QuestTests.Avatar(run);
+            Assert.Equal(40, (int)avatar["pets"][0]["exp"]);
+            Assert.Equal(530, QuestTests.Count(avatar, 990001));
+        }
+
+        [Fact]
+        public void InA3v3TheNextPetGetsItsUltimate()
+        {
+            // Pets 111 (card 21) and 121 (card 31) join pet 101 in the battle team; pet 111's ultimate is card 77.
+            var run = ConfigTests.Prepared(a =>
+            {
+                foreach (int serial in new[] { 90, 91 })
+                {
+                    a["skills"].AsArray().Add(JsonNode.Parse("{\"serial\":" + serial + ",\"skillID\":" + (serial == 90 ? 21 : 31) + "}"));
+                    a["pets"].AsArray().Add(JsonNode.Parse("{\"serial\":" + (serial + 2) + ",\"petID\":" + (serial == 90 ? 111 : 121) + ",\"skills\":[" + serial + "]}"));
+                    a["battlePets"].AsArray().Add(serial + 2);
+                }
+            });
+            string output = run.Run(Home + "click Match(Clone)/map/map2/3v3\n" + string.Concat(Enumerable.Repeat("wait 5\nshow\n", 24)) + "quit\n");
+            Assert.Contains("111(Clone) : Animator, CharacterController, Entity, EntityController", output);
+            Assert.Contains("Text \"怒海狂涛\"", output);
         }
 
         [Fact]
