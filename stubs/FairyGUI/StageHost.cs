@@ -126,6 +126,8 @@ namespace FairyGUI
                 case "exit": target.DispatchEvent("onRollOut"); root.touchTarget = null; break;
                 case "down": root.touchTarget = target; Bubble(target, "onTouchBegin"); break;
                 case "up": root.touchTarget = target; Bubble(target, "onTouchEnd"); break;
+                // A touch landing on the controller's pad while the pointer is held on target.
+                case "touch": Bubble(target, "onTouchDown"); return true;
                 case "drag":
                     if (dragTo == null) return false;
                     root.touchTarget = target;

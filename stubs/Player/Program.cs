@@ -93,6 +93,8 @@ namespace Player
             return child.AddComponent<T>();
         }
 
+        static bool touched;
+
         static bool Obey(string line)
         {
             if (line.Length == 0 || line.StartsWith("#")) return true;
@@ -119,11 +121,23 @@ namespace Player
                     EngineHost.SetHead(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
                     EngineHost.Step();
                     break;
+                case "swipe":
+                    // The touch lands on the pad under the held pointer at the first swipe, then slides.
+                    if (!touched) touched = FairyGUI.StageHost.Pointer("touch", FairyGUI.GRoot.inst.touchTarget);
+                    Vector2 at = GvrController.TouchPos;
+                    GvrController.TouchPos = new Vector2(at.x + float.Parse(w[1], CultureInfo.InvariantCulture), at.y + float.Parse(w[2], CultureInfo.InvariantCulture));
+                    EngineHost.Step();
+                    break;
                 case "type":
                     var field = FairyGUI.StageHost.FindByPath(w[1]);
                     if (field == null || !FairyGUI.StageHost.TypeText(field, string.Join(" ", w.Skip(2)))) Console.WriteLine("no text input " + w[1]);
                     break;
                 case "click": case "enter": case "exit": case "down": case "up": case "drag":
+                    if (w[0] == "down")
+                    {
+                        GvrController.TouchPos = new Vector2(0.5f, 0.5f);
+                        touched = false;
+                    }
                     Pointer(w[0], w[1], w.Length > 2 ? w[2] : null);
                     EngineHost.Step();
                     break;

@@ -10,8 +10,8 @@ public class GvrController : MonoBehaviour
     // The pad is touched while the pointer is held down (from "down" to "up").
     public static bool IsTouching => Input.GetMouseButton(0);
     public static bool TouchUp => Input.GetMouseButtonUp(0);
-    // The Player has no touchpad surface, so a touch always rests at the pad's centre.
-    public static Vector2 TouchPos => new Vector2(0.5f, 0.5f);
+    // Where the touch is on the pad: its centre until the Player's "swipe" slides it; it stays there until the next "down".
+    public static Vector2 TouchPos { get; set; } = new Vector2(0.5f, 0.5f);
 }
 
 public class GvrPointerGraphicRaycaster : MonoBehaviour

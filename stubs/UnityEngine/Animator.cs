@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animator (state and parameters kept; each state is a nominal 1 s clip, nothing is animated).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,13 +17,22 @@ namespace UnityEngine
         static readonly List<Animator> all = new List<Animator>();
         string state = "";
         float time0;
+        Dictionary<string, string> exitTo = new Dictionary<string, string>();
+        // "state:next" entries, as set in a view: at the end of its clip the state goes on to the next, e.g. exits=[fondle:idle]
+        public string[] exits { set { foreach (string[] e in value.Select(e => e.Split(':'))) exitTo[e[0]] = e[1]; } }
+        internal string State => state;
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         public float speed { get; set; } = 1;
         public Animator() { all.Add(this); }
         internal static void StepAll()
         {
             all.RemoveAll(a => a.destroyed);
-            foreach (Animator a in all) if (a.gameObject != null && !a.gameObject.asset && a.enabled && a.gameObject.activeInHierarchy) a.time0 += Time.deltaTime * a.speed;
+            foreach (Animator a in all)
+            {
+                if (a.gameObject == null || a.gameObject.asset || !a.enabled || !a.gameObject.activeInHierarchy) continue;
+                a.time0 += Time.deltaTime * a.speed;
+                if (a.time0 >= 1 && a.exitTo.TryGetValue(a.state, out string next)) a.Play(next);
+            }
         }
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; time0 = normalizedTime; }

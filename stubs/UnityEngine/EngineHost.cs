@@ -215,6 +215,7 @@ namespace UnityEngine
                     PropertyInfo p = c is Transform ? null : c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
                     if (p != null && p.PropertyType == typeof(string) && p.GetValue(c) is string s && s.Length > 0) sb.Append(" \"").Append(s.Replace("\n", "\\n")).Append('"');
                 }
+                if (g.GetComponent<Animator>() is Animator a && a.State.Length > 0) sb.Append(" [animator=").Append(a.State).Append(']');
                 sb.AppendLine();
             }
             return sb.ToString();

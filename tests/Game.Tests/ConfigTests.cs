@@ -105,5 +105,27 @@ namespace Game.Tests
             var shown = Regex.Matches(output.Substring(output.IndexOf("ConfigPet : panel")), @"yl6qm5s5(o1\d\d|card\d+)\n").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "o111", "card21" }, shown);
         }
-    }
+    
+        [Fact]
+        public void AZooPetGoesBackToIdleAfterAHoverSoASecondHoverPlaysAgain()
+        {
+            string[] shows = new PlayerRun().Run("wait 3\nenter 101(Clone)\nwait 0.5\nexit 101(Clone)\nwait 2\nshow\nenter 101(Clone)\nwait 0.5\nshow\nquit\n").Split("procedure:");
+            Assert.Contains("ZooPetLogic [animator=idle]", shows[1]);
+            Assert.Matches(@"ZooPetLogic \[animator=(stand3|fondle)\]", shows[2]);
+        }
+
+        [Fact]
+        public void ASwipeOnThePadMovesThePetListToItsSecondPage()
+        {
+            // Four pets: two pages of three.
+            var run = Prepared(a =>
+            {
+                foreach (int pet in new[] { 111, 112, 121 }) Add(a, "pets", "{\"serial\":" + (pet - 20) + ",\"petID\":" + pet + ",\"initID\":" + pet + "}");
+            });
+            string[] shows = run.Run(Open + "show\ndown ConfigPet/pets\nswipe -0.5 0\nup ConfigPet/pets\nwait 0.5\nshow\nquit\n").Split("procedure:");
+            const string Dots = "  index : GList\n    PageDot : GComponent [pointer={0}]\n    PageDot : GComponent [pointer={1}]\n";
+            Assert.Contains(string.Format(Dots, "on", "off"), shows[1]);
+            Assert.Contains(string.Format(Dots, "off", "on"), shows[2]);
+        }
+}
 }
