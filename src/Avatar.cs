@@ -4,8 +4,10 @@ using KBEngine;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 
-// The player entity. Its lists and values are read from the defined properties when asked for, so they follow PetsList
-// and every property change; the set_ callbacks tell the views.
+/// <summary>
+/// The player entity. Its lists and values are read from the defined properties when asked for, so they follow PetsList
+/// and every property change; the set_ callbacks tell the views.
+/// </summary>
 public class Avatar : PetManager
 {
     // Skill serials of the player's pet in battle, for the skill keys.

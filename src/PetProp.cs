@@ -1,6 +1,8 @@
 using System;
 
-// An element of a pet and its value; sorting puts the largest value first.
+/// <summary>
+/// An element of a pet and its value; sorting puts the largest value first.
+/// </summary>
 public class PetProp : IComparable<PetProp>
 {
     public PetProp(string name, int value)

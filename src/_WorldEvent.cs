@@ -3,7 +3,9 @@ using KBEngine;
 using UnityGameFramework.Runtime;
 using Entity = KBEngine.Entity;
 
-// Shows the game's entities for the server's entities in the space and passes the pets' events on to their views.
+/// <summary>
+/// Shows the game's entities for the server's entities in the space and passes the pets' events on to their views.
+/// </summary>
 public class _WorldEvent : GameFrameworkComponent
 {
     public bool enterSpace;
@@ -51,24 +53,72 @@ public class _WorldEvent : GameFrameworkComponent
         return entity.renderObj as EntityController;
     }
 
-    public void onUserskill(Entity pet, UInt64 skill, int entityId) { View(pet)?.onUserskill(skill, entityId); }
+    public void onUserskill(Entity pet, UInt64 skill, int entityId)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).onUserskill(skill, entityId);
+        }
+    }
 
-    public void onUserskillOver(Entity pet, UInt64 skill, int entityId) { View(pet)?.onUserskillOver(skill, entityId); }
+    public void onUserskillOver(Entity pet, UInt64 skill, int entityId)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).onUserskillOver(skill, entityId);
+        }
+    }
 
     // The damage type is the font of the floating number.
-    public void onRecvDamage(Entity pet, int attackID, int skillID, int damageType, int damage) { View(pet)?.ReceiveDamage(damage.ToString(), (FloatFont)damageType); }
+    public void onRecvDamage(Entity pet, int attackID, int skillID, int damageType, int damage)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).ReceiveDamage(damage.ToString(), (FloatFont)damageType);
+        }
+    }
 
-    public void onSkillHit(Entity pet, int attackID, int skillID) { View(pet)?.onSkillHit(skillID); }
+    public void onSkillHit(Entity pet, int attackID, int skillID)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).onSkillHit(skillID);
+        }
+    }
 
     // A damage of 0 shows the miss symbol and plays the dodge.
-    public void OnMiss(Entity pet) { View(pet)?.ReceiveDamage("0", FloatFont.def); }
+    public void OnMiss(Entity pet)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).ReceiveDamage("0", FloatFont.def);
+        }
+    }
 
-    public void set_HP(Entity pet, int old, int now) { View(pet)?.SetHp(old, now); }
+    public void set_HP(Entity pet, int old, int now)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).SetHp(old, now);
+        }
+    }
 
-    public void set_MP(Entity pet, object old, object now) { View(pet)?.set_MP(now.ToString()); }
+    public void set_MP(Entity pet, object old, object now)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).set_MP(now.ToString());
+        }
+    }
 
     // Anger runs from 0 to 100; the rage gauge takes a fraction.
-    public void set_Rage(Entity pet, object old, float now) { View(pet)?.set_Rage(now / 100); }
+    public void set_Rage(Entity pet, object old, float now)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).set_Rage(now / 100);
+        }
+    }
 
     public void set_state(Entity pet, object old, object now)
     {
@@ -85,7 +135,19 @@ public class _WorldEvent : GameFrameworkComponent
         return (ePetState)Enum.Parse(typeof(ePetState), state.ToString());
     }
 
-    public void onAddBuff(Entity pet, UInt64 serial, int buffId) { View(pet)?.onAddBuff(serial, buffId); }
+    public void onAddBuff(Entity pet, UInt64 serial, int buffId)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).onAddBuff(serial, buffId);
+        }
+    }
 
-    public void onRemoveBuff(Entity pet, UInt64 serial, int buffId) { View(pet)?.onRemoveBuff(serial, buffId); }
+    public void onRemoveBuff(Entity pet, UInt64 serial, int buffId)
+    {
+        if (View(pet) != null)
+        {
+            View(pet).onRemoveBuff(serial, buffId);
+        }
+    }
 }

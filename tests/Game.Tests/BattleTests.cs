@@ -9,16 +9,14 @@ namespace Game.Tests
     {
         const string Home = "wait 10\n", Join = Home + "click Match(Clone)/map/map1/1v1\nwait 12\n";
 
-        static string[] Shows(string output) => output.Split("procedure: ");
-
         [Fact]
         public void JoiningWithoutABattlePetShowsTheTip()
         {
             var run = ConfigTests.Prepared(a => a["battlePets"] = new JsonArray());
-            string[] shows = Shows(run.Run(Home + "click Match(Clone)/map/map1/1v1\nwait 1\nshow\nwait 4\nshow\nquit\n"));
-            Assert.Contains("detail : RectTransform, Text \"出战宠物数量不足\"", shows[1]);
-            Assert.DoesNotContain("matching(Clone)", shows[1]);
-            Assert.StartsWith("ProcedureMain", shows[2]);
+            string[] shows = ShopTests.Shows(run.Run(Home + "click Match(Clone)/map/map1/1v1\nwait 1\nshow\nwait 4\nshow\nquit\n"));
+            Assert.Contains("detail : RectTransform, Text \"出战宠物数量不足\"", shows[0]);
+            Assert.DoesNotContain("matching(Clone)", shows[0]);
+            Assert.StartsWith("ProcedureMain", shows[1]);
         }
 
         [Fact]
@@ -34,16 +32,16 @@ namespace Game.Tests
                 }
             });
             string throws = string.Concat(Enumerable.Repeat("key Alpha5\nkey Alpha0\nkey Alpha1\nkey Alpha2\nkey Alpha3\nwait 0.5\n", 60));
-            string[] shows = Shows(run.Run(Join + "show\nclick Kapai(Clone)#2\nwait 1.5\nshow\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
-            Assert.StartsWith("ProcedureBattle", shows[1]);
-            Assert.Equal(4, Regex.Matches(shows[1], @"Kapai\(Clone\)(#\d)? : .*XBattleSkillCard").Count);
+            string[] shows = ShopTests.Shows(run.Run(Join + "show\nclick Kapai(Clone)#2\nwait 1.5\nshow\n" + throws + "show\nclick desk01\nwait 1\nhead 0 30\nwait 0.2\nhead 0 330\nwait 0.2\nhead 0 30\nwait 6\nshow\nquit\n"));
+            Assert.StartsWith("ProcedureBattle", shows[0]);
+            Assert.Equal(4, Regex.Matches(shows[0], @"Kapai\(Clone\)(#\d)? : .*XBattleSkillCard").Count);
             // The third hand card is card 2, whose para1 at level 1 is 90.
-            Assert.Matches("Kapai\\(Clone\\)#2 : .*\n(.*\n){4}.*title : RectTransform, Text \"冲撞\"", shows[1]);
-            Assert.Contains("EmitComponent\n    #0 : GLoader\n    #1 : GTextField text=\"90\"", shows[2]);
-            Assert.Contains("panel win/win", shows[3]);
-            Assert.Contains("score : GTextField text=\"30\"", shows[3]);
-            Assert.StartsWith("ProcedureMain", shows[4]);
-            Assert.Contains("score : RectTransform, Text \"30\"", shows[4]);
+            Assert.Matches("Kapai\\(Clone\\)#2 : .*\n(.*\n){4}.*title : RectTransform, Text \"冲撞\"", shows[0]);
+            Assert.Contains("EmitComponent\n    #0 : GLoader\n    #1 : GTextField text=\"90\"", shows[1]);
+            Assert.Contains("panel win/win", shows[2]);
+            Assert.Contains("score : GTextField text=\"30\"", shows[2]);
+            Assert.StartsWith("ProcedureMain", shows[3]);
+            Assert.Contains("score : RectTransform, Text \"30\"", shows[3]);
             // fightaward's win row: 40 exp for the battle pet, then 30 gold.
             var avatar = QuestTests.Avatar(run);
             Assert.Equal(40, (int)avatar["pets"][0]["exp"]);
@@ -71,10 +69,10 @@ namespace Game.Tests
         [Fact]
         public void PauseShowsTheResumeTipAndSurrenderLoses()
         {
-            string[] shows = Shows(new PlayerRun().Run(Join + "key Escape\nclick GiveUp/pause\nshow\nclick Tip/button\nkey Escape\nclick GiveUp/surrender\nshow\nclick GiveUp/Panel/yes\nwait 3\nshow\nquit\n"));
-            Assert.Contains("message : RectTransform, Text \"游戏已被暂停\"", shows[1]);
-            Assert.Contains("  Panel\n    yes : Button", shows[2]);
-            Assert.Contains("panel win/lose", shows[3]);
+            string[] shows = ShopTests.Shows(new PlayerRun().Run(Join + "key Escape\nclick GiveUp/pause\nshow\nclick Tip/button\nkey Escape\nclick GiveUp/surrender\nshow\nclick GiveUp/Panel/yes\nwait 3\nshow\nquit\n"));
+            Assert.Contains("message : RectTransform, Text \"游戏已被暂停\"", shows[0]);
+            Assert.Contains("  Panel\n    yes : Button", shows[1]);
+            Assert.Contains("panel win/lose", shows[2]);
         }
 
         [Fact]

@@ -12,9 +12,8 @@ namespace Game.Tests
         [Fact]
         public void ChestsOpenAtTheirScoresOneAfterAnotherUntilTheSignShows()
         {
-            var player = new PlayerRun();
-            player.Run("wait 8\nquit\n");
-            var before = Avatar(player, a => { a["score"] = 700; a["currentChestId"] = 4; });
+            var player = ConfigTests.Prepared(a => { a["score"] = 700; a["currentChestId"] = 4; });
+            var before = Avatar(player);
             string[] shown = player.Run("wait 8\n" + string.Concat(new[] { 2, 3, 3 }.Select(n => $"click Chests/chest0{n}\nwait 2\nshow\nclick Chests\nwait 2\n")) + "show\nquit\n").Split("procedure:");
             Assert.Contains("EF_BaoXiang(Clone)", shown[1]);
             Assert.Contains("Meat : Award", shown[1]);

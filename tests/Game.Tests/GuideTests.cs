@@ -11,7 +11,7 @@ namespace Game.Tests
         public void AFreshAvatarIsShownTheEggStepThenTheShopStepOnceItsEggHatches()
         {
             var player = new PlayerRun();
-            string[] shown = player.Run("wait 8\nshow\ndown Dan01\nwait 3\nup Egg\nwait 3\nshow\nquit\n").Split("procedure:");
+            string[] shown = player.Run("wait 8\nshow\n" + ShopTests.Hatch + "wait 3\nshow\nquit\n").Split("procedure:");
             Assert.Contains("s10000 : Tutorial", shown[1]);
             Assert.Contains("3d_ui\n  move_04\n    sign : EventTrigger\nwall", shown[1]);
             Assert.Contains("Arrows\n  arrow0\nQuestionMarks\nGuide\n", shown[1]);
@@ -27,9 +27,7 @@ namespace Game.Tests
         [Fact]
         public void EnteringTheTaskRoomAtItsStepShowsTheTaskBoardAndRecordsTheStep()
         {
-            var player = new PlayerRun();
-            player.Run("wait 8\nquit\n");
-            Avatar(player, a => a["guides"] = new JsonArray(0, 1, 2, 3));
+            var player = ConfigTests.Prepared(a => a["guides"] = new JsonArray(0, 1, 2, 3));
             string shown = player.Run("wait 8\nclick 3d_ui/move_06/sign\nwait 2\nclick 3d_ui/move_05/sign\nwait 2\nshow\nquit\n");
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Ids(Avatar(player)["guides"]));
             Assert.Contains("Guide\n  Task : RectTransform, Image, MeshRenderer, Board\n", shown);

@@ -53,14 +53,13 @@ namespace Game.Tests
         [Fact]
         public void ACompletedQuestIsShownClaimedAndReplaced()
         {
-            var player = new PlayerRun();
-            player.Run("wait 8\nquit\n");
-            var before = Avatar(player, a =>
+            var player = ConfigTests.Prepared(a =>
             {
                 a["guides"] = new JsonArray(0, 1, 2, 3, 4, 5, 6, 7);
                 a["quests"] = new JsonArray(new[] { 2, 8, 5 }.Select(q => (JsonNode)new JsonObject { ["questID"] = q, ["progress"] = 0, ["state"] = 1 }).ToArray());
             });
-            string[] shown = player.Run("wait 8\ndown Dan01\nwait 3\nup Egg\nwait 3\nshow\nclick ClearingTask/paper\nwait 2\nshow\nclick ChangeTask/list\nwait 1\nshow\nquit\n").Split("procedure:");
+            var before = Avatar(player);
+            string[] shown = player.Run("wait 8\n" + ShopTests.Hatch + "wait 3\nshow\nclick ClearingTask/paper\nwait 2\nshow\nclick ChangeTask/list\nwait 1\nshow\nquit\n").Split("procedure:");
             Assert.Contains("s10000\n", shown[1]);
             Assert.Contains("GD_item02\n  Canvas", shown[1]);
             Assert.Matches("ClearingTask : panel Task/ClearingTask\n  paper : GComponent \\[language=zh\\]\n    name : GTextField text=\"孵蛋\"", shown[1]);

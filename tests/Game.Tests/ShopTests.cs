@@ -7,11 +7,11 @@ namespace Game.Tests
     /// The shop, the eggs and the card-pack table at home, played through the Player.
     public class ShopTests
     {
-        // Home, then the egg Dan01 (10 meat) held until its third knock hatches it: the prize sets guide 1.
-        const string Hatch = "wait 8\ndown Dan01\nwait 3\nup Egg\n";
+        // At home, the egg Dan01 (10 meat) held until its third knock hatches it: the prize sets guide 1.
+        internal const string Hatch = "down Dan01\nwait 3\nup Egg\n";
         const string Buy = "wait 1\nclick jy_wj_shoppingcart_02_01\nwait 2\nshow\n";
 
-        static string[] Shows(string output) => output.Split("procedure: ").Skip(1).ToArray();
+        internal static string[] Shows(string output) => output.Split("procedure: ").Skip(1).ToArray();
 
         // An object's lines down to the next object at the same depth.
         static string Part(string show, string path)
@@ -36,7 +36,7 @@ namespace Game.Tests
         {
             var player = new PlayerRun();
             // Two packs into the basket, one given back, the other bought.
-            string[] first = Shows(player.Run(Hatch + "click GD_item01/item\nclick GD_item01/item\nwait 1\nshow\nclick pay4/pay4_01/item\nwait 1.5\nshow\n" + Buy + "quit\n"));
+            string[] first = Shows(player.Run("wait 8\n" + Hatch + "click GD_item01/item\nclick GD_item01/item\nwait 1\nshow\nclick pay4/pay4_01/item\nwait 1.5\nshow\n" + Buy + "quit\n"));
             const string pack = "desk_cld/desk_package_01/Canvas/count/num", shelf = "GD_item01/Canvas/count/num", basket = "pay4/pay4_01/Canvas/count/num";
             Assert.Equal(("3", "2"), (Text(first[0], shelf), Text(first[0], basket)));
             Assert.Equal(("4", "1"), (Text(first[1], shelf), Text(first[1], basket)));
@@ -61,7 +61,7 @@ namespace Game.Tests
         public void ABasketDearerThanTheGoldIsRefusedAndOpensTheCoinShop()
         {
             var player = new PlayerRun();
-            player.Run(Hatch + "click GD_item01/item\n" + Buy + "quit\n");
+            player.Run("wait 8\n" + Hatch + "click GD_item01/item\n" + Buy + "quit\n");
             string packs = string.Concat(from shelf in new[] { 7, 8, 9 } from n in Enumerable.Range(0, 3) select $"click GD_item0{shelf}/item\n");
             string[] shows = Shows(player.Run("wait 8\n" + packs + Buy + "click Rou\nwait 0.5\nexit Rou\nenter jy_wj_shop_02\nwait 1\nshow\ndown jy_wj_shop_02\nwait 1\nshow\nquit\n"));
             Assert.Equal("货币不足", Text(shows[0], "Hint/title"));
@@ -83,16 +83,9 @@ namespace Game.Tests
             string prize = Part(shows[1], "Egg/egg_01");
             Assert.Contains("EggEntityLogic", prize);
             Assert.Contains("item : ", Part(shows[2], "pay4/pay4_01"));
-            int amount = int.Parse("0" + Regex.Match(prize, "\"(\\d+)G\"").Groups[1].Value);
-            if (prize.Contains("Animator"))
-                Assert.Equal(2, Regex.Matches(shows[2], "ZooPetLogic").Count);
-            else if (amount > 0)
-            {
-                string next = Shows(player.Run("wait 8\nshow\nquit\n"))[0];
-                Assert.True(int.Parse(Text(next, "jy_wj_shop_02/Canvas/gold")) >= 500 + amount || int.Parse(Text(next, "Rou/Canvas/cost/gold")) >= 40 + amount);
-            }
-            else if (!prize.Contains("Card"))
-                Assert.Equal(1, Count(shows[1], "desk_cld/desk_package_01/Canvas/count/num"));
+            // The seeded draw gives 6 meat: 50, less 10 for the egg, plus the hatch quest's 10 that the tutorial claims, plus 6.
+            Assert.Contains("gold : tk2dTextMesh \"6G\"", prize);
+            Assert.Equal(56, QuestTests.Count(QuestTests.Avatar(player), 990002));
         }
 
         [Fact]
@@ -107,7 +100,7 @@ namespace Game.Tests
             Assert.Equal("50", Text(show, "Rou/Canvas/cost/gold"));
         }
 
-        const string Packs = Hatch + "click GD_item01/item\nclick GD_item01/item\nclick GD_item01/item\n" + Buy;
+        const string Packs = "wait 8\n" + Hatch + "click GD_item01/item\nclick GD_item01/item\nclick GD_item01/item\n" + Buy;
         const string Open = "drag desk_cld/desk_package_01/item open\nwait 1.2\nshow\nwait 2.8\nshow\n";
 
         [Fact]
