@@ -27,7 +27,6 @@ namespace FairyGUI
         public GObject() { displayObject = new DisplayObject(this); }
 
         public virtual string text { get; set; }
-        public virtual string icon { get; set; }
         public string resourceURL => packageItem == null ? null : "ui://" + packageItem.owner.id + packageItem.id;
 
         public Vector2 xy { get => new Vector2(x, y); set { x = value.x; y = value.y; } }

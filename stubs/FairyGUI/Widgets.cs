@@ -31,7 +31,6 @@ namespace FairyGUI
     public class GLoader : GObject
     {
         public string url { get; set; }
-        public override string icon { get => url; set => url = value; }
         public AlignType align;
         public VertAlignType verticalAlign;
         public FillType fill;
@@ -42,7 +41,7 @@ namespace FairyGUI
     {
         public string title { get; set; }
         public override string text { get => title; set => title = value; }
-        public override string icon { get; set; }
+        public string icon { get; set; }
         // Set in the editor: a click switches the parent's controller to this page (pages are known by name here).
         public Controller relatedController;
         public string relatedPageId;

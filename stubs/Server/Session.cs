@@ -215,6 +215,18 @@ namespace Server
             Client("onUpdateSkill", Info(skill));
         }
 
+        // A pet's skill slots or the battle team: adds serial, or puts other in slot at (serial's) and serial in the slot other leaves, if it had one.
+        static void AddOrSwap(List<ulong> slots, int at, bool add, ulong serial, ulong other)
+        {
+            if (add) slots.Add(serial);
+            else
+            {
+                int from = slots.IndexOf(other);
+                if (from >= 0) slots[from] = serial;
+                slots[at] = other;
+            }
+        }
+
         public void setSkill(ulong petSerial, ulong skillSerial, byte flag, ulong newSkill)
         {
             PetData pet = avatar.pets.Find(p => p.serial == petSerial);
@@ -229,13 +241,7 @@ namespace Server
             }
             ulong moving = flag == 1 ? skillSerial : newSkill;
             foreach (PetData other in avatar.pets.Where(p => p != pet && p.skills.Remove(moving)).ToList()) Client("onUpdatePet", Info(other));
-            int from = pet.skills.IndexOf(moving);
-            if (flag == 1) pet.skills.Add(moving);
-            else
-            {
-                if (from >= 0) pet.skills[from] = skillSerial;
-                pet.skills[at] = moving;
-            }
+            AddOrSwap(pet.skills, at, flag == 1, skillSerial, newSkill);
             Client("onUpdatePet", Info(pet));
             Client("onSetSkill", 0, skillSerial, newSkill, (sbyte)flag);
         }
@@ -280,13 +286,7 @@ namespace Server
                 Client("onSetBattlePet", 1, 0UL, 0UL);
                 return;
             }
-            if (mode == 1) list.Add(serial);
-            else
-            {
-                int from = list.IndexOf(other);
-                if (from >= 0) list[from] = serial;
-                list[at] = other;
-            }
+            AddOrSwap(list, at, mode == 1, serial, other);
             Property("battlePetList", list.Cast<object>().ToList());
             Client("onSetBattlePet", 0, mode == 1 ? 0UL : serial, mode == 1 ? serial : other);
         }

@@ -12,15 +12,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step; realtimeSinceStartup += step;
-            deltaTime = step * timeScale; time += deltaTime;
+            unscaledDeltaTime = step;
+            deltaTime = step; time += deltaTime;
         }
     }
 
