@@ -215,7 +215,7 @@ namespace Server
             Client("onUpdateSkill", Info(skill));
         }
 
-        // A pet's skill slots or the battle team: adds serial, or puts other in slot at (serial's) and serial in the slot other leaves, if it had one.
+        // A pet's skill slots or the battle team: adds serial, or puts other into slot at and serial into the slot other held, if it held one.
         static void AddOrSwap(List<ulong> slots, int at, bool add, ulong serial, ulong other)
         {
             if (add) slots.Add(serial);

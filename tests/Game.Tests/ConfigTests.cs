@@ -105,7 +105,7 @@ namespace Game.Tests
             var shown = Regex.Matches(output.Substring(output.IndexOf("ConfigPet : panel")), @"yl6qm5s5(o1\d\d|card\d+)\n").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "o111", "card21" }, shown);
         }
-    
+
         [Fact]
         public void AZooPetGoesBackToIdleAfterAHoverSoASecondHoverPlaysAgain()
         {
@@ -127,5 +127,5 @@ namespace Game.Tests
             Assert.Contains(string.Format(Dots, "on", "off"), shows[1]);
             Assert.Contains(string.Format(Dots, "off", "on"), shows[2]);
         }
-}
+    }
 }
