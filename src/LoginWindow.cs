@@ -29,16 +29,21 @@ public class LoginWindow : FairyGUIBaseWindow
         m_LoginBtn.onClick.Add(OnClickLoginBtn);
         m_RegisterBtn.onClick.Add(OnClickRegisterBtn);
         // The account is stored under "ACCOUNT". On first run the device's unique ID is used and
-        // saved, so later runs sign in to the same account.
+        // saved with a random password under "PASSWORD", so later runs sign in to the same account.
         var acc = GameEntry.GetComponent<SettingComponent>().GetString("ACCOUNT");
         if (string.IsNullOrEmpty(acc))
         {
             acc = SystemInfo.deviceUniqueIdentifier;
             GameEntry.GetComponent <SettingComponent>().SetString("ACCOUNT", acc);
+            var key = new byte[16];
+            System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(key);
+            GameEntry.GetComponent<SettingComponent>().SetString("PASSWORD", System.Convert.ToBase64String(key));
         }
         m_AccountInput.text = acc;
-        // The password is prefilled so the automatic login below has both fields.
-        m_PassWordInput.text = "1111";
+        // The password is prefilled so the automatic login below has both fields. An account saved
+        // before it had a password of its own was registered with "1111".
+        var pwd = GameEntry.GetComponent<SettingComponent>().GetString("PASSWORD");
+        m_PassWordInput.text = string.IsNullOrEmpty(pwd) ? "1111" : pwd;
         Debug.LogError("设置唯一标示:" + SystemInfo.deviceUniqueIdentifier);
         OnClickLoginBtn();
     }

@@ -19,9 +19,12 @@ namespace Game.Tests
                 "Pointer : ControllerInput_Home, PetAgent, CardAgent, TaskAgent", "s10000 : Tutorial", "ZooPetLogic", "Rou : meat", "jy_wj_deskbutton_01 : Stone" })
                 Assert.Contains(seen, first);
             string account = Regex.Match(first, "n6 : GTextInput text=\"(\\w+)\"").Groups[1].Value;
+            string password = Regex.Match(first, "n7 : GTextInput text=\"(.+)\"").Groups[1].Value;
+            Assert.NotEqual("1111", password);
             string second = player.Run(Show);
             Assert.Contains("procedure: ProcedureMain", second);
             Assert.Contains($"n6 : GTextInput text=\"{account}\"", second);
+            Assert.Contains($"n7 : GTextInput text=\"{password}\"", second);
             Assert.DoesNotContain("CreateAvatar", second);
         }
 
