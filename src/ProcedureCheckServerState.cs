@@ -37,6 +37,7 @@ public class ProcedureCheckServerState : ProcedureBase
         // 连接是否失败
         if (!string.IsNullOrEmpty(www.error))
         {
+            www.Dispose();
             loading._loading.gameObject.SetActive(false);
             if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
             {

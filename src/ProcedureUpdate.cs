@@ -138,6 +138,14 @@ public class ProcedureUpdate : ProcedureBase
 	{
 		VersionListUpdateFailureEventArgs ne = e as VersionListUpdateFailureEventArgs;
 		//更新未成功
+		if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
+		{
+			Tip.tip.showtip("服务器维护中", string.Empty, -1);
+		}
+		else if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.English)
+		{
+			Tip.tip.showtip("Server is under maintenance", string.Empty, -1);
+		}
 	}
 	private System.Collections.IEnumerator GetNewVersion()
 	{
@@ -148,6 +156,15 @@ public class ProcedureUpdate : ProcedureBase
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			//获取服务器数据失败
+			www.Dispose();
+			if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
+			{
+				Tip.tip.showtip("服务器维护中", string.Empty, -1);
+			}
+			else if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.English)
+			{
+				Tip.tip.showtip("Server is under maintenance", string.Empty, -1);
+			}
 			yield break;
 		}
 		else

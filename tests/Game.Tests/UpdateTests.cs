@@ -32,5 +32,18 @@ namespace Game.Tests
             Assert.DoesNotContain("OnResourceUpdateStart", output);
             Assert.Matches(PastUpdate, output);
         }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("<ResourceVersionInfo LatestInternalResourceVersion=\"1\"><Android Length=\"1\" HashCode=\"1\" ZipLength=\"1\" ZipHashCode=\"1\" /></ResourceVersionInfo>")]
+        public void AFailedVersionRequestShowsTheMaintenanceTip(string versionFile)
+        {
+            var player = new PlayerRun();
+            string www = Path.Combine(player.Settings, "www"), newres = Directory.CreateDirectory(Path.Combine(www, "game", "newres")).FullName;
+            if (versionFile != null) File.WriteAllText(Path.Combine(newres, "GameResourceVersion.txt"), versionFile);
+            string output = player.Run(Script, ("GAME_RESOURCE_MODE", "Updatable"), ("GAME_WWW", www));
+            Assert.Contains("procedure: ProcedureUpdate", output);
+            Assert.Contains("Text \"服务器维护中\"", output);
+        }
     }
 }
