@@ -98,6 +98,8 @@ public class ProcedureInit : ProcedureBase
 			return;
 		}
 
+		// Init cannot go on without the table, so the failure is shown.
+		Debug.LogError(string.Format("Can not load data table '{0}' with error message '{1}'.", ne.DataTableName, ne.ErrorMessage));
 	}
 	private void OnLoadDataTableSuccess(object sender, GameEventArgs e)
 	{
@@ -126,6 +128,8 @@ public class ProcedureInit : ProcedureBase
 			return;
 		}
 
+		// Init cannot go on without the dictionary, so the failure is shown.
+		Debug.LogError(string.Format("Can not load dictionary '{0}' with error message '{1}'.", ne.DictionaryName, ne.ErrorMessage));
 		return;
 
 	}

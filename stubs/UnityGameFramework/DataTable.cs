@@ -93,7 +93,7 @@ namespace UnityGameFramework.Runtime
             catch (Exception exception)
             {
                 Debug.LogWarning(string.Format("Load data table '{0}' failure: {1}", dataTableName, exception.Message));
-                eventComponent.Fire(this, new LoadDataTableFailureEventArgs { UserData = userData });
+                eventComponent.Fire(this, new LoadDataTableFailureEventArgs { DataTableName = dataTableName, ErrorMessage = exception.Message, UserData = userData });
                 return;
             }
             eventComponent.Fire(this, new LoadDataTableSuccessEventArgs { DataTableName = dataTableName, UserData = userData });

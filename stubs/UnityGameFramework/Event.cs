@@ -55,11 +55,11 @@ namespace UnityGameFramework.Runtime
     }
 
     public sealed class LoadDataTableSuccessEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDataTableSuccess; public string DataTableName { get; set; } public object UserData { get; set; } }
-    public sealed class LoadDataTableFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDataTableFailure; public object UserData { get; set; } }
+    public sealed class LoadDataTableFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDataTableFailure; public string DataTableName { get; set; } public string ErrorMessage { get; set; } public object UserData { get; set; } }
     public sealed class LoadDictionarySuccessEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDictionarySuccess; public string DictionaryName { get; set; } public object UserData { get; set; } }
-    public sealed class LoadDictionaryFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDictionaryFailure; public object UserData { get; set; } }
+    public sealed class LoadDictionaryFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadDictionaryFailure; public string DictionaryName { get; set; } public string ErrorMessage { get; set; } public object UserData { get; set; } }
     public sealed class LoadSceneSuccessEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadSceneSuccess; public string SceneAssetName { get; set; } }
-    public sealed class LoadSceneFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadSceneFailure; }
+    public sealed class LoadSceneFailureEventArgs : GameEventArgs { public override int Id => (int)EventId.LoadSceneFailure; public string SceneAssetName { get; set; } }
     public sealed class UnloadSceneSuccessEventArgs : GameEventArgs { public override int Id => (int)EventId.UnloadSceneSuccess; }
     public sealed class ShowEntitySuccessEventArgs : GameEventArgs { public override int Id => (int)EventId.ShowEntitySuccess; public Entity Entity { get; set; } }
     public sealed class HideEntityCompleteEventArgs : GameEventArgs { public override int Id => (int)EventId.HideEntityComplete; }

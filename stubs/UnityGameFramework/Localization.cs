@@ -32,7 +32,7 @@ namespace UnityGameFramework.Runtime
             catch (Exception exception)
             {
                 Debug.LogWarning(string.Format("Load dictionary '{0}' failure: {1}", dictionaryName, exception.Message));
-                eventComponent.Fire(this, new LoadDictionaryFailureEventArgs { UserData = userData });
+                eventComponent.Fire(this, new LoadDictionaryFailureEventArgs { DictionaryName = dictionaryName, ErrorMessage = exception.Message, UserData = userData });
                 return;
             }
             eventComponent.Fire(this, new LoadDictionarySuccessEventArgs { DictionaryName = dictionaryName, UserData = userData });
