@@ -207,9 +207,10 @@ public static class XUtil
         if (destroyCurrent && !string.IsNullOrEmpty(s_CurrentSceneName))
         {
             GameEntry.GetComponent<SceneComponent>().UnloadScene(s_CurrentSceneName);
+            s_CurrentSceneName = string.Empty;
         }
         // Throws if a load for the same name is still pending, because the callback is removed
-        // only on success.
+        // only when the load succeeds or fails.
         s_LoadSceneSuccess.Add(sceneAssetName, loadSceneSuccess);
         GameEntry.GetComponent<CoroutineComponent>().StartCoroutine(wait(sceneAssetName));
     }
@@ -226,6 +227,7 @@ public static class XUtil
     static void OnLoadSceneFailure(object sender, GameEventArgs e)
     {
         LoadSceneFailureEventArgs ne = e as LoadSceneFailureEventArgs;
+        s_LoadSceneSuccess.Remove(ne.SceneAssetName);
     }
 
     /// <summary>

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityGameFramework.Runtime;
 using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("in process")]
     public class HomeTests
     {
         const string Show = "wait 8\nshow\nquit\n";
@@ -50,6 +54,37 @@ namespace Game.Tests
             string output = player.Run("wait 4\nshow\nquit\n", ("GAME_WWW", www));
             Assert.Contains("procedure: ProcedureCheckServerState", output);
             Assert.Contains($"Text \"{tip}\"", output);
+        }
+
+        sealed class Blank : FairyGUIBaseWindow { }
+
+        [Fact]
+        public void AWindowOpenedTwiceWhileItsPackageLoadsIsMadeOnce()
+        {
+            var logged = new List<string>();
+            Application.RegisterLogCallback((condition, stack, type) => logged.Add(condition));
+            var ui = GameEntry.GetComponent<FairyGUIComponent>();
+            ui.OpenUIForm<Blank>(new[] { "panel_createavatar" }, "panel_createavatar", "main", null);
+            ui.OpenUIForm<Blank>(new[] { "panel_createavatar" }, "panel_createavatar", "main", null);
+            InProcess.Frames(5);
+            Application.RegisterLogCallback(null);
+            Assert.DoesNotContain(logged, line => line.Contains("Exception"));
+            Assert.True(ui.GetUIFrom("panel_createavatar", "main").isShowing);
+            ui.Dispose("panel_createavatar", "main");
+        }
+
+        [Fact]
+        public void ASceneLoadThatFailedCanBeAskedForAgain()
+        {
+            const string scene = "Assets/Assetslibrary/Scenes/Scenes/Loading.unity";
+            XUtil.Init();
+            XUtil.LoadScene(scene, false);
+            GameEntry.GetComponent<EventComponent>().Fire(null, new LoadSceneFailureEventArgs { SceneAssetName = scene });
+            InProcess.Frames(1);
+            bool loaded = false;
+            XUtil.LoadScene(scene, false, () => loaded = true);
+            InProcess.Frames(45);
+            Assert.True(loaded);
         }
     }
 }

@@ -25,6 +25,10 @@ namespace Game.Tests
             framework.AddComponent<DataNodeComponent>();
             framework.AddComponent<SettingComponent>();
             framework.AddComponent<LocalizationComponent>();
+            framework.AddComponent<ResourceComponent>();
+            framework.AddComponent<SceneComponent>();
+            framework.AddComponent<CoroutineComponent>();
+            framework.AddComponent<FairyGUIComponent>();
             var tables = framework.AddComponent<DataTableComponent>();
             foreach (string name in new[] { "magic", "UiText_Lan", "CardLevelUP", "Item", "Quest" }) tables.LoadDataTable(name);
             Frames(2);

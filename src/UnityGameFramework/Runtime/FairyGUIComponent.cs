@@ -33,6 +33,7 @@ namespace UnityGameFramework.Runtime
         {
             foreach (var i in windowLst)
             {
+                i.Value.Dispose();
             }
             windowLst.Clear();
         }
@@ -81,10 +82,12 @@ namespace UnityGameFramework.Runtime
                         // packages are not loaded and the callback is not invoked.
                         if (!string.IsNullOrEmpty(www.error))
                         {
+                            www.Dispose();
                             yield break;
                         }
 
                         AssetBundle bundle = www.assetBundle;
+                        www.Dispose();
                         if (bundle == null)
                         {
                             yield break;
@@ -117,6 +120,13 @@ namespace UnityGameFramework.Runtime
             {
                 //加载ui包
                 yield return StartCoroutine(LoadUIPackage(pkgAsset));
+
+                // Opened again while the packages loaded: the first open has made the window.
+                if (windowLst.ContainsKey(windowCode))
+                {
+                    windowLst[windowCode].Show();
+                    yield break;
+                }
 
                 // Created once the load coroutine ends, whether or not every package was added.
                 FairyGUIBaseWindow baseWindow = (FairyGUIBaseWindow) Activator.CreateInstance(typeof(T));
