@@ -62,11 +62,21 @@ namespace PP
                 return null;
             }
 
-            // Every sound event plays through this single source on the listener object.
+            // One-shot sound events share this single source on the listener object.
             AudioSource source = s_Listener.GetComponent<AudioSource>();
             if (source == null)
             {
                 source = s_Listener.gameObject.AddComponent<AudioSource>();
+            }
+            // A looping sound plays on a source of its own, so one-shot sounds neither change its
+            // loop and pitch nor stop with it.
+            if (_eventData.IsSoundLoop)
+            {
+                if (_source == null)
+                {
+                    _source = s_Listener.gameObject.AddComponent<AudioSource>();
+                }
+                source = _source;
             }
             source.pitch = pitch;
             source.panStereo = 0;
@@ -102,11 +112,13 @@ namespace PP
         /// </summary>
         public override void OnUpdate(float deltaTime)
         {
-            _elapsedTime += Time.deltaTime;
+            _elapsedTime += deltaTime;
             if (_eventData.IsSoundLoop && _triggered && _elapsedTime > _eventData.EndTime)
             {
-                AudioSource source = s_Listener.GetComponent<AudioSource>();
-                source.Stop();
+                if (_source != null)
+                {
+                    _source.Stop();
+                }
                 // _triggered stays true here, so the sound does not start again until OnReset.
                 _elapsedTime = -1;
                 return;

@@ -1,10 +1,13 @@
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using PP;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("in process")]
     public class BattleTests
     {
         const string Home = "wait 10\n", Join = Home + "click Match(Clone)/map/map1/1v1\nwait 12\n";
@@ -82,6 +85,20 @@ namespace Game.Tests
             Assert.Contains("procedure: ProcedureDemo", output);
             Assert.Contains("desk01", output);
             Assert.DoesNotContain("Exception", output.Split("procedure: ")[0]);
+        }
+
+        [Fact]
+        public void ALoopingEffectSoundKeepsItsLoopAndPitchWhileAOneShotPlays()
+        {
+            var listener = new GameObject("listener").AddComponent<AudioListener>();
+            var loop = new PPSoundEvent(new EventData { IsSoundLoop = true, EndTime = 10, Volume = 1, Pitch = 1 }, null);
+            var shot = new PPSoundEvent(new EventData { Volume = 1, Pitch = 2 }, null);
+            loop.OnInitialize();
+            shot.OnInitialize();
+            loop.OnUpdate(0.1f);
+            shot.OnUpdate(0.1f);
+            AudioSource looping = Assert.Single(listener.GetComponents<AudioSource>(), source => source.loop);
+            Assert.Equal(1, looping.pitch);
         }
     }
 }
