@@ -32,5 +32,6 @@ public class ProcedureDemo : ProcedureBase
 	protected override void OnLeave(IFsm<IProcedureManager> procedureOwner, bool isShutdown)
 	{
 		base.OnLeave(procedureOwner, isShutdown);
+		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.LoadSceneSuccess, OnLoadSceneSuccess);
 	}
 }

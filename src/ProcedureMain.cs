@@ -53,10 +53,9 @@ public class ProcedureMain : ProcedureBase
             {
                 return;
             }
-            // Fixed spawn pose for the home scene; the default Quaternion constructor gives
-            // all-zero components.
+            // Fixed spawn pose for the home scene: this position, with no rotation.
             player.transform.position = new Vector3(0.987f,1.6f,-0.56f);
-            player.transform.rotation = new Quaternion();
+            player.transform.rotation = Quaternion.identity;
             s10000 = GameObject.Find("s10000");
             s10000.GetOrAddComponent<Tutorial>();
             if(GameObject.Find("s10000").GetComponent<Tutorial>() == null)

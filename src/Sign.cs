@@ -8,6 +8,8 @@ using GameFramework.Resource;
 /// euler angles and scale.
 /// </summary>
 public class Sign : EntityLogic {
+	Texture m_Texture;
+
 	protected internal override void OnShow(object userData)
 	{
 		base.OnShow(userData);
@@ -16,7 +18,8 @@ public class Sign : EntityLogic {
         // Any other language asks for "-1.png", and no failure callback is given.
         GameEntry.GetComponent<ResourceComponent>().LoadAsset("Assets/Model/Sign/" + getTextureName(language) + ".png", new LoadAssetCallbacks((assetName, asset, duration, data) =>
            {
-               transform.GetChild(0).GetComponent<MeshRenderer>().material.SetTexture("_diffuse", asset as Texture);
+               m_Texture = asset as Texture;
+               transform.GetChild(0).GetComponent<MeshRenderer>().material.SetTexture("_diffuse", m_Texture);
            }));
 
         Vector3[] values = userData as Vector3[];
@@ -24,8 +27,8 @@ public class Sign : EntityLogic {
         transform.eulerAngles = values[1];
         transform.localScale = values[2];
 
-        // The sign hides itself when a scene unloads. OnHide removes this handler so it is not
-        // registered twice when the sign is shown again.
+        // The sign hides itself when a scene unloads. OnHide removes this handler and gives the
+        // texture back, so neither is held twice when the sign is shown again.
         GameEntry.GetComponent<EventComponent>().Subscribe(UnityGameFramework.Runtime.EventId.UnloadSceneSuccess, hide);
     }
 
@@ -33,6 +36,7 @@ public class Sign : EntityLogic {
     {
         base.OnHide(userData);
         GameEntry.GetComponent<EventComponent>().Unsubscribe(UnityGameFramework.Runtime.EventId.UnloadSceneSuccess, hide);
+        GameEntry.GetComponent<ResourceComponent>().Recycle(m_Texture);
     }
 
     void hide(object sender, GameFramework.Event.GameEventArgs arg)

@@ -113,7 +113,7 @@ public class SoundResourceComponent : GameFrameworkComponent
             totalprobability += drd.Probability;
             pro[i] = totalprobability;
         }
-        int random = UnityEngine.Random.Range(1, totalprobability);
+        int random = UnityEngine.Random.Range(0, totalprobability);
         for (int i = 0; i < pro.Length; i++)
         {
             if (random < pro[i])

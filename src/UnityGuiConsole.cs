@@ -64,8 +64,9 @@ class UnityGuiConsole : MonoBehaviour
         if (_eventType == EventType.Repaint || _eventType == EventType.Layout)
         {
             m_rcWindow = new Rect(__EDGE_X, __EDGE_Y, Screen.width-__EDGE_X*2, Screen.height-__EDGE_Y*2);
-            GUI.Window(__WND_ID, m_rcWindow, WindowFunc, string.Empty);
         }
+        // Called for every event, so the window also gets the mouse events that switch its tabs.
+        GUI.Window(__WND_ID, m_rcWindow, WindowFunc, string.Empty);
     }
     void WindowFunc(int _id)
     {

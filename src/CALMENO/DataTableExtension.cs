@@ -42,7 +42,8 @@ namespace CALMENO
         public static string ReplaceArgs(this string text, params object[] args)
         {
             StringBuilder sb = new StringBuilder(text);
-            for(int i = 0; i < args.Length; ++i)
+            // From the last argument down, so "arg1" does not eat the start of "arg10".
+            for(int i = args.Length - 1; i >= 0; --i)
             {
                 sb.Replace("arg" + i, args[i].ToString());
             }
