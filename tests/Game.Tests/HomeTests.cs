@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityGameFramework.Runtime;
 using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("in process")]
     public class HomeTests
     {
         const string Show = "wait 8\nshow\nquit\n";
@@ -19,9 +23,12 @@ namespace Game.Tests
                 "Pointer : ControllerInput_Home, PetAgent, CardAgent, TaskAgent", "s10000 : Tutorial", "ZooPetLogic", "Rou : meat", "jy_wj_deskbutton_01 : Stone" })
                 Assert.Contains(seen, first);
             string account = Regex.Match(first, "n6 : GTextInput text=\"(\\w+)\"").Groups[1].Value;
+            string password = Regex.Match(first, "n7 : GTextInput text=\"(.+)\"").Groups[1].Value;
+            Assert.NotEqual("1111", password);
             string second = player.Run(Show);
             Assert.Contains("procedure: ProcedureMain", second);
             Assert.Contains($"n6 : GTextInput text=\"{account}\"", second);
+            Assert.Contains($"n7 : GTextInput text=\"{password}\"", second);
             Assert.DoesNotContain("CreateAvatar", second);
         }
 
@@ -47,6 +54,37 @@ namespace Game.Tests
             string output = player.Run("wait 4\nshow\nquit\n", ("GAME_WWW", www));
             Assert.Contains("procedure: ProcedureCheckServerState", output);
             Assert.Contains($"Text \"{tip}\"", output);
+        }
+
+        sealed class Blank : FairyGUIBaseWindow { }
+
+        [Fact]
+        public void AWindowOpenedTwiceWhileItsPackageLoadsIsMadeOnce()
+        {
+            var logged = new List<string>();
+            Application.RegisterLogCallback((condition, stack, type) => logged.Add(condition));
+            var ui = GameEntry.GetComponent<FairyGUIComponent>();
+            ui.OpenUIForm<Blank>(new[] { "panel_createavatar" }, "panel_createavatar", "main", null);
+            ui.OpenUIForm<Blank>(new[] { "panel_createavatar" }, "panel_createavatar", "main", null);
+            InProcess.Frames(5);
+            Application.RegisterLogCallback(null);
+            Assert.DoesNotContain(logged, line => line.Contains("Exception"));
+            Assert.True(ui.GetUIFrom("panel_createavatar", "main").isShowing);
+            ui.Dispose("panel_createavatar", "main");
+        }
+
+        [Fact]
+        public void ASceneLoadThatFailedCanBeAskedForAgain()
+        {
+            const string scene = "Assets/Assetslibrary/Scenes/Scenes/Loading.unity";
+            XUtil.Init();
+            XUtil.LoadScene(scene, false);
+            GameEntry.GetComponent<EventComponent>().Fire(null, new LoadSceneFailureEventArgs { SceneAssetName = scene });
+            InProcess.Frames(1);
+            bool loaded = false;
+            XUtil.LoadScene(scene, false, () => loaded = true);
+            InProcess.Frames(45);
+            Assert.True(loaded);
         }
     }
 }
