@@ -87,14 +87,12 @@ public class AttackState :  BaseFsmState<XCharacter>
 
     }
 
-    /// <summary>
-    /// SkillFinished is not unsubscribed here, unlike the other events.
-    /// </summary>
     protected override void OnLeave(IFsm<XCharacter> fsm, bool isShutdown)
     {
         base.OnLeave(fsm, isShutdown);
         base.UnsubscribeEvent((int)AMState.Idle, OnIdle);
         base.UnsubscribeEvent((int)AMState.Death, OnDeath);
+        base.UnsubscribeEvent((int)AMState.SkillFinished, OnSkillFinshed);
         base.UnsubscribeEvent((int)AMState.Hit, OnBruise);
     }
 

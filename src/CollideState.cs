@@ -43,9 +43,9 @@ public class CollideState:BaseFsmState<XCharacter>
             return;
         }
 
-        // Only contact with the chase target ends the state; hits against any other object are
-        // ignored.
-        if(gameobject.Equals( datas.character.gameObject))
+        // Only contact with the chase target ends the state; hits against any other object, or any
+        // hit before the collide data has arrived, are ignored.
+        if(datas != null && gameobject.Equals( datas.character.gameObject))
         {
             ChangeState<HomingState>(fsm);
         }
@@ -97,7 +97,9 @@ public class CollideState:BaseFsmState<XCharacter>
     {
         base.OnLeave(fsm, isShutdown);
 
-        // Restores the move speed to 5 on leave, whatever speed the chase used.
+        // Restores the move speed to 5 on leave, whatever speed the chase used, and forgets the
+        // target so that the next entry waits for its own collide data.
         fsm.Owner.SetMoveSpeed(5);
+        datas = null;
     }
 }

@@ -33,8 +33,8 @@ public class DeathState : BaseFsmState<XCharacter>
     protected override void OnEnter(IFsm<XCharacter> fsm)
     {
         base.OnEnter(fsm);
-        // Bruise is subscribed only while in this state, so a hit during the death animation moves
-        // to HitState.
+        // Bruise is subscribed only while in this state, so that a hit during the death animation
+        // is taken here and the death plays out.
         SubscribeEvent((int)eActionEvent.Bruise, OnBruise);
         mFsm = fsm;
         fsm.Owner.PlayAnimation(CStateData.GetActionName(eActionState.Death), 1, false, OnOver);
@@ -51,7 +51,6 @@ public class DeathState : BaseFsmState<XCharacter>
 
     void OnBruise(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        ChangeState<HitState>(fsm);
     }
     void OnOver(object[] args)
     {

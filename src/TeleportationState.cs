@@ -4,8 +4,8 @@ using UnityGameFramework.Runtime;
 using System.Collections;
 
 /// <summary>
-/// Hides the fighter on a collide event and stores the magic row and action rows for the
-/// reappearance.
+/// Hides the fighter when the teleport data arrives, stores the magic row and action rows, and
+/// brings the fighter back for the reappearance.
 /// </summary>
 public class TeleportationState:BaseFsmState<XCharacter>
 {
@@ -19,12 +19,12 @@ public class TeleportationState:BaseFsmState<XCharacter>
     protected override void OnInit(IFsm<XCharacter> fsm)
     {
         base.OnInit(fsm);
-        SubscribeEvent((int)eActionEvent.Collide, OnTeleportation);
+        SubscribeEvent((int)DROutfits.AP.Teleportation, OnTeleportation);
     }
     protected override void OnDestroy(IFsm<XCharacter> fsm)
     {
         base.OnDestroy(fsm);
-        UnsubscribeEvent((int)eActionEvent.Collide, OnTeleportation);
+        UnsubscribeEvent((int)DROutfits.AP.Teleportation, OnTeleportation);
     }
     void OnTeleportation(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
@@ -35,6 +35,8 @@ public class TeleportationState:BaseFsmState<XCharacter>
         dras = a[1] as CALMENO.DRaction[];
         this.fsm = fsm;
         fsm.Owner.gameObject.SetActive(false);
+        // The fighter stays hidden for the first action's key frame (30 frames a second).
+        GameEntry.GetComponent<CoroutineComponent>().StartCoroutine(Teleportation(dras[0].KeyFrame[0] / 30f));
     }
 
     IEnumerator Teleportation(float frame)

@@ -160,11 +160,11 @@ public class XCharacter : EntityLogic
             // Integer division truncates here, so the FloorToInt below does not change the value.
             value = (value * blvtimes) / 10000;
             value = value + attacker._petInfo.damageFixedAddition[skill.Type] - _petInfo.damageFixedReduction[skill.Type];
-            value = Mathf.FloorToInt(value);
+            // Reductions larger than the damage leave no damage rather than a negative value that
+            // would heal.
+            value = System.Math.Max(Mathf.FloorToInt(value), 0);
 
         }
-        // There is no lower clamp, so reductions larger than the damage give a negative value that
-        // heals.
         _petInfo.currentHp -= value;
         if (_petInfo.currentHp <= 0)
         {
@@ -417,7 +417,7 @@ public class XCharacter : EntityLogic
             this.self = self;
             dra = null;
             dras = null;
-            dre = null;
+            dre = new DReffect[0];
             this.target = null;
             this.SkillKeyFrame = null;
             CurrentEffectId = -1;
@@ -489,7 +489,7 @@ public class XCharacter : EntityLogic
                         {
                             SkillEffectInfo info = new SkillEffectInfo();
                             // dre is filled by ShowSkeletonEffect only when the action's first
-                            // effect id is non-zero; otherwise it is still null here.
+                            // effect id is non-zero; otherwise it is still empty here.
                             foreach (var d in dre)
                             {
                                 if (d.Type == (int)DReffectType.skillnormal)
@@ -661,12 +661,13 @@ public class XCharacter : EntityLogic
                     {
                         if (d.Id == v)
                         {
-                            // The array is sized from the id list; ids that have no row leave null
-                            // slots.
                             dre[temp++] = d;
                         }
                     }
                 }
+                // The array was sized from the id list; it is cut to the rows found, so ids that
+                // have no row leave no null slots.
+                System.Array.Resize(ref dre, temp);
                 foreach (var d in dre)
                 {
                     if (d.Type == (int)DReffectType.skillfront)
