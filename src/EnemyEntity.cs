@@ -160,8 +160,8 @@ public class EnemyEntity : EntityLogic
     {
         yield return new WaitForSeconds(10f);
 
-        // The idle check runs once only, after 10 seconds; any controller input before then stops
-        // idle turning for good.
+        // Idle turning starts after 10 seconds and stops for good at the first controller input,
+        // whenever it arrives.
         if (!isbot)
         {
             yield break;
@@ -169,7 +169,7 @@ public class EnemyEntity : EntityLogic
 
         int current = -1;
 
-        while (true)
+        while (isbot)
         {
             int i = Random.Range(0, 4);
 

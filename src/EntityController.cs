@@ -513,8 +513,11 @@ public class EntityController : EntityLogic
                     dre = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DReffect>().GetDataRow(x => x.Id == effid);
                 }
                 // Every effect instance with this id is removed, not just one, so all copies
-                // started by repeated uses end together.
-                EffectMgr.RemoveAllEffectById(dre.Id);
+                // started by repeated uses end together. An id with no row has no effect to remove.
+                if (dre != null)
+                {
+                    EffectMgr.RemoveAllEffectById(dre.Id);
+                }
             }
             
         }
@@ -609,6 +612,10 @@ public class EntityController : EntityLogic
     protected internal override void OnHide(object userData)
 	{
 		base.OnHide(userData);
+        // The life bar and the head panel that OnShow adds go with the hide, so a pooled entity
+        // shown again has one of each.
+        Destroy(buttom.transform.parent.gameObject);
+        Destroy(blood.GetComponent<UIPanel>());
         if (mpshow != null)
         {
             // When the pet is hidden, the mana display is reset to 10.
@@ -900,7 +907,8 @@ public class EntityController : EntityLogic
     public void onRemoveBuff(UInt64 serial, int buffId)
     {
         CALMENO.DRbuff dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId);
-        m_EffectManager.RemoveOneEffectById(dra.Effect_Show);
+        // The show effect was added under its pet-specific row when there is one, as ShowEffect does.
+        m_EffectManager.RemoveOneEffectById(GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DReffect>().HasDataRow(x => x.Id == dra.Effect_Show + drp.EffId * 1000000) ? dra.Effect_Show + drp.EffId * 1000000 : dra.Effect_Show);
         foreach (int i in dra.Effect_continue)
         {
             CALMENO.DReffect dre;

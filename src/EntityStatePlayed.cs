@@ -79,7 +79,7 @@ public class EntityStatePlayed : EntityStateBase
    
 
                     }
-                        else if (p.getBattleGroups() != fsm.Owner.PetInfos.getBattleGroups())
+                        else if (p != null && p.getBattleGroups() != fsm.Owner.PetInfos.getBattleGroups())
                     {
                         GameEntry.GetComponent<EventComponent>().Fire(this, new OnEnemyPetChangeEventArgs(fsm.Owner.Entity.Id));
 

@@ -194,6 +194,14 @@ public class ProcedureBattle : ProcedureBase
 
         // Reset so the next entry starts with the battle not yet finished.
         afterbattle = false;
+        // A nod/shake prompt still up is given up with the battle: its detectors stop and the next
+        // battle may show its own.
+        if (uiid != 0)
+        {
+            GameEntry.GetComponent<CoroutineComponent>().StopCoroutine(m_nod);
+            GameEntry.GetComponent<CoroutineComponent>().StopCoroutine(m_shake);
+            uiid = 0;
+        }
         if (UIPackage.GetByName("Head") != null)
         {
             UIPackage.RemovePackage("UI/Head");
