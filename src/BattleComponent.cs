@@ -240,6 +240,8 @@ public class BattleComponent : GameFrameworkComponent
         DRmodelres res = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRmodelres>().GetDataRow(x => x.Id == cfg.ModelId);
         if (res == null)
         {
+            // A pet with no model is not waited for, like an entry with no pet config.
+            mLoadEntityList.Remove(data.pet.dbId);
             return;
         }
 

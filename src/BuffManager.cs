@@ -123,8 +123,7 @@ public class BuffManager
     }
 
     /// <summary>
-    /// A buff that both reports done and times out is added twice. Release then runs Destroy on it
-    /// twice, while Remove is a no-op the second time.
+    /// A buff that both reports done and times out is queued once, so Destroy runs on it once.
     /// </summary>
     public void Update()
     {
@@ -136,7 +135,7 @@ public class BuffManager
                 _tempLst.Add(_buffLst[i]);
             }
             // A negative _persistTime makes the buff expire on the next update.
-            if (Time.time > _buffLst[i]._surviveTime + _buffLst[i]._persistTime)
+            else if (Time.time > _buffLst[i]._surviveTime + _buffLst[i]._persistTime)
             { //持续时间结束
                 _tempLst.Add(_buffLst[i]);
             }

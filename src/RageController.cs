@@ -58,6 +58,9 @@ public class RageController : MonoBehaviour {
         {
             if (!afteruse)
             {
+                // Set here rather than after the fade's first frame, so a second full value before
+                // then does not fire again.
+                afteruse = true;
                 StartCoroutine(fullorempty(true));
                 RageFull();
             }
@@ -110,7 +113,6 @@ public class RageController : MonoBehaviour {
         {
             float alpha = 0;
             float time = Time.time;
-            afteruse = true;
             // Alpha runs from 0 to 255 over 2 seconds and is then scaled to the 0 to 1 range that
             // Color uses.
             while (alpha < 255)
