@@ -74,6 +74,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWindowWhosePackageFailsToLoadIsNotMade()
+        {
+            var ui = GameEntry.GetComponent<FairyGUIComponent>();
+            ui.OpenUIForm<Blank>(new[] { "panel_none" }, "panel_none", "main", null);
+            InProcess.Frames(5);
+            Assert.Null(ui.GetUIFrom("panel_none", "main"));
+        }
+
+        [Fact]
         public void ASceneLoadThatFailedCanBeAskedForAgain()
         {
             const string scene = "Assets/Assetslibrary/Scenes/Scenes/Loading.unity";

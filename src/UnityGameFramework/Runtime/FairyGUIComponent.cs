@@ -79,9 +79,10 @@ namespace UnityGameFramework.Runtime
                         WWW www = new WWW(assetName);
                         yield return www;
                         // A failed download or an empty bundle ends the whole coroutine, so later
-                        // packages are not loaded and the callback is not invoked.
+                        // packages are not loaded and the callback is not invoked; the failure is shown.
                         if (!string.IsNullOrEmpty(www.error))
                         {
+                            Debug.LogError(string.Format("Can not load UI package '{0}': {1}", assetName, www.error));
                             www.Dispose();
                             yield break;
                         }
@@ -90,6 +91,7 @@ namespace UnityGameFramework.Runtime
                         www.Dispose();
                         if (bundle == null)
                         {
+                            Debug.LogError(string.Format("Can not load UI package '{0}': no bundle", assetName));
                             yield break;
                         }
                         UIPackage.AddPackage(bundle);
@@ -128,7 +130,13 @@ namespace UnityGameFramework.Runtime
                     yield break;
                 }
 
-                // Created once the load coroutine ends, whether or not every package was added.
+                // A package that failed to load leaves no window to make.
+                if (Array.Exists(pkgAsset, pkg => UIPackage.GetByName(pkg) == null))
+                {
+                    yield break;
+                }
+
+                // Created once the load coroutine ends and every package was added.
                 FairyGUIBaseWindow baseWindow = (FairyGUIBaseWindow) Activator.CreateInstance(typeof(T));
                 baseWindow.InitWindow(pkgName, resName);
 
