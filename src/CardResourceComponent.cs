@@ -98,11 +98,13 @@ public class CardResourceComponent : GameFrameworkComponent
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            www.Dispose();
             yield break;
         }
         AssetBundle bundle = www.assetBundle;
         if (bundle == null)
         {
+            www.Dispose();
             yield break;
         }
         foreach (string name in bundle.GetAllAssetNames())
@@ -122,11 +124,13 @@ public class CardResourceComponent : GameFrameworkComponent
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            www.Dispose();
             yield break;
         }
         AssetBundle bundle = www.assetBundle;
         if (bundle == null)
         {
+            www.Dispose();
             yield break;
         }
         foreach (string name in bundle.GetAllAssetNames())
@@ -143,6 +147,9 @@ public class CardResourceComponent : GameFrameworkComponent
     /// </summary>
     private IEnumerator loadtexture(string texturename, Material mat, GameObject obj)
     {
+        // The cache of the shader type this draw asked for; another draw may switch materials
+        // before the download ends.
+        Dictionary<string, Material> cache = materials;
         if (!loading.Contains(texturename))
         {
             string assetName = XUtil.GetCustomPath() + ("/model/Card/Card01/Textures/Kapai_Textures/" + texturename.Split('.')[0] + ".dat").ToLower();
@@ -152,13 +159,16 @@ public class CardResourceComponent : GameFrameworkComponent
 
             if (!string.IsNullOrEmpty(www.error))
             {
-                // Exiting here leaves the name in loading, so any waiting caller for it spins
-                // forever.
+                // The name leaves loading, so waiting callers stop and keep their own material.
+                loading.Remove(texturename);
+                www.Dispose();
                 yield break;
             }
             AssetBundle bundle = www.assetBundle;
             if (bundle == null)
             {
+                loading.Remove(texturename);
+                www.Dispose();
                 yield break;
             }
             Texture t = bundle.LoadAsset<Texture>("assets/model/card/card01/textures/kapai_textures/" + texturename + ".jpg");
@@ -174,7 +184,7 @@ public class CardResourceComponent : GameFrameworkComponent
             }
             mat.SetTexture("_diffuse", t);
             mat.SetFloat("_ambient",2f);
-            materials.Add(texturename, mat);
+            cache.Add(texturename, mat);
             loading.Remove(texturename);
             bundle.Unload(false);
             www.Dispose();
@@ -185,9 +195,9 @@ public class CardResourceComponent : GameFrameworkComponent
             {
                 yield return 0;
             }
-            if (materials.ContainsKey(texturename))
+            if (cache.ContainsKey(texturename))
             {
-                if (!materials.TryGetValue(texturename, out mat))
+                if (!cache.TryGetValue(texturename, out mat))
                 {
                 }
             }
@@ -200,6 +210,9 @@ public class CardResourceComponent : GameFrameworkComponent
     /// </summary>
     private IEnumerator loadui(string uiname, Material mat, GameObject uiobj)
     {
+        // The cache of the shader type this draw asked for; another draw may switch materials
+        // before the download ends.
+        Dictionary<string, Material> cache = materials;
         if (!loading.Contains(uiname))
         {
             string assetName = XUtil.GetCustomPath() + "/model/card/card01/textures/kapai_paimian/" + uiname.ToLower() + ".dat";
@@ -209,11 +222,15 @@ public class CardResourceComponent : GameFrameworkComponent
 
             if (!string.IsNullOrEmpty(www.error))
             {
+                loading.Remove(uiname);
+                www.Dispose();
                 yield break;
             }
             AssetBundle bundle = www.assetBundle;
             if (bundle == null)
             {
+                loading.Remove(uiname);
+                www.Dispose();
                 yield break;
             }
             // Assets in this bundle are looked up by the bare name plus ".tga", unlike the full
@@ -222,7 +239,7 @@ public class CardResourceComponent : GameFrameworkComponent
             mat.SetTexture("_diffuse", t);
             mat.SetFloat("_ambient", 2f);
             uiobj.GetComponent<Renderer>().sharedMaterial = mat;
-            materials.Add(uiname, mat);
+            cache.Add(uiname, mat);
             loading.Remove(uiname);
             bundle.Unload(false);
             www.Dispose();
@@ -233,9 +250,9 @@ public class CardResourceComponent : GameFrameworkComponent
             {
                 yield return 0;
             }
-            if (materials.ContainsKey(uiname))
+            if (cache.ContainsKey(uiname))
             {
-                if (!materials.TryGetValue(uiname, out mat))
+                if (!cache.TryGetValue(uiname, out mat))
                 {
                 }
             }
