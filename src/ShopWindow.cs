@@ -439,7 +439,7 @@ public class ShopWindow : FairyGUIBaseWindow
 		{
 			GButton gButton = m_Boxlst.GetChildAt(i).asButton;
 			gButton.visible = true;
-			gButton.data = m_MS.ShopList[temp_Indexlst[i]];
+			gButton.data = temp_Boxlst[temp_Indexlst[i]].Peek();
 			UIShowBoxListItem(gButton);
             if (i == 6)
             {
@@ -610,7 +610,7 @@ public class ShopWindow : FairyGUIBaseWindow
 				{
 					original = Resources.Load("CoinShop");
 				}
-				else if (GameEntry.GetComponent<LocalizationComponent>().Language == Language.English)
+				else
 				{
 					original = Resources.Load("CoinShop-en");
 				}
@@ -718,7 +718,7 @@ public class ShopWindow : FairyGUIBaseWindow
 					{
 						original = Resources.Load("CoinShop");
 					}
-					else if(GameEntry.GetComponent<LocalizationComponent>().Language == Language.English)
+					else
 					{
 						original = Resources.Load("CoinShop-en");
 					}
@@ -733,7 +733,7 @@ public class ShopWindow : FairyGUIBaseWindow
 					}
 					else if(Args == 990002)
 					{
-						Tooltip.Instance.Tip(GameEntry.GetComponent<LocalizationComponent>().Get(226), GameEntry.GetComponent<LocalizationComponent>().Get(227) + GOLD);
+						Tooltip.Instance.Tip(GameEntry.GetComponent<LocalizationComponent>().Get(226), GameEntry.GetComponent<LocalizationComponent>().Get(227) + MEAT);
 						cs.SetTransform(new Vector3(4.347f, 1.400f, -3.260f), new Vector3(0f, -0.03f, 0f));
 						cs.SetCoinorMeat(false);
 					}

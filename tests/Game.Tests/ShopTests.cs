@@ -93,7 +93,8 @@ namespace Game.Tests
         {
             string show = Shows(new PlayerRun().Run("wait 8\ndown Dan03\nwait 3\nshow\nquit\n"))[0];
             Assert.Equal("货币不足", Text(show, "Hint/title"));
-            Assert.Equal("当前金币：500", Text(show, "Hint/detail"));
+            // The tip shows the balance of the currency that ran short: 50 meat.
+            Assert.Equal("当前金币：50", Text(show, "Hint/detail"));
             Assert.Matches("CoinShop\\(Clone\\) : CoinShop\n  pay2 : .*Text \"肉  \\$4.99\"\n", show);
             Assert.DoesNotContain("EggEntityLogic", show);
             Assert.Contains("Dan03 : ", show);
