@@ -184,14 +184,10 @@ public class CardAgent : MonoBehaviour {
                 CardItem ci = reference as CardItem;
 
 
-                // This runs before the null check below, so ci.SkillInfo must be set before a
-                // CardItem is touched.
-                player.setSkillState(ci.SkillInfo.serial, false);
-
-
 
                 if (ci.SkillInfo != null)
                 {
+                    player.setSkillState(ci.SkillInfo.serial, false);
                     DRmagic drm = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRmagic>().GetDataRow(ci.SkillInfo.skillID);
 
                     GameEntry.GetComponent<CardResourceComponent>().DrawCard(ci.SkillInfo, card.transform.GetChild(0).gameObject, drm, drm.MPCost, ShaderType.G_Star_Actor);
