@@ -122,9 +122,8 @@ public class CardItem : GComponent
         property.url= UIPackage.GetItemURL("Config", "property" + skillInfo.GetProperty());
         level.url= UIPackage.GetItemURL("Config", "level" + skillInfo.skillLevel);
         fare.text = skillInfo.GetFare() + "";
-        // Name and description are cleared on every assignment.
-        skillName.text = null;
-        description.text = null;
+        skillName.text = skillInfo.GetName();
+        description.text = skillInfo.GetDescription();
 
         // Index 0 is the "new" look and index 1 the normal one.
         isNew.selectedIndex = skillInfo.skillIsNew ? 0 : 1;

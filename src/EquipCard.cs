@@ -65,9 +65,8 @@ public class EquipCard : GComponent
             property.url = UIPackage.GetItemURL("Config", "property" + skillInfo.GetProperty());
             level.url = UIPackage.GetItemURL("Config", "level" + skillInfo.skillLevel);
             fare.text = skillInfo.GetFare().ToString();
-            // Name and description are cleared even when a skill is set.
-            skillName.text = null;
-            description.text = null;
+            skillName.text = skillInfo.GetName();
+            description.text = skillInfo.GetDescription();
         }
     }
 

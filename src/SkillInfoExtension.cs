@@ -16,6 +16,11 @@ public static class SkillInfoExtension
         return GameEntry.GetComponent<LocalizationComponent>().Get(GetDRmagic(info).Name);
     }
 
+    public static string GetDescription(this TSkillInfos info)
+    {
+        return GameEntry.GetComponent<LocalizationComponent>().Get(GetDRmagic(info).SkillDetail);
+    }
+
     public static int GetProperty(this TSkillInfos info)
     {
         return GetDRmagic(info).Type;

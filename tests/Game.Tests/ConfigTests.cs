@@ -76,6 +76,7 @@ namespace Game.Tests
                 + "drag ConfigCard/cards/#2 ConfigMain/card2\nwait 1\nshow\nquit\n");
             Assert.Contains("card2 : EquipCard [hasCard=card] [block=open] [highLight=off]\n    skillIcon : GLoader url=ui://yl6qm5s5card2\n", output);
             Assert.Contains("CardItem : CardItem [isNew=normal]\n      skillIcon : GLoader url=ui://yl6qm5s5card2\n", output);
+            Assert.Contains("      skillName : GComponent\n        text : GTextField text=\"冲撞\"\n      description : GComponent\n        text : GTextField text=\"造成90点物理伤害\"\n", output);
             Assert.DoesNotContain("card62", output);
             JsonNode avatar = Avatar(run);
             Assert.Contains(90UL, Serials(avatar["pets"][0]["skills"]));
