@@ -49,6 +49,7 @@ public class ShopEntityLogic : EntityLogic
 	}
 	protected internal override void OnShow(object userData)
 	{
+		base.OnShow(userData);
 		//数据初始化
 		var user = userData as System.Collections.Generic.List<object>;
 		// userData must be a list of window, market info, item row, entity type and slot index in
