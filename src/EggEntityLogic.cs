@@ -49,14 +49,14 @@ public class EggEntityLogic : ShopEntityLogic
             case EntityLogicType.showeggcard:
                 ShowCard();
                 _main.SceneSetEvent(gameObject, p => _main.SceneOnClick(this), UnityEngine.EventSystems.EventTriggerType.PointerClick);
-                SetGameObject("egg_0", new Vector3(0, -0.15f, 0), new Quaternion(0, 0, 0, 0), new Vector3(2, 2, 2));
+                SetGameObject("egg_0", new Vector3(0, -0.15f, 0), Quaternion.identity, new Vector3(2, 2, 2));
                 gameObject.SetActive(true);
                 GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.item_appear);
                 break;
             case EntityLogicType.showeggcardbag:
                 ShowCardBag();
                 _main.SceneSetEvent(gameObject, p => _main.SceneOnClick(this), UnityEngine.EventSystems.EventTriggerType.PointerClick);
-                SetGameObject("egg_0", new Vector3(0, 0.015f, 0), new Quaternion(0, 0, 0, 0), new Vector3(1, 1, 1));
+                SetGameObject("egg_0", new Vector3(0, 0.015f, 0), Quaternion.identity, new Vector3(1, 1, 1));
                 gameObject.SetActive(true);
                 GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.item_appear);
                 break;

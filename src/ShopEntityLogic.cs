@@ -88,7 +88,7 @@ public class ShopEntityLogic : EntityLogic
 				window.SceneOnClick(this);
 			}, EventTriggerType.PointerClick);
 			
-			SetGameObject("GD_item0", new Vector3(0f, -0.15f, 0f), new Quaternion(0f, 0f, 0f, 0f), new Vector3(2f, 2f, 2f));
+			SetGameObject("GD_item0", new Vector3(0f, -0.15f, 0f), Quaternion.identity, new Vector3(2f, 2f, 2f));
 			ShowShopTxt();
 			this.gameObject.SetActive(true);
 			break;
