@@ -152,7 +152,7 @@ public class EggEntityLogic : ShopEntityLogic
             transform.position = new Vector3(transform.position.x, 0.11f, transform.position.z);
 
             // The pet turns for 1 s, plays "run", then moves to the door at even speed over 5 s.
-            transform.DOLookAt(door - transform.position, 1).OnComplete(()=> {
+            transform.DOLookAt(door, 1).OnComplete(()=> {
                 GetComponent<Animator>().Play("run");
                 transform.DOMove(door, 5).SetEase(Ease.Linear).OnComplete(() =>
                 {
