@@ -77,7 +77,8 @@ public class ConfigMain : GComponent
                     .GetDataTable<DRpet>()
                     .GetDataRow(petInfo.petID);
             // Finds the owned skill matching the pet row's first CluthSkill entry; if none
-            // matches, uniqueSkill keeps whatever value it already had.
+            // matches, uniqueSkill stays null.
+            uniqueSkill = null;
             foreach (var serial in petInfo.petSkillLst)
             {
                 if (petRow.CluthSkill[0] == player.SkillList[serial].skillID)
@@ -183,8 +184,8 @@ public class ConfigMain : GComponent
                 levelUp.onClick.Set(() =>
                 {
                     Tooltip.Instance.Tip(LocalizationExtension.Get(GameEntry.GetComponent<LocalizationComponent>(), 203), string.Empty);
+                    GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_cannot);
                 });
-                GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_cannot);
             }
             else if (!hasEvolutionCard())
             {
@@ -203,8 +204,8 @@ public class ConfigMain : GComponent
                         LocalizationExtension.Get(GameEntry.GetComponent<LocalizationComponent>(), 204) +
                         LocalizationExtension.Get(GameEntry.GetComponent<LocalizationComponent>(), dm.Name),
                         string.Empty);
+                    GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_cannot);
                 });
-                GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_cannot);
             }
             else
             {
@@ -212,8 +213,11 @@ public class ConfigMain : GComponent
                 {
                     levelUp.GetChildAt(i).asCom.GetController("state").selectedIndex = 2;
                 }
-                levelUp.onClick.Set(() => { player.reqAdvance(petInfo.serial); });
-                GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_correct);
+                levelUp.onClick.Set(() =>
+                {
+                    player.reqAdvance(petInfo.serial);
+                    GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_correct);
+                });
             }
 
             // Level 3 is the top level, so the level-up control is hidden there.
