@@ -162,8 +162,8 @@ public class Board : MonoBehaviour
         GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click);
         // The question mark is shown again so the board can be reopened once it shrinks away.
         QuestionMark.SetActive(true);
-        transform.localScale = Vector3.one * 0.2f;
-        transform.DOScale(0.01f, 0.2f).OnComplete
+        transform.localScale = new Vector3(-0.17f, 0.17f, 0.17f);
+        transform.DOScale(new Vector3(-0.01f, 0.01f, 0.01f), 0.2f).OnComplete
             (
             () => gameObject.SetActive(false)
             );
