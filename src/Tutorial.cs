@@ -141,8 +141,9 @@ public class Tutorial : MonoBehaviour
                 // Sending a pointer exit by hand resets the point's hover state after it is
                 // re-enabled.
                 moveplace[3].GetComponent<EventTrigger>().OnPointerExit(new PointerEventData(EventSystem.current));
-                // Handlers added in a step remove themselves on first use, so a step replayed by a
-                // later server update does not stack calls.
+                // Handlers added in a step remove themselves on first use, and are removed before
+                // they are added, so a step replayed by a later server update does not stack calls.
+                moveplace[3].OnMove -= OpenEgg;
                 moveplace[3].OnMove += OpenEgg;
                 break;
             case 2:
@@ -180,7 +181,9 @@ public class Tutorial : MonoBehaviour
                 arrows.GetChild(4).gameObject.SetActive(true);
                 // Point 5 and point 4 handlers are both attached here; reaching point 4 records
                 // step 4 through Task.
+                moveplace[5].OnMove -= transfer;
                 moveplace[5].OnMove += transfer;
+                moveplace[4].OnMove -= Task;
                 moveplace[4].OnMove += Task;
                 break;
             case 5:
@@ -193,6 +196,7 @@ public class Tutorial : MonoBehaviour
                 arrows.GetChild(2).gameObject.SetActive(true);
                 moveplace[0].transform.parent.gameObject.SetActive(true);
                 moveplace[0].GetComponent<EventTrigger>().OnPointerExit(new PointerEventData(EventSystem.current));
+                moveplace[0].OnMove -= JoinMatch;
                 moveplace[0].OnMove += JoinMatch;
                 break;
             case 6:
@@ -208,6 +212,7 @@ public class Tutorial : MonoBehaviour
             case 7:
                 arrows.GetChild(3).gameObject.SetActive(true);
                 release();
+                moveplace[1].OnMove -= EquipCard;
                 moveplace[1].OnMove += EquipCard;
                 break;
             default:
