@@ -90,8 +90,8 @@ public class TMarketItemInfos
     public void AddremainCount()
     {
 
-        // The upper bound is totalCount.
-        if (totalCount > remainCount)
+        // The upper bound is totalCount, and buyCount does not go below 0.
+        if (totalCount > remainCount && buyCount > 0)
         {
             remainCount++;
             buyCount--;
@@ -109,7 +109,7 @@ public class TMarketItemInfos
     }
     public void AddbuyCount()
     {
-        if (buyCount < totalCount)
+        if (buyCount < totalCount && remainCount > 0)
         {
             buyCount++;
             remainCount--;
