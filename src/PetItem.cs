@@ -89,7 +89,7 @@ public class PetItem : GButton
 	public void UpdatePet(ulong serial)
 	{
 		// Only the item showing this serial refreshes; it assumes the serial is still in PetsList.
-		if (petInfo.serial == serial)
+		if (petInfo != null && petInfo.serial == serial)
 			PetInfo = player.PetsList [serial];
 	}
 
@@ -106,7 +106,7 @@ public class PetItem : GButton
 		draggable = true;
 		for (int i = 0; i < player.BattlePetList.Count; i++)
 		{
-			if (player.BattlePetList [i].serial == petInfo.serial)
+			if (petInfo != null && player.BattlePetList [i].serial == petInfo.serial)
 			{
 				battle.selectedIndex = 1;
 				draggable = false;
