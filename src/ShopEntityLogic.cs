@@ -49,6 +49,7 @@ public class ShopEntityLogic : EntityLogic
 	}
 	protected internal override void OnShow(object userData)
 	{
+		base.OnShow(userData);
 		//数据初始化
 		var user = userData as System.Collections.Generic.List<object>;
 		// userData must be a list of window, market info, item row, entity type and slot index in
@@ -87,7 +88,7 @@ public class ShopEntityLogic : EntityLogic
 				window.SceneOnClick(this);
 			}, EventTriggerType.PointerClick);
 			
-			SetGameObject("GD_item0", new Vector3(0f, -0.15f, 0f), new Quaternion(0f, 0f, 0f, 0f), new Vector3(2f, 2f, 2f));
+			SetGameObject("GD_item0", new Vector3(0f, -0.15f, 0f), Quaternion.identity, new Vector3(2f, 2f, 2f));
 			ShowShopTxt();
 			this.gameObject.SetActive(true);
 			break;
