@@ -138,9 +138,9 @@ public class EffectManager
     {
         yield return new WaitForSeconds(cfg.Delay);
 
-        // This checks by config id rather than by this entity id, so it can still proceed when
-        // another instance of the same effect is registered.
-        if(!_effLst.ContainsValue(cfg.Id))
+        // This checks by this entity id, so an instance removed during its delay is not shown even
+        // when another instance of the same effect is still registered.
+        if(!_effLst.ContainsKey(entityId))
         {
             yield break;
         }
@@ -164,7 +164,7 @@ public class EffectManager
     {
         yield return new WaitForSeconds(cfg.Delay);
 
-        if (!_effLst.ContainsValue(cfg.Id))
+        if (!_effLst.ContainsKey(entityId))
         {
             yield break;
         }

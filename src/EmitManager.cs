@@ -79,10 +79,11 @@ public class EmitManager
             });
         }
 
-        // The end of the rise is the only point where a component goes back to the pool, whether
-        // or not it faded.
+        // The end of the rise is the only point where a component leaves the view and goes back to
+        // the pool, whether or not it faded.
         tran.DOMoveY(position.y + distance, duration).OnComplete(() =>
         {
+            view.RemoveChild(ec);
             pool.Push(ec);
         });
 
@@ -123,6 +124,7 @@ public class EmitManager
 
         tran.DOMoveY(position.y + distance, duration).OnComplete(() =>
         {
+            view.RemoveChild(ec);
             pool.Push(ec);
         });
 
@@ -162,6 +164,7 @@ public class EmitManager
 
         tran.DOMoveY(position.y + distance, duration).OnComplete(() =>
         {
+            view.RemoveChild(ec);
             pool.Push(ec);
         });
 

@@ -65,8 +65,8 @@ public class EnemyCard : EntityLogic
 
         foreach (GameObject go in effects)
         {
-            // Any slot still null here would throw, since every entry is dereferenced.
-            if (GameEntry.GetComponent<EntityComponent>().HasEntity(go.GetComponent<Entity>().Id))
+            // Slots whose trail has not loaded yet are still null and are skipped.
+            if (go != null && GameEntry.GetComponent<EntityComponent>().HasEntity(go.GetComponent<Entity>().Id))
             {
                 GameEntry.GetComponent<EntityComponent>().HideEntity(go.GetComponent<Entity>());
             }
@@ -182,15 +182,17 @@ public class EnemyCard : EntityLogic
 
     void OnTriggerEnter(Collider line)
     {
-        // Any entity stops the card, not only the pet; every trail slot must be filled or this
-        // throws.
+        // Any entity stops the card, not only the pet; trail slots not yet filled are skipped.
         if (line.gameObject.GetComponent<EntityController>() != null)
         {
             isflying = false;
 
             foreach (GameObject go in effects)
             {
-                go.SetActive(false);
+                if (go != null)
+                {
+                    go.SetActive(false);
+                }
             }
 
             gameObject.SetActive(false);

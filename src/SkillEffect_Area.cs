@@ -75,8 +75,14 @@ public class SkillEffect_Area : EntityLogic
                 {
                     skilleffectinfo.self.EffectMgr.RemoveEffect(Entity.Id);
 
-                    // Re-adding with the same info makes the loop restart; this entity is not
-                    // hidden here, so removal and replacement are left to the effect manager.
+                    // This entity is hidden even when the manager no longer lists it, so only the
+                    // re-added one carries the loop on.
+                    if (GameEntry.GetComponent<EntityComponent>().HasEntity(Entity.Id))
+                    {
+                        GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+                    }
+
+                    // Re-adding with the same info makes the loop restart.
                     skilleffectinfo.self.EffectMgr.AddEffect(skilleffectinfo.dre.Id, skilleffectinfo);
                 }
 

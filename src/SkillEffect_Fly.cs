@@ -68,9 +68,12 @@ public class SkillEffect_Fly : EntityLogic
         // Only the intended target ends the flight; other colliders are ignored.
         if (line.gameObject.GetComponent<EntityController>() == skilleffectinfo.target)
         {
-            // This path skips RemoveEffect, so the manager's entry stays until the timeout path
-            // runs.
-            GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+            // The manager's entry goes with the entity, as on the timeout path.
+            skilleffectinfo.self.EffectMgr.RemoveEffect(Entity.Id);
+            if (GameEntry.GetComponent<EntityComponent>().HasEntity(Entity.Id))
+            {
+                GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+            }
         }
     }
 }

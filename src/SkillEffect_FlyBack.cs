@@ -121,9 +121,8 @@ public class SkillEffect_FlyBack : EntityLogic
                 dev = parabolic(currentdis - MaxDistence / 2);
             }
 
-            // The helper moves toward the caster's root, yet the distance is measured to the bone,
-            // so the 0.2 check depends on how close the two are.
-            parent.transform.position = Vector3.MoveTowards(parent.transform.position, skilleffectinfo.self.transform.position, currentspeed * Time.deltaTime);
+            // The helper moves toward the caster's bone, the same point the distance is measured to.
+            parent.transform.position = Vector3.MoveTowards(parent.transform.position, targetpos, currentspeed * Time.deltaTime);
 
             transform.position = parent.transform.position + dev * dir;
 
@@ -133,7 +132,10 @@ public class SkillEffect_FlyBack : EntityLogic
                 if (Time.time - starttime >= skilleffectinfo.dre.Duration)
                 {
                     skilleffectinfo.self.EffectMgr.RemoveEffect(Entity.Id);
-                    GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+                    if (GameEntry.GetComponent<EntityComponent>().HasEntity(Entity.Id))
+                    {
+                        GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+                    }
                 }
             }
         }
@@ -152,7 +154,11 @@ public class SkillEffect_FlyBack : EntityLogic
     {
         if (line.gameObject.GetComponent<EntityController>() == skilleffectinfo.target)
         {
-            GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id); ;
+            skilleffectinfo.self.EffectMgr.RemoveEffect(Entity.Id);
+            if (GameEntry.GetComponent<EntityComponent>().HasEntity(Entity.Id))
+            {
+                GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+            }
 
         }
     }

@@ -122,6 +122,10 @@ public class SkillEffect_Rotate : EntityLogic
     protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
+        if (origintransform == null)
+        {
+            return;
+        }
         origin = origintransform.position + new Vector3(0, sei.dre.Deviation.y, 0);
         // Fixed 3 degrees per frame, so orbit speed depends on frame rate; the centre is refreshed
         // so the orbit follows the owner.
@@ -131,12 +135,14 @@ public class SkillEffect_Rotate : EntityLogic
     {
         base.OnHide(userData);
         // Zero is treated as "no slot taken", so a real 0-degree slot is never returned to the
-        // list.
+        // list. A returned slot is cleared, so a later show that takes none returns nothing.
         if (myangle != 0)
         {
             angle.Add(myangle);
 
             sei.self.AngleTransform.Remove(myangle);
+
+            myangle = 0;
         }
     }
 

@@ -74,6 +74,11 @@ public class SkillEffect_SkeletonPostion : EntityLogic
             {
                 skilleffectinfo.self.EffectMgr.RemoveEffect(Entity.Id);
 
+                if (GameEntry.GetComponent<EntityComponent>().HasEntity(Entity.Id))
+                {
+                    GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
+                }
+
                 skilleffectinfo.self.EffectMgr.AddEffect(skilleffectinfo.dre.Id, skilleffectinfo);
             }
         }

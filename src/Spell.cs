@@ -41,15 +41,15 @@ public class Spell : GameObj
 
     public void Destory()
     {
-        SkillEffect_Spell sp=renderObj as SkillEffect_Spell;
-        if (UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.EntityComponent>().HasEntity(sp.Entity.Id))
+        // show() gives the effect entity this spell's id, which stands whether or not it is shown yet.
+        if (UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.EntityComponent>().HasEntity(id))
         {
-                	UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.EntityComponent>().HideEntity(sp.Entity.Id);
+                	UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.EntityComponent>().HideEntity(id);
         }
         else
         {
             // The entity is not registered yet, so hiding is deferred to a coroutine.
-            UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.CoroutineComponent>().StartCoroutine(destoryunknow(sp.Entity.Id));
+            UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.CoroutineComponent>().StartCoroutine(destoryunknow(id));
         }
     }
 

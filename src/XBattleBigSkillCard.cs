@@ -16,7 +16,7 @@ public class XBattleBigSkillCard : XBattleCard
     Transform characterPos;
     DRmagic dr;
     CombatPetSkill cps;
-    static GameObject light;
+    GameObject light;
     MeshRenderer r;
 
     public XBattleBigSkillCard()
@@ -31,7 +31,8 @@ public class XBattleBigSkillCard : XBattleCard
         character = userData as EntityController;
 
         // Ultimate skills without a skill record return here, so dr, petid, r and characterPos
-        // stay unset and OnUpdate, OnHide and the getters can still run on them.
+        // stay unset; OnUpdate then does nothing and OnHide finds no trail, while the getters
+        // still run on them.
         cps = character.getpetUltimateSkill();
 
         if (cps == null)
@@ -77,8 +78,8 @@ public class XBattleBigSkillCard : XBattleCard
         GetComponent<MagicCard>().canbedrag = true;
         // Taken after the facing above is set, so the stored end rotation matches the slot pose.
         endeuler = transform.eulerAngles;
-        // The glow object is static and shared by every instance; it is created only once and
-        // OnHide destroys it, after which a later show creates it again.
+        // Each card has its own glow object; OnHide destroys it, after which a later show creates it
+        // again.
         if (light == null)
         {
             var a = Resources.Load<GameObject>("light");
@@ -95,6 +96,10 @@ public class XBattleBigSkillCard : XBattleCard
 
     protected internal override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
+        if (cps == null)
+        {
+            return;
+        }
         // Key 5 casts the ultimate, matching the fifth slot.
         if (Input.GetKeyDown(KeyCode.Alpha5))
         {
@@ -130,8 +135,7 @@ public class XBattleBigSkillCard : XBattleCard
     /// <param name="userData"></param>
     protected internal override void OnHide(object userData)
     {
-        // Destroying the shared glow also removes it from any other ultimate card that is still
-        // shown.
+        base.OnHide(userData);
         if (light != null)
         {
             Destroy(light);
@@ -141,8 +145,8 @@ public class XBattleBigSkillCard : XBattleCard
             GameEntry.GetComponent<EntityComponent>().HideEntity(border.GetComponent<Entity>());
         }
 
-        // cardtrail has to be set before hiding, otherwise the GetComponent call here throws.
-        if (GameEntry.GetComponent<EntityComponent>().HasEntity(cardtrail.GetComponent<Entity>().Id))
+        // cardtrail stays unset for a card without a skill record, which shows no trail.
+        if (cardtrail != null && GameEntry.GetComponent<EntityComponent>().HasEntity(cardtrail.GetComponent<Entity>().Id))
         {
             GameEntry.GetComponent<EntityComponent>().HideEntity(cardtrail.GetComponent<Entity>().Id);
         }

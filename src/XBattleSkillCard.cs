@@ -209,6 +209,11 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
     /// <param name="userData"></param>
     protected internal override void OnHide(object userData)
     {
+        base.OnHide(userData);
+        // Tweens still running would call back into the card once it is reused, so they end here
+        // and the card waits for its next entry flight before it moves again.
+        transform.DOKill(false);
+        canmove = false;
         if (GameEntry.GetComponent<EntityComponent>().HasEntity(cardtrail.GetComponent<Entity>().Id))
         {
             GameEntry.GetComponent<EntityComponent>().HideEntity(cardtrail.GetComponent<Entity>().Id);

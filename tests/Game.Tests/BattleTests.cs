@@ -1,10 +1,15 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using CALMENO;
+using UnityEngine;
+using UnityGameFramework.Runtime;
 using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("in process")]
     public class BattleTests
     {
         const string Home = "wait 10\n", Join = Home + "click Match(Clone)/map/map1/1v1\nwait 12\n";
@@ -42,6 +47,8 @@ namespace Game.Tests
             Assert.Contains("score : GTextField text=\"30\"", shows[2]);
             Assert.StartsWith("ProcedureMain", shows[3]);
             Assert.Contains("score : RectTransform, Text \"30\"", shows[3]);
+            // The damage floats leave the view once they have risen.
+            Assert.DoesNotContain(": EmitComponent", shows[3]);
             // fightaward's win row: 40 exp for the battle pet, then 30 gold.
             var avatar = QuestTests.Avatar(run);
             Assert.Equal(40, (int)avatar["pets"][0]["exp"]);
@@ -64,6 +71,46 @@ namespace Game.Tests
             string output = run.Run(Home + "click Match(Clone)/map/map2/3v3\n" + string.Concat(Enumerable.Repeat("wait 5\nshow\n", 24)) + "quit\n");
             Assert.Contains("111(Clone) : Animator, CharacterController, Entity, EntityController", output);
             Assert.Contains("Text \"怒海狂涛\"", output);
+        }
+
+        [Fact]
+        public void AnEffectRemovedInItsDelayStaysUnshownAndAnOrbitWithoutGD_RootStaysQuiet()
+        {
+            var errors = new List<string>();
+            Application.RegisterLogCallback((message, stack, type) => { if (type == LogType.Exception) errors.Add(message); });
+            var pet = new GameObject("pet").AddComponent<EntityController>();
+            var manager = new EffectManager(pet);
+            // Two of each effect; the first of each is removed before its delay ends.
+            int removed = manager.AddEffect(1302), kept = manager.AddEffect(1302);
+            int removedWithData = manager.AddEffect(1303, null), keptWithData = manager.AddEffect(1303, null);
+            manager.RemoveOneEffectById(1302);
+            manager.RemoveOneEffectById(1303);
+            // Effect 102911 orbits the pet's GD_Root, which this pet lacks.
+            manager.AddEffect(102911, new SkillEffectInfo { self = pet, dre = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DReffect>().GetDataRow(102911) });
+            InProcess.Frames(3);
+            var entities = GameEntry.GetComponent<EntityComponent>();
+            Assert.Equal(new[] { false, true, false, true }, new[] { removed, kept, removedWithData, keptWithData }.Select(entities.HasEntity));
+            Assert.Empty(errors);
+            Application.RegisterLogCallback(null);
+            entities.HideAllEntities();
+        }
+
+        [Fact]
+        public void AnEnemyCardHiddenBeforeItsTrailsLoadAndASpellDestroyedBeforeItsEffectShowsLeaveNothing()
+        {
+            var entities = GameEntry.GetComponent<EntityComponent>();
+            int card = LocalEntityId.instence.GetNextLocalEntityId();
+            entities.ShowEntity<EnemyCard>(card, "Assets/Model/Card/Card01/Kapai.prefab", "Skill", new GameObject("enemy").AddComponent<EnemyEntity>());
+            // The card shows, and is hidden before its eight trails load.
+            InProcess.Frames(1);
+            Assert.Null(Record.Exception(() => entities.HideEntity(card)));
+            entities.HideAllEntities();
+
+            var spell = new Spell { id = 900 };
+            Assert.Null(Record.Exception(() => spell.Destory()));
+            entities.ShowEntity<XBattleCard>(spell.id, "Assets/Model/Card/Card01/Kapai.prefab", "Effect");
+            InProcess.Frames(3);
+            Assert.False(entities.HasEntity(spell.id));
         }
 
         [Fact]

@@ -25,8 +25,12 @@ namespace Game.Tests
             framework.AddComponent<DataNodeComponent>();
             framework.AddComponent<SettingComponent>();
             framework.AddComponent<LocalizationComponent>();
+            framework.AddComponent<EntityComponent>();
+            framework.AddComponent<CoroutineComponent>();
+            framework.AddComponent<SoundComponent>();
+            framework.AddComponent<SoundResourceComponent>();
             var tables = framework.AddComponent<DataTableComponent>();
-            foreach (string name in new[] { "magic", "UiText_Lan", "CardLevelUP", "Item", "Quest" }) tables.LoadDataTable(name);
+            foreach (string name in new[] { "magic", "UiText_Lan", "CardLevelUP", "Item", "Quest", "effect" }) tables.LoadDataTable(name);
             Frames(2);
         }
 
