@@ -22,17 +22,17 @@ public class MatchGame : UIFormLogic
     /// <summary>
     /// Caches the loaded texture under the text between "/a" and ".png", so
     /// "Assets/UI/Avatar/a12.png" is stored as "12", the same key UpdatePetIcon looks up by petID.
-    /// Adding a key that is already present throws.
+    /// A second load of the same icon replaces the cached texture.
     /// </summary>
     private void LoadPrefabSuccess(string assetName, object asset, float duration, object userData)
     { 
         RawImage ri = userData as RawImage;
         ri.texture = (Texture)asset;
-        icon.Add(
+        icon[
             assetName.Substring(
                 assetName.LastIndexOf("/") + 2,
-                assetName.LastIndexOf(".png") - assetName.LastIndexOf("/") - 2),
-            (Texture)asset);
+                assetName.LastIndexOf(".png") - assetName.LastIndexOf("/") - 2)] =
+            (Texture)asset;
     }
 
     /// <summary>
@@ -200,6 +200,8 @@ public class MatchGame : UIFormLogic
             GameEntry.GetComponent<ResourceComponent>().Recycle(v.Value);
         }
         icon.Clear();
+        // OnOpen adds the ranking listener again, so it is removed here to keep clicks from stacking.
+        ranking.onClick.RemoveAllListeners();
         GameEntry.GetComponent<EventComponent>().Unsubscribe((EventId)GameEventId.SetScore, OnSetScore);
         KBEngine.Event.deregisterOut(this);
 

@@ -67,7 +67,9 @@ public class SummaryComponent :GComponent
 			loader [i].url = UIPackage.GetItemURL ("Config", "a" + dic [pet].petID);
 		}
 		score = GetChild("score").asTextField;
-		score.textFormat.font = UIPackage.GetItemURL ("win", "number");
+		var scoreformat = score.textFormat;
+		scoreformat.font = UIPackage.GetItemURL ("win", "number");
+		score.textFormat = scoreformat;
 		if (comp.GetNode ("score") != null)
 			score.text = comp.GetNode ("score").GetData<VarInt> ().GetValue ().ToString ();
 		displayObject.cachedTransform.localPosition = new Vector3 (5.4f, -9.5f, -22.9f);

@@ -64,7 +64,7 @@ public class island : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, 
 
         Avatar avatar = (Avatar)KBEngine.KBEngineApp.app.player();
         // 1v1 needs at least one battle pet, otherwise it shows localized tip 210.
-        if (avatar.BattlePetList.Count < 1)
+        if (avatar != null && avatar.BattlePetList.Count < 1)
         {
             Tooltip.Instance.Tip(GameEntry.GetComponent<LocalizationComponent>().Get(210));
             return;
@@ -103,7 +103,7 @@ public class island : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, 
 
         Avatar avatar = (Avatar)KBEngine.KBEngineApp.app.player();
         // 3v3 needs at least three battle pets.
-        if (avatar.BattlePetList.Count < 3)
+        if (avatar != null && avatar.BattlePetList.Count < 3)
         {
             Tooltip.Instance.Tip(GameEntry.GetComponent<LocalizationComponent>().Get(210));
             return;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -23,6 +24,19 @@ namespace Game.Tests
             Assert.Contains("procedure: ProcedureMain", second);
             Assert.Contains($"n6 : GTextInput text=\"{account}\"", second);
             Assert.DoesNotContain("CreateAvatar", second);
+        }
+
+        [Fact]
+        public void TwoBattlePetsOfOneKindBothShowTheirIcon()
+        {
+            var run = ConfigTests.Prepared(a =>
+            {
+                a["pets"].AsArray().Add(JsonNode.Parse("{\"serial\":90,\"petID\":101,\"initID\":101}"));
+                a["battlePets"].AsArray().Add(90);
+            });
+            string output = run.Run(Show);
+            Assert.DoesNotContain("Exception", output.Remove(output.IndexOf("procedure:")));
+            Assert.Contains("pet2\n      icon : RectTransform, RawImage, Button", output);
         }
 
         [Fact]
