@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityGameFramework.Runtime;
@@ -30,6 +31,19 @@ namespace Game.Tests
             Assert.Contains($"n6 : GTextInput text=\"{account}\"", second);
             Assert.Contains($"n7 : GTextInput text=\"{password}\"", second);
             Assert.DoesNotContain("CreateAvatar", second);
+        }
+
+        [Fact]
+        public void TwoBattlePetsOfOneKindBothShowTheirIcon()
+        {
+            var run = ConfigTests.Prepared(a =>
+            {
+                a["pets"].AsArray().Add(JsonNode.Parse("{\"serial\":90,\"petID\":101,\"initID\":101}"));
+                a["battlePets"].AsArray().Add(90);
+            });
+            string output = run.Run(Show);
+            Assert.DoesNotContain("Exception", output.Remove(output.IndexOf("procedure:")));
+            Assert.Contains("pet2\n      icon : RectTransform, RawImage, Button", output);
         }
 
         [Fact]

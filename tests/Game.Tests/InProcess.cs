@@ -29,8 +29,11 @@ namespace Game.Tests
             framework.AddComponent<SceneComponent>();
             framework.AddComponent<CoroutineComponent>();
             framework.AddComponent<FairyGUIComponent>();
+            framework.AddComponent<EntityComponent>();
+            framework.AddComponent<SoundComponent>();
+            framework.AddComponent<SoundResourceComponent>();
             var tables = framework.AddComponent<DataTableComponent>();
-            foreach (string name in new[] { "magic", "UiText_Lan", "CardLevelUP", "Item", "Quest" }) tables.LoadDataTable(name);
+            foreach (string name in new[] { "magic", "UiText_Lan", "CardLevelUP", "Item", "Quest", "effect" }) tables.LoadDataTable(name);
             Frames(2);
         }
 
