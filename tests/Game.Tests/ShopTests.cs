@@ -65,7 +65,7 @@ namespace Game.Tests
             string packs = string.Concat(from shelf in new[] { 7, 8, 9 } from n in Enumerable.Range(0, 3) select $"click GD_item0{shelf}/item\n");
             string[] shows = Shows(player.Run("wait 8\n" + packs + Buy + "click Rou\nwait 0.5\nexit Rou\nenter jy_wj_shop_02\nwait 1\nshow\ndown jy_wj_shop_02\nwait 1\nshow\nquit\n"));
             Assert.Equal("货币不足", Text(shows[0], "Hint/title"));
-            Assert.Matches("^当前金币：\\d+$", Text(shows[0], "Hint/detail"));
+            Assert.Matches("^当前余额：\\d+$", Text(shows[0], "Hint/detail"));
             Assert.Contains("item : ", Part(shows[0], "pay4/pay4_03"));
             Assert.Matches("^CoinShop\\(Clone\\) : CoinShop\n  pay1 : .*Text \"金币  \\$0.99\"\n  pay2 : .*Text \"金币  \\$4.99\"\n$", Part(shows[0], "CoinShop(Clone)"));
             Assert.Matches("^CoinShop\\(Clone\\) : CoinShop\n  pay2 : .*Text \"肉  \\$4.99\"\n  pay3 : .*Text \"肉  \\$0.99\"\n$", Part(shows[1], "CoinShop(Clone)"));
@@ -94,7 +94,7 @@ namespace Game.Tests
             string show = Shows(new PlayerRun().Run("wait 8\ndown Dan03\nwait 3\nshow\nquit\n"))[0];
             Assert.Equal("货币不足", Text(show, "Hint/title"));
             // The tip shows the balance of the currency that ran short: 50 meat.
-            Assert.Equal("当前金币：50", Text(show, "Hint/detail"));
+            Assert.Equal("当前余额：50", Text(show, "Hint/detail"));
             Assert.Matches("CoinShop\\(Clone\\) : CoinShop\n  pay2 : .*Text \"肉  \\$4.99\"\n", show);
             Assert.DoesNotContain("EggEntityLogic", show);
             Assert.Contains("Dan03 : ", show);
