@@ -907,9 +907,10 @@ public class EntityController : EntityLogic
     public void onRemoveBuff(UInt64 serial, int buffId)
     {
         CALMENO.DRbuff dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId);
-        // The show effect was added under its pet-specific row when there is one, as ShowEffect does.
-        m_EffectManager.RemoveOneEffectById(GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DReffect>().HasDataRow(x => x.Id == dra.Effect_Show + drp.EffId * 1000000) ? dra.Effect_Show + drp.EffId * 1000000 : dra.Effect_Show);
-        foreach (int i in dra.Effect_continue)
+        // The show effect goes with the continuing ones, each under the row ShowEffect added it with.
+        List<int> dres = new List<int>(dra.Effect_continue);
+        dres.Add(dra.Effect_Show);
+        foreach (int i in dres)
         {
             CALMENO.DReffect dre;
             if (GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DReffect>().HasDataRow(x => x.Id == i + drp.EffId * 1000000))
