@@ -138,6 +138,13 @@ public class ProcedureUpdate : ProcedureBase
 	{
 		VersionListUpdateFailureEventArgs ne = e as VersionListUpdateFailureEventArgs;
 		//更新未成功
+		ShowMaintenanceTip();
+	}
+	/// <summary>
+	/// A failed update request shows the maintenance tip, as ProcedureCheckServerState does.
+	/// </summary>
+	private void ShowMaintenanceTip()
+	{
 		if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
 		{
 			Tip.tip.showtip("服务器维护中", string.Empty, -1);
@@ -157,14 +164,7 @@ public class ProcedureUpdate : ProcedureBase
 		{
 			//获取服务器数据失败
 			www.Dispose();
-			if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
-			{
-				Tip.tip.showtip("服务器维护中", string.Empty, -1);
-			}
-			else if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.English)
-			{
-				Tip.tip.showtip("Server is under maintenance", string.Empty, -1);
-			}
+			ShowMaintenanceTip();
 			yield break;
 		}
 		else
