@@ -24,13 +24,13 @@ public class ProcedureMain : ProcedureBase
     TaskAgent taskAgent;
     Block block;
     int uiid;
-    TaskHandleComponent tcc;
+    TaskHandleComponent taskHandle;
     GameObject s10000;
     protected override void OnInit(IFsm<IProcedureManager> procedureOwner)
     {
         base.OnInit(procedureOwner);
         // Cached once at init because every update frame uses it.
-        tcc = GameEntry.GetComponent<TaskHandleComponent>();
+        taskHandle = GameEntry.GetComponent<TaskHandleComponent>();
     }
 
     protected override void OnEnter(IFsm<IProcedureManager> procedureOwner)
@@ -238,9 +238,9 @@ public class ProcedureMain : ProcedureBase
         }
         // The next queued task runs only while the task handler and the gift/chest are both idle
         // and no tutorial is attached to s10000.
-        if(GiftAndChest.Instance != null && tcc.Idle && GiftAndChest.Instance.Idle && s10000.GetComponent<Tutorial>() == null)
+        if(GiftAndChest.Instance != null && taskHandle.Idle && GiftAndChest.Instance.Idle && s10000.GetComponent<Tutorial>() == null)
         {
-            tcc.Iterate();
+            taskHandle.Iterate();
         }
     }
 
