@@ -800,7 +800,7 @@ public class ShopWindow : FairyGUIBaseWindow
 		{
 			case ItemType.cardbag:
             MediaControl(Media.cardbagtotable, source);
-				((TableWindow)GameEntry.GetComponent<FairyGUIComponent>().GetUIFrom("Shop", "table")).OnInit();
+				((TableWindow)GameEntry.GetComponent<FairyGUIComponent>().GetUIForm("Shop", "table")).OnInit();
                 break;
 			case ItemType.egglv0:
 				break;

@@ -83,7 +83,7 @@ namespace Game.Tests
             InProcess.Frames(5);
             Application.RegisterLogCallback(null);
             Assert.DoesNotContain(logged, line => line.Contains("Exception"));
-            Assert.True(ui.GetUIFrom("panel_createavatar", "main").isShowing);
+            Assert.True(ui.GetUIForm("panel_createavatar", "main").isShowing);
             ui.Dispose("panel_createavatar", "main");
         }
 
@@ -93,7 +93,7 @@ namespace Game.Tests
             var ui = GameEntry.GetComponent<FairyGUIComponent>();
             ui.OpenUIForm<Blank>(new[] { "panel_none" }, "panel_none", "main", null);
             InProcess.Frames(5);
-            Assert.Null(ui.GetUIFrom("panel_none", "main"));
+            Assert.Null(ui.GetUIForm("panel_none", "main"));
         }
 
         [Fact]

@@ -166,7 +166,7 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public FairyGUIBaseWindow GetUIFrom(string pkgName, string resName)
+        public FairyGUIBaseWindow GetUIForm(string pkgName, string resName)
         {
 		    int windowCode = string.Format("{0},{1}", pkgName, resName).GetHashCode();
             if (windowLst.ContainsKey(windowCode))
