@@ -43,11 +43,11 @@ public class GiveUp : MonoBehaviour
             // Only Simplified Chinese and English show a pause tip; other languages get none.
             if(GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.ChineseSimplified)
             {
-                Tip.tip.shoresumetip("游戏已被暂停", "继续");
+                Tip.tip.showresumetip("游戏已被暂停", "继续");
             }
             else if (GameEntry.GetComponent<LocalizationComponent>().Language == GameFramework.Localization.Language.English)
             {
-                Tip.tip.shoresumetip("The game has been paused", "Resume");
+                Tip.tip.showresumetip("The game has been paused", "Resume");
             }
 
             // Pausing mutes every sound group; nothing here unmutes them.

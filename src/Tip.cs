@@ -42,7 +42,7 @@ public class Tip : MonoBehaviour
     /// <summary>
     /// Pause notice: its button resumes the game, opening the view and unmuting the sound again.
     /// </summary>
-    public void shoresumetip(string text, string button)
+    public void showresumetip(string text, string button)
     {
         show(text, button);
         resume = true;
