@@ -17,7 +17,7 @@ public class SoundResourceComponent : GameFrameworkComponent
     private SoundComponent sound = null;
     private IDataTable<DRSound> DT = null;
     private Dictionary<BackgoundMusic, string> bgsAssets = null;
-    private BackgoundMusic runtime = BackgoundMusic.None;
+    private BackgoundMusic playingBgm = BackgoundMusic.None;
     public SoundResourceComponent()
     {
         Dictionary<BackgoundMusic, string> tmp = new Dictionary<BackgoundMusic, string>();
@@ -63,18 +63,18 @@ public class SoundResourceComponent : GameFrameworkComponent
     {
         // Asking for the track already playing does nothing, so it does not restart; None always
         // stops the group.
-        if(runtime!=BackgoundMusic.None && runtime==bgm)return;
+        if(playingBgm!=BackgoundMusic.None && playingBgm==bgm)return;
         sound.StopAllSounds("Background");
         if (bgm == BackgoundMusic.None)
         {
-            runtime = bgm;
+            playingBgm = bgm;
             return;
         }
         PlaySoundParams pp = new PlaySoundParams();
         pp.Loop = true;
         // bgm must be one of the keys added in the constructor.
         sound.PlaySound(bgsAssets[bgm], "Background",pp);
-        runtime = bgm;
+        playingBgm = bgm;
     }
 
     IEnumerator playsoundbyid(DRSound drs, Entity effectentity, SoundGroup sg )
