@@ -15,7 +15,7 @@ public class ProcedureCheckServerState : ProcedureBase
     /// Compared verbatim with the second field of the state file, so it must be changed with each
     /// client release.
     /// </summary>
-    readonly string currentState = "1.0.0";
+    readonly string currentVersion = "1.0.0";
 
     public ProcedureCheckServerState ()
     {
@@ -77,7 +77,7 @@ public class ProcedureCheckServerState : ProcedureBase
         {
 
 
-            if (states[1].Equals(currentState))
+            if (states[1].Equals(currentVersion))
             {
                 // The version matches, so login starts. No notice is shown and the loading screen
                 // stays up for login to handle.
