@@ -181,9 +181,9 @@ public class ProcedureBattle : ProcedureBase
 
         IDataNode node = GameEntry.GetComponent<DataNodeComponent>().GetNode("battled");
         // A missing battled node counts as false.
-        bool a = node != null && node.GetData<VarBool>().Value;
+        bool battled = node != null && node.GetData<VarBool>().Value;
         GameEntry.GetComponent<DataNodeComponent>().Clear();
-        GameEntry.GetComponent<DataNodeComponent>().SetData<VarBool>("battled", a);
+        GameEntry.GetComponent<DataNodeComponent>().SetData<VarBool>("battled", battled);
 
         // The accumulated total becomes totalscore + score; the per-battle score is not carried
         // over.
