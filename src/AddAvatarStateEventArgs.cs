@@ -10,7 +10,7 @@ public class AddAvatarStateEventArgs : GameEventArgs
     {
         get
         {
-            return 52;
+            return (int)UnityGameFramework.Runtime.EventId.AddAvatarState;
         }
     }
 

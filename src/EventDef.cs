@@ -9,7 +9,7 @@ public class TaskClearingCompleteArgs : GameEventArgs
     {
         get
         {
-            return 81;
+            return (int)UnityGameFramework.Runtime.EventId.TaskClearingComplete;
         }
     }
     public TaskClearingCompleteArgs() { }
@@ -24,7 +24,7 @@ public class CountDownFinshArgs : GameEventArgs
     {
         get
         {
-            return 82;
+            return (int)UnityGameFramework.Runtime.EventId.eCountDownFinsh;
         }
     }
     public CountDownFinshArgs() { }
@@ -38,7 +38,7 @@ public class OpenCardPackageStage : GameEventArgs
     {
         get
         {
-            return 83;
+            return (int)UnityGameFramework.Runtime.EventId.OpenCardPackageStage;
         }
     }
     public int Stage

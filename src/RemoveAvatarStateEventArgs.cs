@@ -10,7 +10,7 @@ public class RemoveAvatarStateEventArgs : GameEventArgs
     {
         get
         {
-            return 53;
+            return (int)UnityGameFramework.Runtime.EventId.RemoveAvatarState;
         }
     }
 
