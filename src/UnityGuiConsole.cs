@@ -159,5 +159,5 @@ class UnityGuiConsole : MonoBehaviour
     /// <summary>
     /// 3 is LogType.Log, so the Log tab is selected first.
     /// </summary>
-    int m_logTypeChoose = 3;
+    int m_logTypeChoose = (int)LogType.Log;
 }
