@@ -293,8 +293,7 @@ public class ProcedureBattle : ProcedureBase
     private IEnumerator fin<T>() where T : ProcedureBase
     {
         while (!afterbattle) yield return 0;
-        float time = block.Close();
-        yield return new UnityEngine.WaitForSeconds(time);
+        yield return new UnityEngine.WaitForSeconds(block.Close());
         GameEntry.GetComponent<EntityComponent>().HideAllEntities();
 
         ChangeState<T>(GameEntry.GetComponent<FsmComponent>().GetFsm<IProcedureManager>());
