@@ -60,8 +60,7 @@ public class ProcedureInit : ProcedureBase
 	private void PreloadResources()
 	{
 		// Preload data tables
-		Assembly ass = Assembly.GetExecutingAssembly();
-		Type[] array = ass.GetTypes();
+		Type[] array = Assembly.GetExecutingAssembly().GetTypes();
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (array [i].GetInterface ("IDataRow") != null &&
