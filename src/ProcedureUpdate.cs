@@ -56,8 +56,7 @@ public class ProcedureUpdate : ProcedureBase
 		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.ResourceUpdateChanged, OnResourceUpdateChanged);
 	
 		Loading.SetActive(true);
-		GameObject g = GameObject.Find("Game Framework/UI/LodingCanvas/Image");
-		g.SetActive(false);
+		GameObject.Find("Game Framework/UI/LodingCanvas/Image").SetActive(false);
 	}
 
 	private void OnResourceUpdateChanged(object sender, GameEventArgs e)
@@ -90,8 +89,7 @@ public class ProcedureUpdate : ProcedureBase
 			{
 				loading.ProgressTxt.text = string.Format("resources updating({0}/{1})", updateCount, updateMaxCount);
 			}
-			float ff = (updateCount * 1.0f) / updateMaxCount;
-			loading.ProgressImage.value = ff;
+			loading.ProgressImage.value = (updateCount * 1.0f) / updateMaxCount;
 		}
 	}
 	private void OnResourceUpdateFailure(object sender, GameEventArgs e)
