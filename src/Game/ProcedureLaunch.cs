@@ -14,8 +14,7 @@ namespace Game
         protected override void OnInit(IFsm<IProcedureManager> procedureOwner)
         {
             base.OnInit(procedureOwner);
-            GameObject g = GameObject.Find("Game Framework/UI/LodingCanvas/Image");
-            g.SetActive(false);
+            GameObject.Find("Game Framework/UI/LodingCanvas/Image").SetActive(false);
             UIConfig.defaultFont = "DFPHaiBaoW12-GB";
         }
 
