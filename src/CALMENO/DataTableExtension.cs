@@ -24,16 +24,14 @@ namespace CALMENO
                 return;
             }
 
-            string dataRow = (DataTableClassPrefixName + dataTableName);
             // Type.GetType without an assembly name only searches the calling assembly and
             // mscorlib; a name that does not resolve skips the load silently.
-            Type dataRowType = Type.GetType(dataRow);
+            Type dataRowType = Type.GetType(DataTableClassPrefixName + dataTableName);
             if (dataRowType == null)
             {
                 return;
             }
-            string datastring = null;
-            dataTableComponent.LoadDataTable(dataTableName, dataRowType, datastring, AssetUtility.GetDataTableAsset(dataTableName), userData);
+            dataTableComponent.LoadDataTable(dataTableName, dataRowType, null, AssetUtility.GetDataTableAsset(dataTableName), userData);
         }
 
         /// <summary>
