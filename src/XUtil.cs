@@ -53,11 +53,9 @@ public static class XUtil
     /// </summary>
     public static T Get<T>(string strValue)
     {
-        var dataType = typeof(T);
-
         try
         {
-            return (T)Convert.ChangeType(strValue, dataType);
+            return (T)Convert.ChangeType(strValue, typeof(T));
         }
         catch (System.Exception) { }
 
@@ -102,10 +100,9 @@ public static class XUtil
                     continue;
                 }
 
-                var dataType = typeof(T);
                 try
                 {
-                    result.Add((T)Convert.ChangeType(array[i], dataType));
+                    result.Add((T)Convert.ChangeType(array[i], typeof(T)));
                 }
                 catch (System.Exception) { }
             }
