@@ -9,7 +9,7 @@ public class ProcedureUpdate : ProcedureBase
 	private LoadingUI loading;
 	private int updateCount;
 	private int updateMaxCount;
-	private GameObject Loading;
+	private GameObject loadingScreen;
 	protected override void OnEnter(GameFramework.Fsm.IFsm<IProcedureManager> procedureOwner)
 	{
 		base.OnEnter(procedureOwner);
@@ -25,8 +25,8 @@ public class ProcedureUpdate : ProcedureBase
 		GameEntry.GetComponent<EventComponent>().Subscribe(EventId.ResourceUpdateFailure, OnResourceUpdateFailure);
 		GameEntry.GetComponent<EventComponent>().Subscribe(EventId.ResourceUpdateChanged, OnResourceUpdateChanged);
 
-		Loading = GameObject.Find ("loading");
-		Loading.SetActive (false);
+		loadingScreen = GameObject.Find ("loading");
+		loadingScreen.SetActive (false);
 		GameObject g = GameObject.Find("Game Framework/UI/LodingCanvas");
 		g.SetActive (true);
 		loading = g.GetComponent<LoadingUI> ();
@@ -55,7 +55,7 @@ public class ProcedureUpdate : ProcedureBase
 		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.ResourceUpdateFailure, OnResourceUpdateFailure);
 		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.ResourceUpdateChanged, OnResourceUpdateChanged);
 	
-		Loading.SetActive(true);
+		loadingScreen.SetActive(true);
 		GameObject.Find("Game Framework/UI/LodingCanvas/Image").SetActive(false);
 	}
 
