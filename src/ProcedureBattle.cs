@@ -304,7 +304,7 @@ public class ProcedureBattle : ProcedureBase
         // Only one nod/shake prompt at a time; uiid is 0 when none is shown.
         if (uiid == 0)
         {
-            nodorshake();
+            showNodOrShake();
         }
     }
 
@@ -319,7 +319,7 @@ public class ProcedureBattle : ProcedureBase
     {
         UnityGameFramework.Runtime.ShowEntitySuccessEventArgs e =
             eee as UnityGameFramework.Runtime.ShowEntitySuccessEventArgs;
-        // ShowEntitySuccess fires for every entity shown, so only the prompt created by nodorshake
+        // ShowEntitySuccess fires for every entity shown, so only the prompt created by showNodOrShake
         // gets the click handlers.
         if (e.Entity.Id != uiid)
         {
@@ -347,7 +347,7 @@ public class ProcedureBattle : ProcedureBase
         trigger_yes.triggers.Add(entry1);
     }
 
-    public void nodorshake()
+    public void showNodOrShake()
     {
         // uiid stays nonzero while the prompt is up, which is what makes nodOrShake ignore
         // repeated clicks until an answer resets it to 0.
