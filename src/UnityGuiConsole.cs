@@ -84,8 +84,8 @@ class UnityGuiConsole : MonoBehaviour
                     m_scrollPos[m_logTypeChoose] = GUILayout.BeginScrollView(m_scrollPos[m_logTypeChoose]);
                     try
                     {
-                        foreach (var _test in _queue)
-                            GUILayout.Label(_test);
+                        foreach (var _line in _queue)
+                            GUILayout.Label(_line);
                     }
                     finally
                     {
