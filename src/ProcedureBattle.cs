@@ -181,9 +181,9 @@ public class ProcedureBattle : ProcedureBase
 
         IDataNode node = GameEntry.GetComponent<DataNodeComponent>().GetNode("battled");
         // A missing battled node counts as false.
-        bool a = node != null && node.GetData<VarBool>().Value;
+        bool battled = node != null && node.GetData<VarBool>().Value;
         GameEntry.GetComponent<DataNodeComponent>().Clear();
-        GameEntry.GetComponent<DataNodeComponent>().SetData<VarBool>("battled", a);
+        GameEntry.GetComponent<DataNodeComponent>().SetData<VarBool>("battled", battled);
 
         // The accumulated total becomes totalscore + score; the per-battle score is not carried
         // over.
@@ -293,8 +293,7 @@ public class ProcedureBattle : ProcedureBase
     private IEnumerator fin<T>() where T : ProcedureBase
     {
         while (!afterbattle) yield return 0;
-        float time = block.Close();
-        yield return new UnityEngine.WaitForSeconds(time);
+        yield return new UnityEngine.WaitForSeconds(block.Close());
         GameEntry.GetComponent<EntityComponent>().HideAllEntities();
 
         ChangeState<T>(GameEntry.GetComponent<FsmComponent>().GetFsm<IProcedureManager>());
@@ -305,7 +304,7 @@ public class ProcedureBattle : ProcedureBase
         // Only one nod/shake prompt at a time; uiid is 0 when none is shown.
         if (uiid == 0)
         {
-            nodorshake();
+            showNodOrShake();
         }
     }
 
@@ -320,7 +319,7 @@ public class ProcedureBattle : ProcedureBase
     {
         UnityGameFramework.Runtime.ShowEntitySuccessEventArgs e =
             eee as UnityGameFramework.Runtime.ShowEntitySuccessEventArgs;
-        // ShowEntitySuccess fires for every entity shown, so only the prompt created by nodorshake
+        // ShowEntitySuccess fires for every entity shown, so only the prompt created by showNodOrShake
         // gets the click handlers.
         if (e.Entity.Id != uiid)
         {
@@ -348,7 +347,7 @@ public class ProcedureBattle : ProcedureBase
         trigger_yes.triggers.Add(entry1);
     }
 
-    public void nodorshake()
+    public void showNodOrShake()
     {
         // uiid stays nonzero while the prompt is up, which is what makes nodOrShake ignore
         // repeated clicks until an answer resets it to 0.

@@ -9,7 +9,7 @@ public class ProcedureUpdate : ProcedureBase
 	private LoadingUI loading;
 	private int updateCount;
 	private int updateMaxCount;
-	private GameObject Loading;
+	private GameObject loadingScreen;
 	protected override void OnEnter(GameFramework.Fsm.IFsm<IProcedureManager> procedureOwner)
 	{
 		base.OnEnter(procedureOwner);
@@ -25,8 +25,8 @@ public class ProcedureUpdate : ProcedureBase
 		GameEntry.GetComponent<EventComponent>().Subscribe(EventId.ResourceUpdateFailure, OnResourceUpdateFailure);
 		GameEntry.GetComponent<EventComponent>().Subscribe(EventId.ResourceUpdateChanged, OnResourceUpdateChanged);
 
-		Loading = GameObject.Find ("loading");
-		Loading.SetActive (false);
+		loadingScreen = GameObject.Find ("loading");
+		loadingScreen.SetActive (false);
 		GameObject g = GameObject.Find("Game Framework/UI/LodingCanvas");
 		g.SetActive (true);
 		loading = g.GetComponent<LoadingUI> ();
@@ -55,9 +55,8 @@ public class ProcedureUpdate : ProcedureBase
 		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.ResourceUpdateFailure, OnResourceUpdateFailure);
 		GameEntry.GetComponent<EventComponent>().Unsubscribe(EventId.ResourceUpdateChanged, OnResourceUpdateChanged);
 	
-		Loading.SetActive(true);
-		GameObject g = GameObject.Find("Game Framework/UI/LodingCanvas/Image");
-		g.SetActive(false);
+		loadingScreen.SetActive(true);
+		GameObject.Find("Game Framework/UI/LodingCanvas/Image").SetActive(false);
 	}
 
 	private void OnResourceUpdateChanged(object sender, GameEventArgs e)
@@ -90,8 +89,7 @@ public class ProcedureUpdate : ProcedureBase
 			{
 				loading.ProgressTxt.text = string.Format("resources updating({0}/{1})", updateCount, updateMaxCount);
 			}
-			float ff = (updateCount * 1.0f) / updateMaxCount;
-			loading.ProgressImage.value = ff;
+			loading.ProgressImage.value = (updateCount * 1.0f) / updateMaxCount;
 		}
 	}
 	private void OnResourceUpdateFailure(object sender, GameEventArgs e)
