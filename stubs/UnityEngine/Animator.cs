@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         static readonly List<Animator> all = new List<Animator>();
         string state = "";
-        float time0;
+        float stateTime;
         Dictionary<string, string> exitTo = new Dictionary<string, string>();
         // "state:next" entries, as set in a view: at the end of its clip the state goes on to the next, e.g. exits=[fondle:idle]
         public string[] exits { set { foreach (string[] e in value.Select(e => e.Split(':'))) exitTo[e[0]] = e[1]; } }
@@ -30,14 +30,14 @@ namespace UnityEngine
             foreach (Animator a in all)
             {
                 if (a.gameObject == null || a.gameObject.asset || !a.enabled || !a.gameObject.activeInHierarchy) continue;
-                a.time0 += Time.deltaTime * a.speed;
-                if (a.time0 >= 1 && a.exitTo.TryGetValue(a.state, out string next)) a.Play(next);
+                a.stateTime += Time.deltaTime * a.speed;
+                if (a.stateTime >= 1 && a.exitTo.TryGetValue(a.state, out string next)) a.Play(next);
             }
         }
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; time0 = normalizedTime; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; stateTime = normalizedTime; }
         public void SetBool(string name, bool v) => SetBool(StringToHash(name), v);
         public void SetBool(int id, bool v) => parameters[id] = v;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = time0 };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
     }
 }

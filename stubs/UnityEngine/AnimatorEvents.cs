@@ -25,8 +25,8 @@ namespace UnityEngine
             if (destroyed || gameObject == null || !gameObject.activeInHierarchy) return;
             float from = state == lastState ? lastTime : -1;
             lastState = state;
-            lastTime = time0;
-            foreach (var e in clipEvents.Where(e => e.state == state && from < e.time && time0 >= e.time))
+            lastTime = stateTime;
+            foreach (var e in clipEvents.Where(e => e.state == state && from < e.time && stateTime >= e.time))
                 foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
                     m.GetType().GetMethod(e.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null)?.Invoke(m, null);
         }
