@@ -352,7 +352,7 @@ namespace Server
                 o.slot.buy += o.count;
                 Client("onUpdateMarket", Info(o.slot));
                 DRItem item = Tables.Row<DRItem>(o.slot.itemID);
-                if (item.ItemType >= 3 && item.ItemType <= 5)
+                if (item.ItemType >= (int)ItemType.egglv0 && item.ItemType <= (int)ItemType.eeglv2)
                 {
                     for (int k = 0; k < o.count; k++)
                     {
