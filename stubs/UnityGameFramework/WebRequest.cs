@@ -15,7 +15,7 @@ namespace UnityGameFramework.Runtime
         {
             WWW www = new WWW(webRequestUri, wwwForm);
             yield return www;
-            GameEntry.GetComponent<EventComponent>().Fire(this, string.IsNullOrEmpty(www.error) ? new WebRequestSuccessEventArgs() : (GameFramework.Event.GameEventArgs)new WebRequestFailureEventArgs());
+            GameEntry.GetComponent<EventComponent>().Fire(this, string.IsNullOrEmpty(www.error) ? new WebRequestSuccessEventArgs() : new WebRequestFailureEventArgs());
         }
     }
 }
