@@ -82,8 +82,7 @@ namespace UnityEngine
         // Builds the file's hierarchy as a prefab asset (not in the scene) and returns its first root.
         public static GameObject Load(string file)
         {
-            var roots = Build(file);
-            return roots.FirstOrDefault() ?? new GameObject(Path.GetFileNameWithoutExtension(file), true);
+            return Build(file).FirstOrDefault() ?? new GameObject(Path.GetFileNameWithoutExtension(file), true);
         }
 
         // Builds the file's objects outside the scene (no life cycle yet) and returns its roots.
@@ -127,8 +126,7 @@ namespace UnityEngine
                         int eq = a.IndexOf('=');
                         if (eq < 0) continue;
                         string field = a.Substring(0, eq).Trim(), value = a.Substring(eq + 1).Trim();
-                        GameObject self = go;
-                        later.Add(() => Set(target, field, value, roots, self, file));
+                        later.Add(() => Set(target, field, value, roots, go, file));
                     }
                 }
             }
