@@ -74,8 +74,7 @@ namespace FairyGUI
         public GObject AddItemFromPool(string url)
         {
             url ??= defaultItem;
-            var obj = pool.TryGetValue(url, out var s) && s.Count > 0 ? s.Pop() : UIPackage.CreateObjectFromURL(url);
-            return AddChild(obj);
+            return AddChild(pool.TryGetValue(url, out var s) && s.Count > 0 ? s.Pop() : UIPackage.CreateObjectFromURL(url));
         }
 
         public void RemoveChildToPoolAt(int index)
