@@ -58,13 +58,13 @@ namespace UnityEngine
     {
         static Dictionary<string, string> data;
         static string from;
-        static string File0 => Path.Combine(EngineHost.SettingsFolder, "PlayerPrefs.txt");
+        static string PrefsFile => Path.Combine(EngineHost.SettingsFolder, "PlayerPrefs.txt");
         static Dictionary<string, string> D
         {
             get
             {
-                if (data != null && from == File0) return data;
-                from = File0;
+                if (data != null && from == PrefsFile) return data;
+                from = PrefsFile;
                 data = new Dictionary<string, string>();
                 if (File.Exists(from))
                     foreach (string line in File.ReadAllLines(from)) { int i = line.IndexOf('\t'); if (i > 0) data[Un(line.Substring(0, i))] = Un(line.Substring(i + 1)); }
@@ -73,7 +73,7 @@ namespace UnityEngine
         }
         static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
         static string Un(string s) => s.Replace("\\\\", "\u0001").Replace("\\t", "\t").Replace("\\n", "\n").Replace("\\r", "\r").Replace("\u0001", "\\");
-        public static void Save() => File.WriteAllLines(File0, D.Select(kv => Esc(kv.Key) + "\t" + Esc(kv.Value)));
+        public static void Save() => File.WriteAllLines(PrefsFile, D.Select(kv => Esc(kv.Key) + "\t" + Esc(kv.Value)));
         public static void SetString(string key, string value) { D[key] = value; Save(); }
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) ? v : defaultValue;
     }
