@@ -30,14 +30,14 @@ namespace Server
     public static class Accounts
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-        static string File_ => Path.Combine(UnityEngine.EngineHost.SettingsFolder, "server-accounts.json");
+        static string AccountsFile => Path.Combine(UnityEngine.EngineHost.SettingsFolder, "server-accounts.json");
         public static Dictionary<string, AccountData> All = new Dictionary<string, AccountData>();
 
         public static void Load()
         {
-            if (File.Exists(File_)) All = JsonSerializer.Deserialize<Dictionary<string, AccountData>>(File.ReadAllText(File_), options);
+            if (File.Exists(AccountsFile)) All = JsonSerializer.Deserialize<Dictionary<string, AccountData>>(File.ReadAllText(AccountsFile), options);
         }
 
-        public static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(All, options)); }
+        public static void Save() { File.WriteAllText(AccountsFile, JsonSerializer.Serialize(All, options)); }
     }
 }
