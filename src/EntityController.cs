@@ -17,7 +17,7 @@ using System.Linq;
 
 public class EntityController : EntityLogic
 {
-    private FloatFontManager ffm;
+    private FloatFontManager floatFonts;
     HeadComponent hc;
     private Image buttom;
     private Image up;
@@ -107,7 +107,7 @@ public class EntityController : EntityLogic
     protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
-        ffm = new FloatFontManager(this);
+        floatFonts = new FloatFontManager(this);
         buttom = ((GameObject)Instantiate(Resources.Load("LifeBar"), transform)).transform.GetChild(1).GetComponent<Image>();
         up =buttom.transform.parent.GetChild(2).GetComponent<Image>();
         blood = transform.FindChild("GD_Blood");
@@ -593,7 +593,7 @@ public class EntityController : EntityLogic
         // 90 so it stays flat.
         Quaternion rot = Quaternion.LookRotation(Camera.main.transform.position - buttom.transform.parent.position);
         buttom.transform.parent.rotation = Quaternion.Euler(90, rot.eulerAngles.y, rot.eulerAngles.z);
-        ffm.OnUpdate();
+        floatFonts.OnUpdate();
       }
 
     IEnumerator rota()
@@ -1107,7 +1107,7 @@ public class EntityController : EntityLogic
 
     public void ReceiveDamage(string damage, FloatFont font)
     {
-        ffm.ReceiveDamage(damage, font);
+        floatFonts.ReceiveDamage(damage, font);
         // A damage of "0" counts as a dodge and plays the dodge animation. damage must parse as an
         // integer.
         if (int.Parse(damage) == 0)
