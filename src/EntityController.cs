@@ -18,7 +18,7 @@ using System.Linq;
 public class EntityController : EntityLogic
 {
     private FloatFontManager floatFonts;
-    HeadComponent hc;
+    HeadComponent headComponent;
     private Image buttom;
     private Image up;
     Transform bip;
@@ -267,7 +267,7 @@ public class EntityController : EntityLogic
     {
         UIPanel up = transform.FindChild("GD_Blood").gameObject.AddComponent<UIPanel>();
         up.componentName = up.packageName = "Head";
-        hc = (up.ui as HeadComponent);
+        headComponent = (up.ui as HeadComponent);
     }
 
     void ShowShadow()
@@ -588,7 +588,7 @@ public class EntityController : EntityLogic
         }
         // The head UI follows the height of the Bip001 bone, so it rises and falls with
         // animations.
-        hc.Offset(bip.localPosition.y);
+        headComponent.Offset(bip.localPosition.y);
         // The life bar turns toward the camera around its vertical axis. The x angle is fixed at
         // 90 so it stays flat.
         Quaternion rot = Quaternion.LookRotation(Camera.main.transform.position - buttom.transform.parent.position);
@@ -901,7 +901,7 @@ public class EntityController : EntityLogic
     {
         CALMENO.DRbuff dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId);
         ShowEffect(dra);
-        hc.AddBuff(serial, buffId);
+        headComponent.AddBuff(serial, buffId);
     }
 
     public void onRemoveBuff(UInt64 serial, int buffId)
@@ -926,7 +926,7 @@ public class EntityController : EntityLogic
                 m_EffectManager.RemoveOneEffectById(dre.Id);
             }
         }
-        hc.RemoveBuff(serial);
+        headComponent.RemoveBuff(serial);
     }
 
     public void onSkillHit(int skillid)
