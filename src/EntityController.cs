@@ -170,12 +170,12 @@ public class EntityController : EntityLogic
 		dataNode.GetOrAddChild (PetInfos.getDefinedProperty ("PetSerial").ToString ()).SetData<VarInt> (exp);
     }
 
-    private CardResourceComponent crc;
+    private CardResourceComponent cardResources;
 
 
     void loadAssets()
     {
-        crc = GameEntry.GetComponent<CardResourceComponent>();
+        cardResources = GameEntry.GetComponent<CardResourceComponent>();
         foreach(CombatPetSkill cps in skillLst)
         {
             CALMENO.DRmagic drm = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == cps.skillID);
@@ -219,10 +219,10 @@ public class EntityController : EntityLogic
         // pet's skills use it.
         foreach (string s in property)
         {
-            if (!crc.HasLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab"))
+            if (!cardResources.HasLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab"))
             {
                 GameEntry.GetComponent<ResourceComponent>().LoadAsset("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab", new LoadAssetCallbacks(LoadPrefabSuccess, LoadPrefabFailure));
-                crc.AddLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab");
+                cardResources.AddLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab");
             }
         }
     }
@@ -246,10 +246,10 @@ public class EntityController : EntityLogic
         }
         // AddLoad runs right after the request, not in the callback. A second pet that needs the
         // same asset before the load finishes will then not request it again.
-        if (!crc.HasLoad(dre.AssetPath))
+        if (!cardResources.HasLoad(dre.AssetPath))
         {
             GameEntry.GetComponent<ResourceComponent>().LoadAsset(dre.AssetPath, new LoadAssetCallbacks(LoadPrefabSuccess, LoadPrefabFailure));
-            crc.AddLoad(dre.AssetPath);
+            cardResources.AddLoad(dre.AssetPath);
         }
     }
 
