@@ -17,7 +17,7 @@ public class MatchGame : UIFormLogic
     private Dictionary<string, Texture> icon = new Dictionary<string, Texture>();
     private RawImage[] pets;
     private GameObject[] island;
-    private GvrPointerGraphicRaycaster gpgr;
+    private GvrPointerGraphicRaycaster raycaster;
 
     /// <summary>
     /// Caches the loaded texture under the text between "/a" and ".png", so
@@ -63,7 +63,7 @@ public class MatchGame : UIFormLogic
         pets = new RawImage[3];
         island = new GameObject[3];
         
-        gpgr = GetComponent<GvrPointerGraphicRaycaster>();
+        raycaster = GetComponent<GvrPointerGraphicRaycaster>();
 
         // Children are named pet1..pet3, while the arrays are indexed 0..2.
         for (int i = 1; i < 4; i++)
@@ -96,7 +96,7 @@ public class MatchGame : UIFormLogic
                     RankControl.Instance.Open();
                     // The raycaster stays off while another panel is open and comes back on
                     // through ENABLE_GVR_RAYCASTER.
-                    gpgr.enabled = false;
+                    raycaster.enabled = false;
                     GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.click_correct);
                 }
                 else
@@ -109,7 +109,7 @@ public class MatchGame : UIFormLogic
         GameEntry.GetComponent<EventComponent>().Subscribe((EventId)GameEventId.SetScore, OnSetScore);
         // KBEngine calls UpdateBattlePets by name, so renaming that method breaks this hookup.
         KBEngine.Event.registerOut("OnBattlePetsChange", this, "UpdateBattlePets");
-        GameEntry.GetComponent<EventComponent>().Subscribe((EventId)GameEventId.ENABLE_GVR_RAYCASTER, EnableGpgr);
+        GameEntry.GetComponent<EventComponent>().Subscribe((EventId)GameEventId.ENABLE_GVR_RAYCASTER, EnableRaycaster);
     }
 
     void OnSetScore(object sender, GameEventArgs e)
@@ -161,7 +161,7 @@ public class MatchGame : UIFormLogic
                         IFsm<ConfigControl> iFsm = GameEntry.GetComponent<FsmComponent>().GetFsm<ConfigControl>();
                         ((BaseFsmState<ConfigControl>)iFsm.CurrentState).ChangeState<IslandState>(iFsm);
                         ConfigControl.Instance.Config.Pets[index].onClick.Call();
-                        gpgr.enabled = false;
+                        raycaster.enabled = false;
                     });
                 }
         }
@@ -205,7 +205,7 @@ public class MatchGame : UIFormLogic
         GameEntry.GetComponent<EventComponent>().Unsubscribe((EventId)GameEventId.SetScore, OnSetScore);
         KBEngine.Event.deregisterOut(this);
 
-        GameEntry.GetComponent<EventComponent>().Unsubscribe((EventId)GameEventId.ENABLE_GVR_RAYCASTER, EnableGpgr);
+        GameEntry.GetComponent<EventComponent>().Unsubscribe((EventId)GameEventId.ENABLE_GVR_RAYCASTER, EnableRaycaster);
     }
 
     public void UpdateBattlePets(ulong before,ulong now)
@@ -213,8 +213,8 @@ public class MatchGame : UIFormLogic
         UpdatePetIcon();
     }
 
-    void EnableGpgr(object sender, GameEventArgs arg)
+    void EnableRaycaster(object sender, GameEventArgs arg)
     {
-        gpgr.enabled = true;
+        raycaster.enabled = true;
     }
 }
