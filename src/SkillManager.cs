@@ -14,10 +14,10 @@ public class SkillManager: ItemManager
     public void sendSkillInfoList(Dictionary<string, Object> infos)
     {
         m_SkillsLst.Clear();
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var skillInfoList = (List<Object>)infos["values"];
+        for (int i = 0; i < skillInfoList.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)skillInfoList[i];
             var skill = new TSkillInfos(_infos);
             m_SkillsLst.Add(skill.serial, skill);
         }
