@@ -206,21 +206,21 @@ public class XBattleObject : XCharacter
 
         // Find returns null when this creature has no skill with that id, and the next line then
         // throws.
-        CPetSkillDBInfo skillID = ObjectData.pet.skillLst.Find(x => x.skillId == skillid);
-        int index =  GameEntry.GetComponent<EntityComponent>().GetEntity(skillID.dbId).GetComponent<XBattleSkillCard>().GetIndex();
+        CPetSkillDBInfo skillInfo = ObjectData.pet.skillLst.Find(x => x.skillId == skillid);
+        int index =  GameEntry.GetComponent<EntityComponent>().GetEntity(skillInfo.dbId).GetComponent<XBattleSkillCard>().GetIndex();
         if(isfallen)
         {
             // A fallen card drops to y 0 over one second before it is hidden.
-            GameEntry.GetComponent<EntityComponent>().GetEntity(skillID.dbId).transform.DOMoveY(0, 1).OnComplete(()=> {
-                GameEntry.GetComponent<EntityComponent>().HideEntity(skillID.dbId);
-                ShowAfterLoss(skillID, index);
+            GameEntry.GetComponent<EntityComponent>().GetEntity(skillInfo.dbId).transform.DOMoveY(0, 1).OnComplete(()=> {
+                GameEntry.GetComponent<EntityComponent>().HideEntity(skillInfo.dbId);
+                ShowAfterLoss(skillInfo, index);
             });
 
         }
         else
         {
-            GameEntry.GetComponent<EntityComponent>().HideEntity(skillID.dbId);
-            ShowAfterLoss(skillID, index);
+            GameEntry.GetComponent<EntityComponent>().HideEntity(skillInfo.dbId);
+            ShowAfterLoss(skillInfo, index);
         }
         
     }
