@@ -43,8 +43,7 @@ public class ActionState :  BaseFsmState<XCharacter>
 
     private void OnAddAvatarState(IFsm<XCharacter> fsm, object sender, object userData)
     {
-        int iii = (int)userData;
-        if (iii == (int)DStateType.Faint)
+        if ((int)userData == (int)DStateType.Faint)
         {
             ChangeState<FaintState>(fsm);
         }

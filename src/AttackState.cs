@@ -40,8 +40,7 @@ public class AttackState :  BaseFsmState<XCharacter>
 
     private void OnAddAvatarState(IFsm<XCharacter> fsm, object sender, object userData)
     {
-        int iii = (int)userData;
-        if (iii == (int)DStateType.Faint)
+        if ((int)userData == (int)DStateType.Faint)
         {
             ChangeState<FaintState>(fsm);
         }

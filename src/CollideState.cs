@@ -58,8 +58,7 @@ public class CollideState:BaseFsmState<XCharacter>
     }
     void OnAddAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        int AvatarID = (int)userData;
-        if (AvatarID == 1002)
+        if ((int)userData == 1002)
         {
             ChangeState<FaintState>(fsm);
         }

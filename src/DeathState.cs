@@ -23,8 +23,7 @@ public class DeathState : BaseFsmState<XCharacter>
 
     void OnAddAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        int AvatarID = (int)userData;
-        if (AvatarID == 1002)
+        if ((int)userData == 1002)
         {
             ChangeState<FaintState>(fsm);
         }

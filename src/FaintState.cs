@@ -24,8 +24,7 @@ public class FaintState:BaseFsmState<XCharacter>
     }
     void OnRemoveAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        int AvatarID = (int)userData;
-        if (AvatarID == 1002)
+        if ((int)userData == 1002)
         {
             // Only removal of avatar state 1002 ends the faint; removing any other id leaves the
             // fighter fainted.

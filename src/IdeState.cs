@@ -31,8 +31,7 @@ public class IdeState:BaseFsmState<XCharacter>
 
     void OnAddAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        int AvatarID = (int)userData;
-        if (AvatarID == 1002)
+        if ((int)userData == 1002)
         {
             ChangeState<FaintState>(fsm);
         }
