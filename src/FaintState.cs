@@ -24,7 +24,7 @@ public class FaintState:BaseFsmState<XCharacter>
     }
     void OnRemoveAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        if ((int)userData == 1002)
+        if ((int)userData == (int)AvatarState.eFaint)
         {
             // Only removal of avatar state 1002 ends the faint; removing any other id leaves the
             // fighter fainted.

@@ -26,7 +26,7 @@ public class HomingState:BaseFsmState<XCharacter>
     }
     void OnAddAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        if ((int)userData == 1002)
+        if ((int)userData == (int)AvatarState.eFaint)
         {
             ChangeState<FaintState>(fsm);
         }

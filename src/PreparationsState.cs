@@ -31,7 +31,7 @@ public class PreparationsState:BaseFsmState<XCharacter>
 
     void OnAddAvatarState(IFsm<XCharacter> fsm, System.Object sender, System.Object userData)
     {
-        if ((int)userData == 1002)
+        if ((int)userData == (int)AvatarState.eFaint)
         {
             ChangeState<FaintState>(fsm);
         }
