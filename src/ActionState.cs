@@ -139,13 +139,13 @@ public class ActionState :  BaseFsmState<XCharacter>
         // them without changing state.
         fsm.Owner.LossCardById((int)GameEntry.GetComponent<DataNodeComponent>().GetData("skill").GetValue(), false);
 
-        if (data2.SkillType == 1)
+        if (data2.SkillType == (int)SkillType.Attack)
         {
             ChangeState<UseSkillRunState>(fsm);
 
         }
         else
-        if (data2.SkillType == 3 || data2.SkillType == 4 || data2.SkillType == 5 ||data2.SkillType==2)
+        if (data2.SkillType == (int)SkillType.Magic || data2.SkillType == (int)SkillType.Shoot || data2.SkillType == (int)SkillType.Collide ||data2.SkillType==(int)SkillType.SpellChannel)
         {
             
             ChangeState<AttackState>(fsm);

@@ -65,17 +65,17 @@ public class AttackState :  BaseFsmState<XCharacter>
 
         System.Predicate<DRmagic> moshi = (DRmagic x) => { return x.Id == skillid; };
         DRmagic data2 = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRmagic>().GetDataRow(moshi);
-        if (data2.SkillType == 1)
+        if (data2.SkillType == (int)SkillType.Attack)
         {
             // The completion callback goes through mFsm, which is set below but before any
             // asynchronous completion could run.
             fsm.Owner.UsingSkill(data2, OnFinshed);
         }
-        else if (data2.SkillType == 3 || data2.SkillType == 4)
+        else if (data2.SkillType == (int)SkillType.Magic || data2.SkillType == (int)SkillType.Shoot)
         {
             fsm.Owner.UsingSkill(data2, OnOver);
         }
-        else if (data2.SkillType == 5  || data2.SkillType == 2 || data2.SkillType==6)
+        else if (data2.SkillType == (int)SkillType.Collide  || data2.SkillType == (int)SkillType.SpellChannel || data2.SkillType==(int)SkillType.Teleportation)
         {
             // These types leave the state only on events such as SkillFinished.
             fsm.Owner.UsingSkill(data2, null);
