@@ -59,7 +59,7 @@ public class HitState:BaseFsmState<XCharacter>
                 {
                     // Only effects of type 1 are attached to the owner; missing rows and other
                     // types are skipped.
-                    if (drf.Type == 1)
+                    if (drf.Type == (int)eEffectType.Skeleton)
                     {
                         fsm.Owner.EffectMgr.AddEffect(id);
                     }

@@ -33,7 +33,7 @@ public class Spell : GameObj
                 dre = UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.DataTableComponent>().GetDataTable<CALMENO.DReffect>().GetDataRow(x => x.Id == e + caster_entity.DRP.EffId * 1000000);
             else
                 dre = UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.DataTableComponent>().GetDataTable<CALMENO.DReffect>().GetDataRow(x => x.Id == e);
-            if (dre.Type == 3)
+            if (dre.Type == (int)eEffectType.Fly)
                 UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.EntityComponent>().ShowEntity<SkillEffect_Spell>(id, dre.AssetPath, "Effect", this);
            
         }
