@@ -11,7 +11,7 @@ public class CardLossEventArgs : GameEventArgs
     {
         get
         {
-            return 80;
+            return (int)EventId;
         }
     }
 	/// <summary>
