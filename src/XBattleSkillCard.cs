@@ -195,7 +195,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
     {
         base.OnUpdate(elapseSeconds,realElapseSeconds);
         // Slots 0 to 3 map to keys 0 to 3, since KeyCode.Alpha0 is 48.
-        if (Input.GetKeyDown((KeyCode)Index+48))
+        if (Input.GetKeyDown((KeyCode)Index+(int)KeyCode.Alpha0))
         {
             GetComponent<MagicCard>().fly(new Vector2(-1, 1));
             lightoff();
