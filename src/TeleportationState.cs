@@ -48,7 +48,7 @@ public class TeleportationState:BaseFsmState<XCharacter>
         Vector3 endPos = ((XBattleObject)fsm.Owner).ObjectPosData.Group == EBattleGroupType.eLeft ? BattleGlobal.s_rFightPos : BattleGlobal.s_lFightPos;
         endPos = Vector3.Lerp(fsm.Owner.transform.position, endPos, 0.8f);
         fsm.Owner.gameObject.transform.position = endPos;
-        ((Component)fsm.Owner).gameObject.SetActive(true);
+        fsm.Owner.gameObject.SetActive(true);
         fsm.Owner.PlayAnimation(dras[1].Name, 1f, true, null, null, dras[1].KeyFrame[0]);
     }
 }
