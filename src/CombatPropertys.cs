@@ -52,37 +52,27 @@ public class CombatPropertys : GameObj
     /// </summary>
     public void set_MP(object old)
     {
-        object v = getDefinedProperty("MP");
-
-        KBEngine.Event.fireOut("set_MP", new object[] { this, old, v });
+        KBEngine.Event.fireOut("set_MP", new object[] { this, old, getDefinedProperty("MP") });
     }
 
     public void set_HP(object old)
     {
-        object v = getDefinedProperty("HP");
-
-        KBEngine.Event.fireOut("set_HP", new object[] { this, old, v });
+        KBEngine.Event.fireOut("set_HP", new object[] { this, old, getDefinedProperty("HP") });
     }
     public void set_HP_Max(object old)
     {
-        object v = getDefinedProperty("HP_Max");
-
-        KBEngine.Event.fireOut("set_HP_Max", new object[] { this, old, v });
+        KBEngine.Event.fireOut("set_HP_Max", new object[] { this, old, getDefinedProperty("HP_Max") });
     }
     public void set_MP_Max(object old)
     {
-        object v = getDefinedProperty("MP_Max");
-
-        KBEngine.Event.fireOut("set_MP_Max", new object[] { this, old, v });
+        KBEngine.Event.fireOut("set_MP_Max", new object[] { this, old, getDefinedProperty("MP_Max") });
     }
     /// <summary>
     /// The property is named Anger but the event is set_Rage; listeners must use set_Rage.
     /// </summary>
     public void set_Anger(object old)
     {
-        object v = getDefinedProperty("Anger");
-
-        KBEngine.Event.fireOut("set_Rage", new object[] { this, old, v });
+        KBEngine.Event.fireOut("set_Rage", new object[] { this, old, getDefinedProperty("Anger") });
     }
 
     
