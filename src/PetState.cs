@@ -19,8 +19,7 @@ public class PetState : Combat
     public void set_state(object old)
     {
         // old is the previous value, and the current one is read back from the property.
-        object state = getDefinedProperty("state");
-        Event.fireOut("set_state", this, old, state);
+        Event.fireOut("set_state", this, old, getDefinedProperty("state"));
     }
 
     public void onAddBuffState(int state){}
