@@ -67,9 +67,7 @@ public class XBattlePosition
     /// </summary>
     public static XBattlePosition Create(uint netPos)
     {
-        uint tT = netPos >> 5;
-        uint tP = netPos & 31;
-        return Create((EBattleGroupType)tT, tP);
+        return Create((EBattleGroupType)(netPos >> 5), netPos & 31);
     }
 }
 
