@@ -140,8 +140,7 @@ public class EntityController : EntityLogic
                 break;
             }
         }
-        ePetState serial = PetInfos.getState();
-        ChangeState(ePetState.eState_Idle, serial);
+        ChangeState(ePetState.eState_Idle, PetInfos.getState());
 
         petPoition = PetInfos.position;
 
@@ -899,8 +898,7 @@ public class EntityController : EntityLogic
 
     public void onAddBuff(UInt64 serial, int buffId)
     {
-        CALMENO.DRbuff dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId);
-        ShowEffect(dra);
+        ShowEffect(GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId));
         headComponent.AddBuff(serial, buffId);
     }
 
@@ -1015,8 +1013,7 @@ public class EntityController : EntityLogic
     {
         CALMENO.DRpet dr = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRpet>().GetDataRow(x => x.Id == (int)PetInfos.getDefinedProperty("PetID"));
         // The ultimate skill is the first entry of the pet row's CluthSkill list.
-        CALMENO.DRmagic dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == dr.CluthSkill[0]);
-        return dra;
+        return GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == dr.CluthSkill[0]);
     }
 
     public CombatPetSkill getpetUltimateSkill()
