@@ -14,8 +14,7 @@ public class EntityStatePlayed : EntityStateBase
     {
         base.OnEnter(fsm);
         // Throws if the state was entered without parameters, since m_Parms is then null.
-        ePetState tstate = (ePetState)m_Parms[0];
-        switch (tstate)
+        switch ((ePetState)m_Parms[0])
         {
             case ePetState.eState_Idle:
                 Avatar p = (Avatar)KBEngine.KBEngineApp.app.player();
