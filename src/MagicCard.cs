@@ -76,8 +76,7 @@ public class MagicCard : MonoBehaviour {
             // line.
             card.position = transform.position + devOri * dev;
             // Faces the card toward the previous frame's position, then tilts it 90 degrees.
-            Vector3 go = lastpos - card.position;
-            card.forward = go;
+            card.forward = lastpos - card.position;
             card.Rotate(Vector3.left * 90f);
             lastpos = card.position;
         }
