@@ -77,8 +77,7 @@ public class MPController : MonoBehaviour {
           
             GameObject todo = transform.parent.FindChild("cost").GetChild(i).gameObject;
             object[] parm = { todo,MPpos[i.ToString()] };
-            int time = LocalEntityId.instence.GetNextLocalEntityId();
-            Fei[i] = time;
+            Fei[i] = LocalEntityId.instence.GetNextLocalEntityId();
         }
  
     }
