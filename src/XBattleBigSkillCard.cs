@@ -82,8 +82,7 @@ public class XBattleBigSkillCard : XBattleCard
         // again.
         if (light == null)
         {
-            var a = Resources.Load<GameObject>("light");
-            light = Instantiate(a);
+            light = Instantiate(Resources.Load<GameObject>("light"));
         }
         r = transform.FindChild("Card/ui").GetComponent<MeshRenderer>();
 
@@ -170,8 +169,7 @@ public class XBattleBigSkillCard : XBattleCard
     public override bool SkillStart()
     {
         // Sends the cast to the server by skill serial; no mana check is made on the client.
-        Avatar p = (Avatar)KBEngineApp.app.player();
-        p.userSkill(cps.serial);
+        ((Avatar)KBEngineApp.app.player()).userSkill(cps.serial);
         GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
         return true;
     }
