@@ -245,8 +245,7 @@ public class XBattleSkillCard : XBattleCard,IPointerEnterHandler, IPointerDownHa
             canlight = true;
             return false;
         }
-        Avatar p = (Avatar)KBEngineApp.app.player();
-        p.userSkill(skillInfo.skill.serial);
+        ((Avatar)KBEngineApp.app.player()).userSkill(skillInfo.skill.serial);
         GameEntry.GetComponent<EntityComponent>().HideEntity(Entity.Id);
         // Uses the Index read at this moment, before the character reorders the slots.
         skillInfo.character.ShowAfterLoss(skillInfo.skill, Index);
