@@ -330,8 +330,7 @@ public class XCharacter : EntityLogic
 
     public static DRcardlevel GetDRCardLevel(int id)
     {
-        DRcardlevel dr = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRcardlevel>().GetDataRow(x => x.Level == id);
-        return dr;
+        return GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRcardlevel>().GetDataRow(x => x.Level == id);
     }
     public CPetSkillDBInfo GetSkillInfo(int id)
     {
