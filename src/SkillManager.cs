@@ -17,8 +17,7 @@ public class SkillManager: ItemManager
         var skillInfoList = (List<Object>)infos["values"];
         for (int i = 0; i < skillInfoList.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)skillInfoList[i];
-            var skill = new TSkillInfos(_infos);
+            var skill = new TSkillInfos((Dictionary<string, Object>)skillInfoList[i]);
             m_SkillsLst.Add(skill.serial, skill);
         }
     }
@@ -29,8 +28,7 @@ public class SkillManager: ItemManager
     /// </summary>
     public void onAddSkill(object infos, int source)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var skill = new TSkillInfos(_infos);
+        var skill = new TSkillInfos((Dictionary<string, Object>)infos);
         m_SkillsLst.Add(skill.serial, skill);
         Event.fireOut("onAddSkill", skill, source);
 
@@ -51,8 +49,7 @@ public class SkillManager: ItemManager
 
     public void onUpdateSkill(object infos)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var skill = new TSkillInfos(_infos);
+        var skill = new TSkillInfos((Dictionary<string, Object>)infos);
         if (m_SkillsLst.ContainsKey(skill.serial))
         {
             // The comparison must run before the entry is overwritten below, or OnSkillLevelUp
