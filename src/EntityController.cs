@@ -17,8 +17,8 @@ using System.Linq;
 
 public class EntityController : EntityLogic
 {
-    private FloatFontManager ffm;
-    HeadComponent hc;
+    private FloatFontManager floatFonts;
+    HeadComponent headComponent;
     private Image buttom;
     private Image up;
     Transform bip;
@@ -107,7 +107,7 @@ public class EntityController : EntityLogic
     protected internal override void OnShow(object userData)
     {
         base.OnShow(userData);
-        ffm = new FloatFontManager(this);
+        floatFonts = new FloatFontManager(this);
         buttom = ((GameObject)Instantiate(Resources.Load("LifeBar"), transform)).transform.GetChild(1).GetComponent<Image>();
         up =buttom.transform.parent.GetChild(2).GetComponent<Image>();
         blood = transform.FindChild("GD_Blood");
@@ -140,8 +140,7 @@ public class EntityController : EntityLogic
                 break;
             }
         }
-        ePetState serial = PetInfos.getState();
-        ChangeState(ePetState.eState_Idle, serial);
+        ChangeState(ePetState.eState_Idle, PetInfos.getState());
 
         petPoition = PetInfos.position;
 
@@ -170,12 +169,12 @@ public class EntityController : EntityLogic
 		dataNode.GetOrAddChild (PetInfos.getDefinedProperty ("PetSerial").ToString ()).SetData<VarInt> (exp);
     }
 
-    private CardResourceComponent crc;
+    private CardResourceComponent cardResources;
 
 
     void loadAssets()
     {
-        crc = GameEntry.GetComponent<CardResourceComponent>();
+        cardResources = GameEntry.GetComponent<CardResourceComponent>();
         foreach(CombatPetSkill cps in skillLst)
         {
             CALMENO.DRmagic drm = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == cps.skillID);
@@ -219,10 +218,10 @@ public class EntityController : EntityLogic
         // pet's skills use it.
         foreach (string s in property)
         {
-            if (!crc.HasLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab"))
+            if (!cardResources.HasLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab"))
             {
                 GameEntry.GetComponent<ResourceComponent>().LoadAsset("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab", new LoadAssetCallbacks(LoadPrefabSuccess, LoadPrefabFailure));
-                crc.AddLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab");
+                cardResources.AddLoad("Assets/SFX/Effects/Prefab/EF_CardTrail_" + s + ".prefab");
             }
         }
     }
@@ -246,10 +245,10 @@ public class EntityController : EntityLogic
         }
         // AddLoad runs right after the request, not in the callback. A second pet that needs the
         // same asset before the load finishes will then not request it again.
-        if (!crc.HasLoad(dre.AssetPath))
+        if (!cardResources.HasLoad(dre.AssetPath))
         {
             GameEntry.GetComponent<ResourceComponent>().LoadAsset(dre.AssetPath, new LoadAssetCallbacks(LoadPrefabSuccess, LoadPrefabFailure));
-            crc.AddLoad(dre.AssetPath);
+            cardResources.AddLoad(dre.AssetPath);
         }
     }
 
@@ -267,7 +266,7 @@ public class EntityController : EntityLogic
     {
         UIPanel up = transform.FindChild("GD_Blood").gameObject.AddComponent<UIPanel>();
         up.componentName = up.packageName = "Head";
-        hc = (up.ui as HeadComponent);
+        headComponent = (up.ui as HeadComponent);
     }
 
     void ShowShadow()
@@ -588,12 +587,12 @@ public class EntityController : EntityLogic
         }
         // The head UI follows the height of the Bip001 bone, so it rises and falls with
         // animations.
-        hc.Offset(bip.localPosition.y);
+        headComponent.Offset(bip.localPosition.y);
         // The life bar turns toward the camera around its vertical axis. The x angle is fixed at
         // 90 so it stays flat.
         Quaternion rot = Quaternion.LookRotation(Camera.main.transform.position - buttom.transform.parent.position);
         buttom.transform.parent.rotation = Quaternion.Euler(90, rot.eulerAngles.y, rot.eulerAngles.z);
-        ffm.OnUpdate();
+        floatFonts.OnUpdate();
       }
 
     IEnumerator rota()
@@ -899,9 +898,8 @@ public class EntityController : EntityLogic
 
     public void onAddBuff(UInt64 serial, int buffId)
     {
-        CALMENO.DRbuff dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId);
-        ShowEffect(dra);
-        hc.AddBuff(serial, buffId);
+        ShowEffect(GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRbuff>().GetDataRow(x => x.Id == buffId));
+        headComponent.AddBuff(serial, buffId);
     }
 
     public void onRemoveBuff(UInt64 serial, int buffId)
@@ -926,7 +924,7 @@ public class EntityController : EntityLogic
                 m_EffectManager.RemoveOneEffectById(dre.Id);
             }
         }
-        hc.RemoveBuff(serial);
+        headComponent.RemoveBuff(serial);
     }
 
     public void onSkillHit(int skillid)
@@ -1015,8 +1013,7 @@ public class EntityController : EntityLogic
     {
         CALMENO.DRpet dr = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRpet>().GetDataRow(x => x.Id == (int)PetInfos.getDefinedProperty("PetID"));
         // The ultimate skill is the first entry of the pet row's CluthSkill list.
-        CALMENO.DRmagic dra = GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == dr.CluthSkill[0]);
-        return dra;
+        return GameEntry.GetComponent<DataTableComponent>().GetDataTable<CALMENO.DRmagic>().GetDataRow(x => x.Id == dr.CluthSkill[0]);
     }
 
     public CombatPetSkill getpetUltimateSkill()
@@ -1107,7 +1104,7 @@ public class EntityController : EntityLogic
 
     public void ReceiveDamage(string damage, FloatFont font)
     {
-        ffm.ReceiveDamage(damage, font);
+        floatFonts.ReceiveDamage(damage, font);
         // A damage of "0" counts as a dodge and plays the dodge animation. damage must parse as an
         // integer.
         if (int.Parse(damage) == 0)
