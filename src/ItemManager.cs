@@ -58,10 +58,10 @@ public class ItemManager : MarketSystem
     {
        
         m_ItemLst.Clear();
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)values[i];
             var item = new TItemInfos(_infos);
             m_ItemLst.Add(item.serial, item);
         }
@@ -74,10 +74,10 @@ public class ItemManager : MarketSystem
     public void onGetRewards(Dictionary<string,Object> infos,int itemID, int source)
     {
         Dictionary<int, itemGetInfo> items = new Dictionary<int, itemGetInfo>();
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)values[i];
             var item = new itemGetInfo(_infos);
             items.Add(item.ItemID, item);
         }

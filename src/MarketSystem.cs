@@ -47,10 +47,10 @@ public class MarketSystem:QuestSystem
     {
         m_MarketItemLst.Clear();
 
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)values[i];
             var info = new TMarketItemInfos(_infos);
             m_MarketItemLst.Add(info.index, info);
         }

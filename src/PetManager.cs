@@ -20,10 +20,10 @@ public class PetManager:SkillManager
     {
        
         m_PetsList.Clear();
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)values[i];
             var pet = new TPetInfos(_infos);
             m_PetsList.Add(pet.serial, pet);
         }

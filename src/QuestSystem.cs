@@ -46,10 +46,10 @@ public class QuestSystem : ChestsSystem
     {
          
        m_QuestList.Clear();
-        var EntityArray = (List<Object>)infos["values"];
-        for (int i = 0; i < EntityArray.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)EntityArray[i];
+            var _infos = (Dictionary<string, Object>)values[i];
             var quest = new TQuestInfo(_infos);
             m_QuestList.Add(quest.QuestID, quest);
         }
