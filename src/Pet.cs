@@ -36,21 +36,21 @@ public class Pet: PetBuffManager
     /// </summary>
     public void setSkillConsume(UInt64 skill, int _value)
     {
-        List<CombatPetSkill> pets = getSkillList();
-        CombatPetSkill oper_pet = null;
-        for (int i = 0; i < pets.Count; i++)
+        List<CombatPetSkill> skills = getSkillList();
+        CombatPetSkill oper_skill = null;
+        for (int i = 0; i < skills.Count; i++)
         {
-            if (pets[i].serial == skill)
+            if (skills[i].serial == skill)
             {
-                oper_pet = pets[i];
+                oper_skill = skills[i];
                 break;
             }
         }
 
 
-        if (oper_pet != null)
+        if (oper_skill != null)
         {
-            oper_pet.skillConsume = _value;
+            oper_skill.skillConsume = _value;
         }
         else
         {
