@@ -27,9 +27,9 @@ public class Arrow : MonoBehaviour
             // The sign of the cross product's y tells left from right of the view direction; it
             // flips Hand by mirroring its x scale.
             Vector3 dir = Vector3.Cross(Camera.main.transform.forward, transform.position - Camera.main.transform.position);
-            Vector3 euler = Hand.transform.localScale;
-            euler.x = dir.y < 0 ? -1 : 1;
-            Hand.transform.localScale = euler;
+            Vector3 scale = Hand.transform.localScale;
+            scale.x = dir.y < 0 ? -1 : 1;
+            Hand.transform.localScale = scale;
             Hand.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 0.8f;
             Hand.transform.LookAt(Camera.main.transform);
 
