@@ -13,10 +13,10 @@ class MediaShowQiao : MediaEntityLogic
     {
         gameObject.SetActive(true);
 
-        GameObject destroy = userData as GameObject;
+        GameObject parent = userData as GameObject;
 
         name = "Effect_qiao" ;
-        transform.parent = destroy.transform;
+        transform.parent = parent.transform;
         transform.localPosition = new Vector3(0, -0.013f, 0.272f);
         transform.localRotation = Quaternion.Euler(0, 90, 100);
         transform.localScale = new Vector3(1f , 1f , 1f);
