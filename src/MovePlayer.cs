@@ -36,7 +36,7 @@ public class MovePlayer : MonoBehaviour
     Block block;
     public static MovePlayer nowpos;
 
-    private GameObject s1;
+    private GameObject s10000;
 
     //问号
     private GameObject questionMarks;
@@ -78,7 +78,7 @@ public class MovePlayer : MonoBehaviour
             }
         }
 
-        s1 = GameObject.Find("s10000");
+        s10000 = GameObject.Find("s10000");
         questionMarks = GameObject.Find("QuestionMarks");
 
         EndTutorial();
@@ -119,7 +119,7 @@ public class MovePlayer : MonoBehaviour
                 { door.shop_close(); }
             }
             // Rooms and their children 0/1 are only reset once s10000 has no Tutorial component.
-            if (s1.GetComponent<Tutorial>() == null)
+            if (s10000.GetComponent<Tutorial>() == null)
             {
                 all[i].SetActive(true);
                 all[i].transform.GetChild(0).gameObject.SetActive(false);
