@@ -19,10 +19,10 @@ public class TPetInfos
         for (int i = 0; i < temp.Count; i++)
             petSkillLst.Add((UInt64 )temp[i]);
 
-        string abc = string.Empty;
+        string skillSerials = string.Empty;
 
         for (int i = 0; i < petSkillLst.Count; i++)
-            abc = abc + petSkillLst[i]+ ",";
+            skillSerials = skillSerials + petSkillLst[i]+ ",";
 
     }
 
