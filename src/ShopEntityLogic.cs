@@ -186,15 +186,15 @@ public class ShopEntityLogic : EntityLogic
 	public void ShowShopTxt()
 	{
 		var Canvas = _tip.transform.FindChild("Canvas");
-		var tri=this.info.buyCount;
+		var priceIndex=this.info.buyCount;
 		// buyCount indexes the price list; once it reaches the end, the last price is reused, e.g.
 		// three prices and a buyCount of 5 show price index 2. An empty list still fails.
-		if (tri >= this.item.BuyItemCount.Count)
+		if (priceIndex >= this.item.BuyItemCount.Count)
 		{
-			tri = this.item.BuyItemCount.Count - 1;
+			priceIndex = this.item.BuyItemCount.Count - 1;
 		}
 		var gold = Canvas.FindChild("gold").GetComponent<tk2dTextMesh>();
-		gold.text = this.item.BuyItemCount[tri].ToString();
+		gold.text = this.item.BuyItemCount[priceIndex].ToString();
 		if (_type == EntityLogicType.showshopcardbag)
 		{
 			var count = Canvas.FindChild("count/num").GetComponent<tk2dTextMesh>();
