@@ -852,11 +852,11 @@ public class ShopWindow : FairyGUIBaseWindow
 					}
 				}
 			}
-			foreach (int key2 in dictionary.Keys)
+			foreach (int index in dictionary.Keys)
 			{
-				TMarketItemInfos tMarketItemInfos = m_MS.ShopList[key2];
+				TMarketItemInfos tMarketItemInfos = m_MS.ShopList[index];
 				tMarketItemInfos.ToString();
-                Debug.LogError("购买##槽位:" + tMarketItemInfos.index + ";;物品ID:" + tMarketItemInfos.itemID + ";;个数" + dictionary[key2]);
+                Debug.LogError("购买##槽位:" + tMarketItemInfos.index + ";;物品ID:" + tMarketItemInfos.itemID + ";;个数" + dictionary[index]);
 			}
 			// The basket is not cleared here; it is cleared after a success result comes back in
 			// FunReceiveBuy, through the fade callbacks that call OnClear.
