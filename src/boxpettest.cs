@@ -13,13 +13,13 @@ public class boxpettest : MonoBehaviour
     /// Logs the other object's name on contact. OnCollisionEnter fires for solid hits, and
     /// OnTriggerEnter fires when a trigger collider is involved.
     /// </summary>
-    void OnCollisionEnter(Collision line)
+    void OnCollisionEnter(Collision collision)
     {
-        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++collider+++++++++");
+        Debug.Log(collision.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++collider+++++++++");
     }
 
-    void OnTriggerEnter(Collider line)
+    void OnTriggerEnter(Collider other)
     {
-        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++trigger++++++++++");
+        Debug.Log(other.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++trigger++++++++++");
     }
 }

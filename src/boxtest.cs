@@ -16,13 +16,13 @@ public class boxtest : MonoBehaviour
     /// <summary>
     /// Logs the other object's name on each solid collision or trigger entry.
     /// </summary>
-    void OnCollisionEnter(Collision line)
+    void OnCollisionEnter(Collision collision)
     {
-        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++collider" );
+        Debug.Log(collision.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++collider" );
     }
 
-    void OnTriggerEnter(Collider line)
+    void OnTriggerEnter(Collider other)
     {
-        Debug.Log(line.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++trigger");
+        Debug.Log(other.gameObject.name + "+++++++++++++++++++++++++++++++++++++++++++++++++trigger");
     }
 }
