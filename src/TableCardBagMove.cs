@@ -93,7 +93,7 @@ class TableCardBagMove : ItemMoveEvent
     void OpenCard()
     {
         GameEntry.GetComponent<SoundResourceComponent>().PlaySoundEffect(SoundEffect.package_open);
-        tw.SenceOpenCardBag((data[1] as TItemInfos).itemID,ID);
+        tw.SceneOpenCardBag((data[1] as TItemInfos).itemID,ID);
         StartCoroutine(waithide());
         DetailArrow.Instance.HideALL();
     }

@@ -276,7 +276,7 @@ public class TableWindow : ShopWindow
     /// <summary>
     /// 开始牌包流程
     /// </summary>
-    public void SenceOpenCardBag(int id,int Select) 
+    public void SceneOpenCardBag(int id,int Select) 
     {
         SceneInitCardOpenList();
         FunOpenCardBag(id,Select);
