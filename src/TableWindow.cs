@@ -86,7 +86,7 @@ public class TableWindow : ShopWindow
         GameObject.Find("open").transform.Find("EF_UI_Glow_01").gameObject.SetActive(false);
     }
 
-    void SceneInitTaBleTxt() 
+    void SceneInitTableTxt() 
     {
         // Table slots are named desk_package_01 through desk_package_09, so at most nine slots are
         // reset.
@@ -150,7 +150,7 @@ public class TableWindow : ShopWindow
     void SceneRefreshTableList()
     {
         SceneInitTableList();
-        SceneInitTaBleTxt();
+        SceneInitTableTxt();
 
         int i = 1;
         foreach (TItemInfos ii in m_CardDC.Values)
