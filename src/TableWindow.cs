@@ -400,9 +400,9 @@ public class TableWindow : ShopWindow
         m_IM = KBEngine.KBEngineApp.app.player() as Avatar;
         foreach (TItemInfos i in m_IM.Itemlist.Values)
         {
-            CALMENO.DRItem drm = DataGetDRItem(i);
+            CALMENO.DRItem dri = DataGetDRItem(i);
             // Only items of type 2 are listed as card packs.
-            if (drm.ItemType == 2)
+            if (dri.ItemType == 2)
             {
                 m_CardDC.Add(i.serial, i);
             }
