@@ -402,7 +402,7 @@ public class TableWindow : ShopWindow
         {
             CALMENO.DRItem dri = DataGetDRItem(i);
             // Only items of type 2 are listed as card packs.
-            if (dri.ItemType == 2)
+            if (dri.ItemType == (int)ItemType.cardbag)
             {
                 m_CardDC.Add(i.serial, i);
             }
