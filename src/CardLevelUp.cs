@@ -42,7 +42,7 @@ public class CardLevelUp : MonoBehaviour
     {
         OpenCardPackageStage e = arg as OpenCardPackageStage;
         // Only stage 0 pauses popups; any other stage lets the queue drain again.
-        isWaiting = e.Stage == 0 ? true : false;
+        isWaiting = e.Stage == OpenCardPackageStageType.Start ? true : false;
     }
     public void SkillLevelUp(TSkillInfos info)
     {
