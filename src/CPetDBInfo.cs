@@ -50,7 +50,7 @@ public class CPetDBInfo
     /// </summary>
     public CPetDBInfo()
     {
-        for (int i = 0; i < 8;i++ )
+        for (int i = 0; i < (int)PetAttributes.Count;i++ )
         {
             intensity.Add(0);
             damageAddition.Add(0);
