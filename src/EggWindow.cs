@@ -65,7 +65,7 @@ public class EggWindow : ShopWindow
                 case ItemType.egglv1:
                     SceneInitEgg(info);
                     break;
-                case ItemType.eeglv2:
+                case ItemType.egglv2:
                     SceneInitEgg(info);
                     break;
             }
@@ -261,7 +261,7 @@ public class EggWindow : ShopWindow
                 break;
             case ItemType.egglv0:
                 break;
-            case ItemType.eeglv2:
+            case ItemType.egglv2:
                 break;
             case ItemType.another:
                 List<object> useradt3 = new List<object>();

@@ -7,7 +7,7 @@ public enum ItemType
     card=1,
     egglv0=3,
     egglv1=4,
-    eeglv2=5,
+    egglv2=5,
     another = 9,
     all = 0,
     pet = 6

@@ -804,7 +804,7 @@ public class ShopWindow : FairyGUIBaseWindow
                 break;
 			case ItemType.egglv0:
 				break;
-            case ItemType.eeglv2:
+            case ItemType.egglv2:
                 break;
 		}
 	}
