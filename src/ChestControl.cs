@@ -68,9 +68,9 @@ public class ChestControl : MonoBehaviour
 	public void PointerClickCallback(Animator anim)
 	{
 		// With no table entry for the current chest id there is nothing left to open.
-		if (!chestIds.ContainsKey((int)player.CurrentChestId))
+		if (!chestIds.ContainsKey(player.CurrentChestId))
 			return;
-		int score = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRPvpBonus>()[(int)player.CurrentChestId].Soure;
+		int score = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRPvpBonus>()[player.CurrentChestId].Soure;
 		if (player.Score >= score)
 		{
 			kc.Hide();
@@ -124,10 +124,10 @@ public class ChestControl : MonoBehaviour
 			chests[i].Revert();
 			// Only the chest whose Box matches the current chest id stays active; all hide when
 			// the id is unknown.
-			chests[i].gameObject.SetActive((chestIds.ContainsKey((int)player.CurrentChestId) && chestIds[(int)player.CurrentChestId] == i));
+			chests[i].gameObject.SetActive((chestIds.ContainsKey(player.CurrentChestId) && chestIds[player.CurrentChestId] == i));
 		}
 		// With no chests left, a sign is shown at signTransform instead.
-		if (!chestIds.ContainsKey((int)player.CurrentChestId))
+		if (!chestIds.ContainsKey(player.CurrentChestId))
 		{
 			var entityComponent = GameEntry.GetComponent<EntityComponent>();
 			if (!entityComponent.HasEntityGroup("Board"))
@@ -172,7 +172,7 @@ public class ChestControl : MonoBehaviour
 		for (int i = 0; i < chests.Length; i++)
 		{
 			chests[i].Revert();
-			chests[i].gameObject.SetActive((chestIds.ContainsKey((int)player.CurrentChestId) && chestIds[(int)player.CurrentChestId] == i));
+			chests[i].gameObject.SetActive((chestIds.ContainsKey(player.CurrentChestId) && chestIds[player.CurrentChestId] == i));
 		}
 	}
 }
