@@ -73,7 +73,7 @@ public class Chest : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, I
     }
     public void SetEffect()
     {
-		var chest = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRPvpBonus>()[(int)player.CurrentChestId];
+		var chest = GameEntry.GetComponent<DataTableComponent>().GetDataTable<DRPvpBonus>()[player.CurrentChestId];
 		// Child 2 glows only when the current chest row exists and the score reaches its
 		// requirement.
 		transform.GetChild(2).gameObject.SetActive(chest != null && player.Score >= chest.Soure);
