@@ -128,8 +128,7 @@ public class ShopWindow : FairyGUIBaseWindow
 	private void EffectInit()
 	{
 		CardResourceComponent cardResourceComponent = GameEntry.GetComponent<CardResourceComponent>();
-		int[] array = new int[4] { 9002, 9003, 9008, 9009 };
-		foreach (int id in array)
+		foreach (int id in new int[4] { 9002, 9003, 9008, 9009 })
 		{
 			DReffect dReffect = DataGetDReffect(id);
 			if (dReffect != null)
@@ -976,8 +975,7 @@ public class ShopWindow : FairyGUIBaseWindow
 		while (Time.time - starttime <= 1f)
 		{
 			float r = Mathf.Lerp(start, end, (Time.time - starttime) / 1f);
-			Renderer[] array = renderer;
-			foreach (Renderer renderer2 in array)
+			foreach (Renderer renderer2 in renderer)
 			{
 				// If any renderer has been destroyed mid-fade, the coroutine ends early and the
 				// callback never runs.
