@@ -128,8 +128,7 @@ public class ShopWindow : FairyGUIBaseWindow
 	private void EffectInit()
 	{
 		CardResourceComponent cardResourceComponent = GameEntry.GetComponent<CardResourceComponent>();
-		int[] array = new int[4] { 9002, 9003, 9008, 9009 };
-		foreach (int id in array)
+		foreach (int id in new int[4] { 9002, 9003, 9008, 9009 })
 		{
 			DReffect dReffect = DataGetDReffect(id);
 			if (dReffect != null)
@@ -804,7 +803,7 @@ public class ShopWindow : FairyGUIBaseWindow
                 break;
 			case ItemType.egglv0:
 				break;
-            case ItemType.eeglv2:
+            case ItemType.egglv2:
                 break;
 		}
 	}
@@ -852,11 +851,11 @@ public class ShopWindow : FairyGUIBaseWindow
 					}
 				}
 			}
-			foreach (int key2 in dictionary.Keys)
+			foreach (int index in dictionary.Keys)
 			{
-				TMarketItemInfos tMarketItemInfos = m_MS.ShopList[key2];
+				TMarketItemInfos tMarketItemInfos = m_MS.ShopList[index];
 				tMarketItemInfos.ToString();
-                Debug.LogError("购买##槽位:" + tMarketItemInfos.index + ";;物品ID:" + tMarketItemInfos.itemID + ";;个数" + dictionary[key2]);
+                Debug.LogError("购买##槽位:" + tMarketItemInfos.index + ";;物品ID:" + tMarketItemInfos.itemID + ";;个数" + dictionary[index]);
 			}
 			// The basket is not cleared here; it is cleared after a success result comes back in
 			// FunReceiveBuy, through the fade callbacks that call OnClear.
@@ -976,8 +975,7 @@ public class ShopWindow : FairyGUIBaseWindow
 		while (Time.time - starttime <= 1f)
 		{
 			float r = Mathf.Lerp(start, end, (Time.time - starttime) / 1f);
-			Renderer[] array = renderer;
-			foreach (Renderer renderer2 in array)
+			foreach (Renderer renderer2 in renderer)
 			{
 				// If any renderer has been destroyed mid-fade, the coroutine ends early and the
 				// callback never runs.

@@ -86,7 +86,7 @@ public class TableWindow : ShopWindow
         GameObject.Find("open").transform.Find("EF_UI_Glow_01").gameObject.SetActive(false);
     }
 
-    void SceneInitTaBleTxt() 
+    void SceneInitTableTxt() 
     {
         // Table slots are named desk_package_01 through desk_package_09, so at most nine slots are
         // reset.
@@ -150,7 +150,7 @@ public class TableWindow : ShopWindow
     void SceneRefreshTableList()
     {
         SceneInitTableList();
-        SceneInitTaBleTxt();
+        SceneInitTableTxt();
 
         int i = 1;
         foreach (TItemInfos ii in m_CardDC.Values)
@@ -276,7 +276,7 @@ public class TableWindow : ShopWindow
     /// <summary>
     /// 开始牌包流程
     /// </summary>
-    public void SenceOpenCardBag(int id,int Select) 
+    public void SceneOpenCardBag(int id,int Select) 
     {
         SceneInitCardOpenList();
         FunOpenCardBag(id,Select);
@@ -400,9 +400,9 @@ public class TableWindow : ShopWindow
         m_IM = KBEngine.KBEngineApp.app.player() as Avatar;
         foreach (TItemInfos i in m_IM.Itemlist.Values)
         {
-            CALMENO.DRItem drm = DataGetDRItem(i);
+            CALMENO.DRItem dri = DataGetDRItem(i);
             // Only items of type 2 are listed as card packs.
-            if (drm.ItemType == 2)
+            if (dri.ItemType == (int)ItemType.cardbag)
             {
                 m_CardDC.Add(i.serial, i);
             }
