@@ -14,10 +14,10 @@ public class SkillManager: ItemManager
     public void sendSkillInfoList(Dictionary<string, Object> infos)
     {
         m_SkillsLst.Clear();
-        var skillInfoList = (List<Object>)infos["values"];
-        for (int i = 0; i < skillInfoList.Count; i++)
+        var values = (List<Object>)infos["values"];
+        for (int i = 0; i < values.Count; i++)
         {
-            var skill = new TSkillInfos((Dictionary<string, Object>)skillInfoList[i]);
+            var skill = new TSkillInfos((Dictionary<string, Object>)values[i]);
             m_SkillsLst.Add(skill.serial, skill);
         }
     }
