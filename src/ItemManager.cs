@@ -61,8 +61,7 @@ public class ItemManager : MarketSystem
         var values = (List<Object>)infos["values"];
         for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)values[i];
-            var item = new TItemInfos(_infos);
+            var item = new TItemInfos((Dictionary<string, Object>)values[i]);
             m_ItemLst.Add(item.serial, item);
         }
     }
@@ -77,8 +76,7 @@ public class ItemManager : MarketSystem
         var values = (List<Object>)infos["values"];
         for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)values[i];
-            var item = new itemGetInfo(_infos);
+            var item = new itemGetInfo((Dictionary<string, Object>)values[i]);
             items.Add(item.ItemID, item);
         }
         Event.fireOut("OnGetRewards", items,itemID,source);
@@ -90,8 +88,7 @@ public class ItemManager : MarketSystem
     /// </summary>
     public void onUpdateItem(object infos, int source)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var item = new TItemInfos(_infos);
+        var item = new TItemInfos((Dictionary<string, Object>)infos);
         if (m_ItemLst.ContainsKey(item.serial))
         {
             m_ItemLst[item.serial] = item;
@@ -108,8 +105,7 @@ public class ItemManager : MarketSystem
     /// </summary>
     public void onAddItem(object infos, int source)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var item = new TItemInfos(_infos);
+        var item = new TItemInfos((Dictionary<string, Object>)infos);
        
         
         if (!m_ItemLst.ContainsKey(item.serial))

@@ -31,8 +31,7 @@ public class MarketSystem:QuestSystem
     /// </summary>
     public void onUpdateMarket(object infos)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var markeitem = new TMarketItemInfos(_infos);
+        var markeitem = new TMarketItemInfos((Dictionary<string, Object>)infos);
         if (m_MarketItemLst.ContainsKey(markeitem.index))
         {
             m_MarketItemLst[markeitem.index] = markeitem;
@@ -50,8 +49,7 @@ public class MarketSystem:QuestSystem
         var values = (List<Object>)infos["values"];
         for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)values[i];
-            var info = new TMarketItemInfos(_infos);
+            var info = new TMarketItemInfos((Dictionary<string, Object>)values[i]);
             m_MarketItemLst.Add(info.index, info);
         }
     }

@@ -23,8 +23,7 @@ public class PetManager:SkillManager
         var values = (List<Object>)infos["values"];
         for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)values[i];
-            var pet = new TPetInfos(_infos);
+            var pet = new TPetInfos((Dictionary<string, Object>)values[i]);
             m_PetsList.Add(pet.serial, pet);
         }
     }
@@ -35,8 +34,7 @@ public class PetManager:SkillManager
     /// </summary>
     public void onAddPet(object infos, int source)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var pet = new TPetInfos(_infos);
+        var pet = new TPetInfos((Dictionary<string, Object>)infos);
         m_PetsList.Add(pet.serial, pet);
 
         Event.fireOut("OnPetListUpdate");
@@ -47,8 +45,7 @@ public class PetManager:SkillManager
     /// </summary>
     public void onUpdatePet(object infos)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var pet = new TPetInfos(_infos);
+        var pet = new TPetInfos((Dictionary<string, Object>)infos);
         if(m_PetsList.ContainsKey(pet.serial))
         {
             m_PetsList[pet.serial] = pet;

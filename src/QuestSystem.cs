@@ -49,8 +49,7 @@ public class QuestSystem : ChestsSystem
         var values = (List<Object>)infos["values"];
         for (int i = 0; i < values.Count; i++)
         {
-            var _infos = (Dictionary<string, Object>)values[i];
-            var quest = new TQuestInfo(_infos);
+            var quest = new TQuestInfo((Dictionary<string, Object>)values[i]);
             m_QuestList.Add(quest.QuestID, quest);
         }
 
@@ -62,8 +61,7 @@ public class QuestSystem : ChestsSystem
     /// </summary>
     public void onUpdateQuest(object infos)
     {
-        var _infos = (Dictionary<string, Object>)infos;
-        var quest = new TQuestInfo(_infos);
+        var quest = new TQuestInfo((Dictionary<string, Object>)infos);
         if (m_QuestList.ContainsKey(quest.QuestID))
         {
             int oldState = m_QuestList[quest.QuestID].QuestState;
@@ -84,8 +82,7 @@ public class QuestSystem : ChestsSystem
             {
                 m_QuestList.Remove(questID);
             }
-            var _infos = (Dictionary<string, Object>)infos;
-            var quest = new TQuestInfo(_infos);
+            var quest = new TQuestInfo((Dictionary<string, Object>)infos);
             m_QuestList.Add(quest.QuestID, quest);
             KBEngine.Event.fireOut("OnReplaceQuest",questID, quest);
         }
