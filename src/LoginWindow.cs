@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityGameFramework.Runtime;
 using GameFramework.Resource;
 using GameFramework.ObjectPool;
-using GameFramework.ObjectPool;
 using System.Text;
 
 public class LoginWindow : FairyGUIBaseWindow
